@@ -1,0 +1,168 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using System.Threading;
+
+using Keysight.STF.Type;
+using Keysight.STF.Utilities;
+using MathWorks.MATLAB.NET.Arrays;
+using Keysight.PowerMeas;
+
+
+namespace CustomSteps
+{
+  /// <summary>
+  /// Splits the captured waveform into ten slices and checks each against the SOA mask, reporting
+  /// one mask plot per slice.
+  /// </summary>
+  public class SOAReplay : Step
+  {
+    //Input parameters
+    public string Scale = "";
+
+    /// <summary>
+    /// MATLAB-backed measurement object, created once per step instance.
+    /// </summary>
+    Keysight.PowerMeas.PowerMeas pm = new Keysight.PowerMeas.PowerMeas();
+
+    public override bool PerformStep()
+    {
+      //Arguments to the SOA function
+      string mask = DataAPI.GetVar("SOAMask", typeof(string)).ToString();
+      // Filled by LoadMask; if the mask gives no points, points.Length below throws
+      // NullReferenceException.
+      PointF[] points = null;
+
+      //Read the SOA mask
+      MaskFile.LoadMask(mask, ref points);
+
+      //To get metric scale
+      string metric = DataAPI.SubsituteExpression(Scale);
+
+      double[] vlimit = new double[points.Length];
+      double[] ilimit = new double[points.Length];
+
+      PointF temp;
+      for (int i = 0; i < points.Length; i++)
+      {
+        temp = (PointF)points.GetValue(i);
+        vlimit.SetValue(temp.X, i);
+        ilimit.SetValue(temp.Y, i);
+      }
+
+      try
+      {
+        /* Initialize the variables */
+        int total = Waveform.m_arCurrWaveform.Length;
+        // Integer division drops the last total % 10 samples, e.g. 1005 samples give 10 slices of
+        // 100.
+        int count = total / 10;
+        int startIndex = 0;
+        int endIndex = count;
+
+        // Buffers are reused for every slice and fully overwritten each time, since each slice has
+        // exactly count samples.
+        double[] tmpI = new double[count];
+        double[] tmpV = new double[count];
+        double[] tmpTime = new double[count];
+
+        /* Slice by slice checking */
+        for (int iLoop = 0; iLoop < 10; iLoop++)
+        {
+          /* copy subdata */
+          int x = 0;
+          for (int i = startIndex; i < endIndex; i++, x++)
+          {
+            tmpV.SetValue(Waveform.m_arVoltWaveform[i], x);
+            tmpI.SetValue(Waveform.m_arCurrWaveform[i], x);
+            tmpTime.SetValue(Waveform.m_arWaveformTime[i], x);
+
+          }
+          startIndex = endIndex;
+          endIndex += count;
+
+          //Run the SOA function
+
+          MWArray[] soaResult = pm.SOA(8, (MWNumericArray)tmpV, (MWNumericArray)tmpI, (MWNumericArray)tmpTime, (MWNumericArray)vlimit, (MWNumericArray)ilimit);
+          /* Pull out the results */
+
+          double x_fail = (soaResult[5] as MWNumericArray).ToScalarDouble();
+          double y_fail = (soaResult[4] as MWNumericArray).ToScalarDouble();
+          double pass_y = (soaResult[7] as MWNumericArray).ToScalarDouble();
+          double pass_x = (soaResult[6] as MWNumericArray).ToScalarDouble();
+          double r_width = (soaResult[0] as MWNumericArray).ToScalarDouble();
+          ReportAPI.AddAttributeResult("Total violations",AttributeResult.AttributeResultTable.Summary
+    , r_width, "Points");
+
+          Array r_status = (soaResult[3] as MWNumericArray).ToArray(MWArrayComponent.Real);
+
+          double[] dLi = new double[tmpTime.Length * 2];
+
+          for (int j = 0; j < dLi.Length; j += 2)
+          {
+            dLi.SetValue(tmpV.GetValue(j / 2), j);
+            dLi.SetValue(tmpI.GetValue(j / 2), j + 1);
+          }
+
+          /* Extract pass and fail flag from the result */
+
+          double[] flag = new double[r_status.Length];
+
+          for (int i = 0; i < r_status.Length; i++)
+          {
+            flag.SetValue(r_status.GetValue(i, 0), i);
+          }
+
+
+
+          /* Extract limit points from method output */
+
+          vlimit.SetValue(x_fail, 0);
+          vlimit.SetValue(x_fail, 1);
+          vlimit.SetValue(x_fail, 7);
+
+          ilimit.SetValue(pass_y, 3);
+          ilimit.SetValue(pass_y, 4);
+
+          double[] dLimit = new double[vlimit.Length * 2];
+
+          for (int k = 0; k < dLimit.Length; k += 2)
+          {
+            dLimit.SetValue(vlimit.GetValue(k / 2), k);
+            dLimit.SetValue(ilimit.GetValue(k / 2), k + 1);
+          }
+
+          /* Check if there's any fail */
+
+          if (System.Convert.ToDouble(r_status.GetValue(0, 0)) != 0)
+          {
+            /* Plot the graph with the pass/fail flags */
+            ReportAPI.AddMaskResult("I-V", dLi, flag, dLimit, x_fail, y_fail, pass_y, pass_x, "V", "A", metric);
+
+          }
+          else
+          {
+            /* All pass, plot the graph */
+            ReportAPI.AddMaskResult("I-V", dLi, dLimit, x_fail, y_fail, pass_y, pass_x, "A", "V", metric);
+
+
+          }
+          // Waits 3 s after each slice, so a full run takes at least 30 s.
+          System.Threading.Thread.Sleep(3000);
+
+        }
+        
+        return true;
+
+
+      }
+      catch (STFException exp)
+      {
+        UserMsg.Tell("Error performing SOA.cs", UserMsg.EMsgType.ERROR);
+        throw new STFException("Error performing SOA customstep", exp);
+      }
+    }
+
+
+  }
+}

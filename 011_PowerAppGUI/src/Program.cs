@@ -1,0 +1,364 @@
+using System;
+
+namespace PowerAppGUI
+{		
+	public class CagConvert
+	{
+		public CagConvert()
+		{
+		}
+
+
+		//////////////////////////////////////////////////////////////////
+		// trunctuate the nunber of floating point values
+		//////////////////////////////////////////////////////////////////
+		private string TruncateNumberText(string strText, short nFraction)
+		{
+			// Looks only for ".", so text written with a comma as the decimal separator, or in
+			// exponent form, passes through unchanged.
+			int nPosPoint = strText.IndexOf(".");
+
+			// nothing special to do
+			if (nPosPoint == -1 || (strText.Length - nPosPoint) <= nFraction)
+				return strText;
+
+			// take only the desired digits that follow the point
+			strText = strText.Substring(0,nPosPoint + nFraction + 1);
+			// Re-scanned because the cut may have changed the string; the point itself is always
+			// kept, since the cut length includes it. Digits are cut, not rounded: "2.34567" with
+			// 3 gives "2.345".
+			nPosPoint = strText.IndexOf(".");
+
+			string strSubFraction = strText.Substring(nPosPoint + 1,(strText.Length - nPosPoint - 1));
+
+			int i;
+			for (i=0 ; i<strSubFraction.Length ; i++)
+			{
+				// Returns on the first non-zero fractional digit, so "2.050" stays as is and only
+				// an all-zero fraction like "2.000" drops to "2".
+				if (strSubFraction.Substring(i,1) != "0")
+					return strText; // return on first non-zero
+			}
+
+			// just the integer part of the value
+			strText = strText.Substring(0,nPosPoint);
+
+			return strText;
+		}
+
+		//////////////////////////////////////////////////////////////////
+		// convert double values into strings with multipliers
+		//////////////////////////////////////////////////////////////////
+		public string ConvertDoubleToVoltageString(double nVoltage)
+		{
+			// round out the values smaller than .01 assuming it's floating point error
+			nVoltage = System.Math.Round(nVoltage,2);
+
+			// After rounding to two places any non-zero value is at least 0.01, so only the V and
+			// mV branches below can be reached; 0.004 rounds to 0 and prints "0 V".
+			if (System.Math.Abs(nVoltage) < 1e-012)
+				return "0 V";
+			else if (System.Math.Abs(nVoltage) >= 1.0)
+				return TruncateNumberText(Convert.ToString(nVoltage),3) + " V";
+			else if (System.Math.Abs(nVoltage) >= 0.001)
+				return TruncateNumberText(Convert.ToString(nVoltage * 1000),3) + " mV";
+			else if (System.Math.Abs(nVoltage) >= 0.000001)
+				return TruncateNumberText(Convert.ToString(nVoltage * 1000000),3) + " uV";
+			else if (System.Math.Abs(nVoltage) >= 0.000000001)
+				return TruncateNumberText(Convert.ToString(nVoltage * 1000000000),3) + " nV";
+			else if (System.Math.Abs(nVoltage) >= 0.000000000001)
+				return TruncateNumberText(Convert.ToString(nVoltage * 1000000000000),3) + " pV";
+			else 
+				return "0 V";			
+		}
+			
+		public string ConvertDoubleToCurrentString(double nCurrent)
+		{
+			// round out the values smaller than .001 assuming it's floating point error
+			nCurrent = System.Math.Round(nCurrent,3);
+
+			// After rounding to three places any non-zero value is at least 0.001, so only A and
+			// mA are reached; 0.0004 A prints "0 A".
+			if (System.Math.Abs(nCurrent) < 1e-012)
+				return "0 A";
+			if (System.Math.Abs(nCurrent) >= 1)
+				return TruncateNumberText(Convert.ToString(nCurrent),3) + " A";
+			else if (System.Math.Abs(nCurrent) >= 0.001)
+				return TruncateNumberText(Convert.ToString(nCurrent * 1000),3) + " mA";
+			else if (System.Math.Abs(nCurrent) >= 0.000001)
+				return TruncateNumberText(Convert.ToString(nCurrent * 1000000),3) + " uA";
+			else if (System.Math.Abs(nCurrent) >= 0.000000001)
+				return TruncateNumberText(Convert.ToString(nCurrent * 1000000000),3) + " nA";
+			else if (System.Math.Abs(nCurrent) >= 0.000000000001)
+				return TruncateNumberText(Convert.ToString(nCurrent * 1000000000000),3) + " pA";
+			else 
+				return "0 A";			
+		}
+
+		public string ConvertDoubleToString(double nValue)
+		{
+			return TruncateNumberText(Convert.ToString(nValue),3);
+		}
+
+		public string ConvertDoubleToString(double nValue, string strUnits)
+		{
+			// Unlike the fixed-unit converters this does no rounding first, so every prefix down
+			// to p can appear.
+			if (System.Math.Abs(nValue) < 1e-012)
+				return "0 " + strUnits;
+			if (System.Math.Abs(nValue) >= 1)
+				return TruncateNumberText(Convert.ToString(nValue),3) + " " + strUnits;
+			else if (System.Math.Abs(nValue) >= 0.001)
+				return TruncateNumberText(Convert.ToString(nValue * 1000),3) + " m" + strUnits;
+			else if (System.Math.Abs(nValue) >= 0.000001)
+				return TruncateNumberText(Convert.ToString(nValue * 1000000),3) + " u" + strUnits;
+			else if (System.Math.Abs(nValue) >= 0.000000001)
+				return TruncateNumberText(Convert.ToString(nValue * 1000000000),3) + " n" + strUnits;
+			else if (System.Math.Abs(nValue) >= 0.000000000001)
+				return TruncateNumberText(Convert.ToString(nValue * 1000000000000),3) + " p" + strUnits;
+			else 
+				return "0 " + strUnits;			
+		}
+
+		public string ConvertDoubleToTimeString(double nTime)
+		{
+			// round out the values smaller than 1e-12 assuming it's floating point error
+			nTime = System.Math.Round(nTime, 12);
+
+			// Rounding to twelve places keeps every prefix branch reachable, down to ps. Zero is
+			// printed as "0 ns", not "0 s".
+			if (System.Math.Abs(nTime) < 1e-012)
+				return "0 ns";
+			if (System.Math.Abs(nTime) >= 1)
+				return TruncateNumberText(Convert.ToString(nTime),3) + " s";
+			else if (System.Math.Abs(nTime) >= 0.001)
+				return TruncateNumberText(Convert.ToString(nTime * 1000),3) + " ms";
+			else if (System.Math.Abs(nTime) >= 0.000001)
+				return TruncateNumberText(Convert.ToString(nTime * 1000000),3) + " us";
+			else if (System.Math.Abs(nTime) >= 0.000000001)
+				return TruncateNumberText(Convert.ToString(nTime * 1000000000),3) + " ns";
+			else if (System.Math.Abs(nTime) >= 0.000000000001)
+				return TruncateNumberText(Convert.ToString(nTime * 1000000000000),3) + " ps";
+			else 
+				return "0 ns";			
+		}
+		
+		public string ConvertDoubleToFrequencyString(double nFrequency)
+		{
+			// round out the values smaller than .1 assuming it's floating point error
+			nFrequency = System.Math.Round(nFrequency, 1);
+
+			// Anything under 0.5 Hz prints as "0 Hz", so 0.3 Hz shows as zero even after rounding
+			// to 0.3.
+			if (System.Math.Abs(nFrequency) < 0.5)
+				return "0 Hz";
+			// Frequency divides by 1000 and keeps two fraction digits, unlike the other
+			// converters: 1234567 Hz gives "1.23 MHz".
+			if (System.Math.Abs(nFrequency) < 1000)
+				return TruncateNumberText(Convert.ToString(nFrequency),2) + " Hz";
+			else if (System.Math.Abs(nFrequency) < 1000000)
+				return TruncateNumberText(Convert.ToString(nFrequency / 1000),2) + " kHz";
+			else if (System.Math.Abs(nFrequency) < 1000000000)
+				return TruncateNumberText(Convert.ToString(nFrequency / 1000000),2) + " MHz";
+			else 
+				return TruncateNumberText(Convert.ToString(nFrequency / 1000000000),2) + " GHz";
+		}
+
+		public string ConvertDoubleToMagnitudeString(double nAmplitude)
+		{
+			// The cast truncates toward zero, so -3.7 becomes "-3 db" and 3.9 becomes "3 db".
+			int nValue = (int) nAmplitude;
+			string ret = nValue.ToString ();
+			return ret + " db";	
+		}
+
+		public string ConvertIntToHexString(int nValue)
+		{
+			string hexValue;
+
+			// Gives lowercase digits, while ConvertByteToHexString gives uppercase. A negative
+			// value gives its two's complement form, e.g. -1 gives "ffffffff".
+			hexValue = Convert.ToString(nValue,16);
+
+			return hexValue;
+		}
+		
+		public string ConvertByteToHexString(byte nValue)
+		{
+			// Only 0 to 15 map to a single hex digit; any larger byte gives an empty string.
+			switch (nValue)
+			{
+				case 0:
+					return "0";
+				case 1:
+					return "1";
+				case 2:
+					return "2";
+				case 3:
+					return "3";
+				case 4:
+					return "4";
+				case 5:
+					return "5";
+				case 6:
+					return "6";
+				case 7:
+					return "7";
+				case 8:
+					return "8";
+				case 9:
+					return "9";
+				case 10:
+					return "A";
+				case 11:
+					return "B";
+				case 12:
+					return "C";
+				case 13:
+					return "D";
+				case 14:
+					return "E";
+				case 15:
+					return "F";
+			}
+
+			return "";
+		}
+
+		
+		public long ConvertHexStringToLong(string hex1)
+		{
+			// Return 0 if value is "XX" which stands for wild card
+			if (hex1 == "XX")
+				return 0;
+
+			// Accepts hex digits only, with no "0x" prefix; empty or invalid text throws
+			// FormatException.
+			return long.Parse(hex1,System.Globalization.NumberStyles.AllowHexSpecifier);
+		}
+	}
+
+	////////////////////////////////////////////////////////////////////////
+	// point definition for a limit mask
+	////////////////////////////////////////////////////////////////////////
+	public class CagMaskPoint : ICloneable
+	{
+		ushort    nIndex;
+		double nCurrent;
+		double nVoltage;
+		bool   bEditable;
+		private CagConvert agConvert = new CagConvert();
+
+		/// <summary>
+		/// Constructors without an index leave Index at 0.
+		/// </summary>
+		public CagMaskPoint(double nVoltage_p, double nCurrent_p)
+		{
+			bEditable = true;
+			nCurrent = nCurrent_p;
+			nVoltage = nVoltage_p;
+		}
+
+		public CagMaskPoint(double nVoltage_p, double nCurrent_p, bool bEditable_p)
+		{
+			bEditable = bEditable_p;
+			nCurrent = nCurrent_p;
+			nVoltage = nVoltage_p;
+		}
+
+		public CagMaskPoint(ushort nIndex_p, double nVoltage_p, double nCurrent_p)
+		{
+			bEditable = true;
+			nIndex = nIndex_p;
+			nCurrent = nCurrent_p;
+			nVoltage = nVoltage_p;
+		}
+
+		public CagMaskPoint(ushort nIndex_p, double nVoltage_p, double nCurrent_p, bool bEditable_p)
+		{
+			bEditable = bEditable_p;
+			nIndex = nIndex_p;
+			nCurrent = nCurrent_p;
+			nVoltage = nVoltage_p;
+		}
+
+		public ushort Index
+		{
+			get
+			{
+				return nIndex;
+			}
+			set
+			{
+				nIndex = value;
+			}
+		}
+
+		public double Voltage
+		{
+			get
+			{
+				return nVoltage;
+			}
+			set
+			{
+				nVoltage = value;
+			}
+		}
+
+		public double Current
+		{
+			get
+			{
+				return nCurrent;
+			}
+			set
+			{
+				nCurrent = value;
+			}
+		}
+
+		public bool Editable
+		{
+			get
+			{
+				return bEditable;
+			}
+			set
+			{
+				bEditable = value;
+			}
+		}
+
+		public object Clone()
+		{
+			// The clone keeps voltage, current and the editable flag, but not Index, which resets
+			// to 0.
+			CagMaskPoint myClonedMaskPoint = new CagMaskPoint(nVoltage,nCurrent,bEditable);
+			return myClonedMaskPoint;
+		}
+
+		/// <summary>
+		/// Display is rounded to whole milliamps, so 1.0004 A shows as "1 A".
+		/// </summary>
+		public string GetCurrentAsString()
+		{
+			return agConvert.ConvertDoubleToCurrentString(nCurrent);
+		}
+
+		/// <summary>
+		/// Display is rounded to 10 mV steps, so 0.004 V shows as "0 V".
+		/// </summary>
+		public string GetVoltageAsString()
+		{
+			return agConvert.ConvertDoubleToVoltageString(nVoltage);
+		}
+	}
+
+	////////////////////////////////////////////////////////////////////////
+	// signature for mask point changed function
+	////////////////////////////////////////////////////////////////////////
+	public delegate void ChangedValueHandler(object sender, System.EventArgs e);
+
+	public enum enumMaskEditMode { eMovingPoint, eAddingPoint, eDeletingPoint }
+}

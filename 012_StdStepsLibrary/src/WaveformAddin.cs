@@ -1,0 +1,103 @@
+using System;
+using System.Windows.Forms;
+using System.Drawing;
+using System.IO;
+using System.Collections.Generic;
+using Agilent.SA.Graph.DrawEngine;
+using Keysight.STF.Type;
+using Keysight.STF.Utilities;
+
+namespace StdStepsLibrary
+{
+    /// <summary>
+    /// Preview add-in that plots one waveform from a "file,n" string, with n one-based.
+    /// </summary>
+    public class WaveformAddin : ConfigsAddin
+    {
+        private DrawEngineCtl m_TraceEngine;
+
+        public WaveformAddin()
+        {
+            InitializeComponent();
+        }
+
+        public override void DisplayAddin(params object[] values)
+        {
+            if (values != null)
+            {
+                string location = values[0].ToString();
+
+                // Without a ",n" part, args[1] below throws IndexOutOfRangeException.
+                string[] args = location.Split(new char[] { ',' });
+
+                if (File.Exists(args[0]))
+                {
+                    // Load in args[0], args[1] = waveform number
+                    List<double[]> points = Keysight.STF.Utilities.WaveformFile.LoadWaveforms(args[0]);
+                    if (points.Count > 0)
+                    {
+                        double[] x = null;
+                        double[] y = null;
+                        int waveformNo = int.Parse(args[1])-1;
+
+                        // Index zero or lower is not rejected and throws; an index past the end
+                        // leaves the old trace on screen.
+                        if (waveformNo < points.Count)
+                        {
+                            Keysight.STF.Utilities.WaveformFile.SplitWaveformPoints(points[waveformNo], ref x, ref y);
+
+                            // Spacing and start come from the y array while x is plotted, so the
+                            // two halves from SplitWaveformPoints are used the other way round;
+                            // one point throws at y[1].
+                            m_TraceEngine.CData[0].XDelta = y[1] - y[0];
+                            m_TraceEngine.CData[0].XFirst = y[0];
+                            m_TraceEngine.CData[0].DataSet(x, false, false, x.Length, 0);
+                        }
+                    }
+                    else
+                    {
+                        m_TraceEngine.CData[0].Clear();
+                    }
+                }  
+                else
+                {
+                    m_TraceEngine.CData[0].Clear();
+                }
+            }
+        }
+
+        public override object GetAddinControl()
+        {
+            return m_TraceEngine;
+        }
+
+        private void InitializeComponent()
+        {
+            this.m_TraceEngine = new DrawEngineCtl();
+            this.m_TraceEngine.Location = new System.Drawing.Point(-60, 0);
+            this.m_TraceEngine.AnnIsLinesTopAuto = false;
+            this.m_TraceEngine.AnnXVisible = false;
+            this.m_TraceEngine.AnnYVisible = false;
+            this.m_TraceEngine.DataAsStrings = new string[] {
+        ""};
+            this.m_TraceEngine.DrawShapeSize = (short)0;
+            this.m_TraceEngine.GridColor = System.Drawing.Color.Gray;
+            this.m_TraceEngine.GridText = new string[] {
+        "Preview Available in Offline Mode Only"};
+            this.m_TraceEngine.GridXLineType = Agilent.SA.Graph.DrawEngine.GridDrawType.None;
+            this.m_TraceEngine.GridYLineType = Agilent.SA.Graph.DrawEngine.GridDrawType.None;
+            this.m_TraceEngine.GridYTicks = (short)8;
+            this.m_TraceEngine.MkrIsOnDataPoint = false;
+            this.m_TraceEngine.MkrsCount = ((short)(1));
+            this.m_TraceEngine.MkrsIsAnnotVisible = false;
+            this.m_TraceEngine.MkrsIsKeyEnable = false;
+            this.m_TraceEngine.MkrsIsMouseEnable = false;
+            this.m_TraceEngine.SclXStyle = Agilent.SA.Graph.DrawEngine.XAxisType.Unit;
+            this.m_TraceEngine.SclYStyle = Agilent.SA.Graph.DrawEngine.YAxisType.Unit;
+            this.m_TraceEngine.Dock = System.Windows.Forms.DockStyle.Fill;
+
+            this.m_TraceEngine.CDraw.Color = new System.Drawing.Color[] {
+        System.Drawing.Color.Yellow};
+        }
+    }
+}
