@@ -66,7 +66,7 @@ namespace CustomSteps
             }
             catch (STFException ex)
             {
-                UserMsg.Tell("Error performing ChechChannelValidity.cs", UserMsg.EMsgType.Fatal);
+                UserMsg.Tell("Error performing ChechChannelValidity.cs", UserMsg.EMsgType.Error);
                 throw new STFException("Error performing Channel Validity Check customstep", ex);
 
             }

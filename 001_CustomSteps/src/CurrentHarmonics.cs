@@ -55,13 +55,13 @@ namespace CustomSteps
                 // both.
                 if (Waveform.m_arVoltWaveform == null)
                 {
-                    UserMsg.Tell("No input voltage signal to analyse.", "Incorrect Signal Detected", UserMsg.EMsgType.STF_MESSAGE_Error);
+                    UserMsg.Tell("No input voltage signal to analyse.", "Incorrect Signal Detected", UserMsg.EMsgType.Error);
                     CancelTests();
                     return true;
                 }
                 if (Waveform.m_arCurrWaveform == null) 
                 {
-                    UserMsg.Tell("No input current signal to analyse.", "Incorrect Signal Detected", UserMsg.EMsgType.STF_MESSAGE_Error);
+                    UserMsg.Tell("No input current signal to analyse.", "Incorrect Signal Detected", UserMsg.EMsgType.Error);
                     CancelTests();
                     return true;
                 }
@@ -71,7 +71,7 @@ namespace CustomSteps
                 // indexes 0 to 10, are available.
                 MWArray[] results = pm.Harmonics(11, Waveform.m_arVoltWaveform, Waveform.m_arCurrWaveform, Waveform.m_arWaveformTime, dLineFrequency, strWindow, Math.Abs(dTruePower));
                 double dTHD = (results[3] as MWNumericArray).ToScalarDouble();
-                ReportAPI.AddAttributeResult("THD", AttributeResult.AttributeResultTable.STF_TABLE_ATTRIBUTE_RESULT, dTHD, "");
+                ReportAPI.AddAttributeResult("THD", AttributeResult.AttributeResultTable.Primary, dTHD, "");
 
                 #region Harmonics arrange matrix
                 Array maxHarmonic;
@@ -212,7 +212,7 @@ namespace CustomSteps
                     // is left out of the bar graph.
                     if (dLimit[i] == 999) // IEC61000 standards only
                     {
-                        ReportAPI.AddPassFailResult("N/A", Formatter.FormatSci(false, Convert.ToDouble(dMeasured[i]), 4).ToString(), 0, PassFailResult.PassFailState.PASSFAILRESULT_NA);
+                        ReportAPI.AddPassFailResult("N/A", Formatter.FormatSci(false, Convert.ToDouble(dMeasured[i]), 4).ToString(), 0, PassFailResult.PassFailState.NA);
                         dLimit.SetValue(0, i);
                         dMeasured.SetValue(0, i);
                     }
@@ -220,9 +220,9 @@ namespace CustomSteps
                     {
                         // A measured value equal to the limit fails.
                         if (dMeasured[i] < dLimit[i])
-                            ReportAPI.AddPassFailResult(Formatter.FormatSci(false, Convert.ToDouble(dLimit[i]), 4).ToString(), Formatter.FormatSci(false, Convert.ToDouble(dMeasured[i]), 4).ToString(), compare, PassFailResult.PassFailState.PASSFAILRESULT_PASS);
+                            ReportAPI.AddPassFailResult(Formatter.FormatSci(false, Convert.ToDouble(dLimit[i]), 4).ToString(), Formatter.FormatSci(false, Convert.ToDouble(dMeasured[i]), 4).ToString(), compare, PassFailResult.PassFailState.Pass);
                         else
-                            ReportAPI.AddPassFailResult(Formatter.FormatSci(false, Convert.ToDouble(dLimit[i]), 4).ToString(), Formatter.FormatSci(false, Convert.ToDouble(dMeasured[i]), 4).ToString(), compare, PassFailResult.PassFailState.PASSFAILRESULT_FAIL);
+                            ReportAPI.AddPassFailResult(Formatter.FormatSci(false, Convert.ToDouble(dLimit[i]), 4).ToString(), Formatter.FormatSci(false, Convert.ToDouble(dMeasured[i]), 4).ToString(), compare, PassFailResult.PassFailState.Fail);
                     }
                 }
 
@@ -244,7 +244,7 @@ namespace CustomSteps
 
             } catch (STFException e)
             {
-                UserMsg.Tell("Error performing CurrentHarmonics.cs", UserMsg.EMsgType.STF_MESSAGE_ERRORSOFT);
+                UserMsg.Tell("Error performing CurrentHarmonics.cs", UserMsg.EMsgType.Warning);
 
                 throw new STFException("Error performing CurrentHarmonics customstep", e);
             }

@@ -627,7 +627,7 @@ namespace CustomSteps
 
             catch (STFException e)
             {
-                UserMsg.Tell("Error performing Deskew", UserMsg.EMsgType.ERROR);
+                UserMsg.Tell("Error performing Deskew", UserMsg.EMsgType.Error);
                 throw new STFException("Error performing Deskew customstep", e);
             }
         }

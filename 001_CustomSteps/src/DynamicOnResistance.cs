@@ -48,21 +48,21 @@ namespace CustomSteps
                 // 9999 is the sentinel returned when no value could be computed; it is reported as
                 // "N/A" instead of a number.
                 if (onMax != 9999)
-                    ReportAPI.AddAttributeResult("Maximum Rds", AttributeResult.AttributeResultTable.ResultTable, onMax, "\u2126");
+                    ReportAPI.AddAttributeResult("Maximum Rds", AttributeResult.AttributeResultTable.Primary, onMax, "\u2126");
                 else
-                    ReportAPI.AddAttributeResult("Maximum Rds", AttributeResult.AttributeResultTable.ResultTable, "N/A");
+                    ReportAPI.AddAttributeResult("Maximum Rds", AttributeResult.AttributeResultTable.Primary, "N/A");
 
                 double onMin = (offStateResults[2] as MWNumericArray).ToScalarDouble();
                 if (onMin != 9999)
-                    ReportAPI.AddAttributeResult("Minimum Rds", AttributeResult.AttributeResultTable.ResultTable, onMin, "\u2126");
+                    ReportAPI.AddAttributeResult("Minimum Rds", AttributeResult.AttributeResultTable.Primary, onMin, "\u2126");
                 else
-                    ReportAPI.AddAttributeResult("Minimum Rds", AttributeResult.AttributeResultTable.ResultTable, "N/A"); ;
+                    ReportAPI.AddAttributeResult("Minimum Rds", AttributeResult.AttributeResultTable.Primary, "N/A"); ;
 
                 double onAvg = (offStateResults[3] as MWNumericArray).ToScalarDouble();
                 if (onAvg != 9999)
-                    ReportAPI.AddAttributeResult("Average Rds", AttributeResult.AttributeResultTable.ResultTable, onAvg, "\u2126");
+                    ReportAPI.AddAttributeResult("Average Rds", AttributeResult.AttributeResultTable.Primary, onAvg, "\u2126");
                 else
-                    ReportAPI.AddAttributeResult("Average Rds", AttributeResult.AttributeResultTable.ResultTable, "N/A");
+                    ReportAPI.AddAttributeResult("Average Rds", AttributeResult.AttributeResultTable.Primary, "N/A");
 
 
                 Array ResistanceWaveform = (offStateResults[0] as MWNumericArray).ToArray(MWArrayComponent.Real);
@@ -120,7 +120,7 @@ namespace CustomSteps
             }
             catch (STFException ex)
             {
-                UserMsg.Tell("Error performing DynamicOnResistance.cs", UserMsg.EMsgType.Fatal);
+                UserMsg.Tell("Error performing DynamicOnResistance.cs", UserMsg.EMsgType.Error);
                 // Only STFException is caught and rewrapped; other exceptions, such as from the
                 // MATLAB runtime, propagate unchanged.
                 throw new STFException("Error performing DynamicOnResistance customstep", ex);

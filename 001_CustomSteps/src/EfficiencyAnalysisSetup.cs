@@ -300,7 +300,7 @@ namespace CustomSteps
                                 UserMsg.Tell("No signal on " + strVolt + " detected or signal amplitude is too low. Measured VMAX = " + dVMax.ToString() + "V.\n" +
                                              "Verify the test configuration including the voltage channel and the probe attenuation.\n" +
                                              "Also verify that the power supply is turned on.",
-                                              "Incorrect Signal Detected", UserMsg.EMsgType.OK);
+                                              "Incorrect Signal Detected", UserMsg.EMsgType.Warning);
                                 // CancelTests stops the rest of the run, and returning true keeps
                                 // this step from being logged as a failure.
                                 CancelTests();
@@ -315,7 +315,7 @@ namespace CustomSteps
                             UserMsg.Tell("No signal on " + strVolt + " detected or signal amplitude is too low. Measured VMAX = " + dVMax.ToString() + "V.\n" +
                                          "Verify the test configuration including the voltage channel and the probe attenuation.\n" +
                                          "Also verify that the power supply is turned on.",
-                                          "Incorrect Signal Detected", UserMsg.EMsgType.OK);
+                                          "Incorrect Signal Detected", UserMsg.EMsgType.Warning);
                             CancelTests();
                             fPass = true;
                             return fPass;
@@ -329,7 +329,7 @@ namespace CustomSteps
                             UserMsg.Tell("No signal on " + strCurr + " detected or signal amplitude is too low. Measured IMAX = " + dIMax.ToString() + "A.\n" +
                                          "Verify the test configuration including the current channel and the probe attenuation.\n" +
                                          "Also verify that the power supply is turned on.",
-                                          "Incorrect Signal Detected", UserMsg.EMsgType.OK);
+                                          "Incorrect Signal Detected", UserMsg.EMsgType.Warning);
                             CancelTests();
                             fPass = true;
                             return fPass;
@@ -385,7 +385,7 @@ namespace CustomSteps
                           // The result of OK_Cancel is ignored; the step continues either way.
                           UserMsg.Tell("Minimum memory depth required for this measurement is " + reqPnts +
                                        ".The memory depth has been set to its maximum (" + actlRecLen + " pts). This may affect the quality of the test results.", "Insufficient Memory Depth",
-                                        UserMsg.EMsgType.OK_Cancel);
+                                        UserMsg.EMsgType.Warning);
                         }
                       
                         /* Turn on the channel display */
@@ -408,7 +408,7 @@ namespace CustomSteps
             }
             catch (STFException exp)
             {
-                UserMsg.Tell("Error performing PowerDeviceSetup.cs", UserMsg.EMsgType.ERROR);
+                UserMsg.Tell("Error performing PowerDeviceSetup.cs", UserMsg.EMsgType.Error);
                 throw new STFException("Error performing PowerDeviceSetup customstep", exp);
             }
         }

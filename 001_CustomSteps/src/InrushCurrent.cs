@@ -25,7 +25,7 @@ namespace CustomSteps
             {
                 // With no current there is nothing to analyse, so the run is cancelled but the
                 // step still returns true.
-                UserMsg.Tell("No input current signal to analyse.", "Incorrect Signal Detected", UserMsg.EMsgType.STF_MESSAGE_Error);
+                UserMsg.Tell("No input current signal to analyse.", "Incorrect Signal Detected", UserMsg.EMsgType.Error);
                 CancelTests();
                 return true;
             }
@@ -43,9 +43,9 @@ namespace CustomSteps
             double dAvgPower = (results[4] as MWNumericArray).ToScalarDouble();
 
             // Add attribute to report
-            ReportAPI.AddAttributeResult("Peak Current", AttributeResult.AttributeResultTable.STF_TABLE_ATTRIBUTE_RESULT, dPeakCurrent, "A", dPeakTime.ToString(), dPeakTime.ToString(), "Current");
-            ReportAPI.AddAttributeResult("Total Energy", AttributeResult.AttributeResultTable.STF_TABLE_ATTRIBUTE_RESULT, dTotalEnergy, "J");
-            ReportAPI.AddAttributeResult("Average Power", AttributeResult.AttributeResultTable.STF_TABLE_ATTRIBUTE_RESULT, dAvgPower, "W");
+            ReportAPI.AddAttributeResult("Peak Current", AttributeResult.AttributeResultTable.Primary, dPeakCurrent, "A", dPeakTime.ToString(), dPeakTime.ToString(), "Current");
+            ReportAPI.AddAttributeResult("Total Energy", AttributeResult.AttributeResultTable.Primary, dTotalEnergy, "J");
+            ReportAPI.AddAttributeResult("Average Power", AttributeResult.AttributeResultTable.Primary, dAvgPower, "W");
 
             // Output 4 read as a full real array, downsampled for the graph.
             Array accInstPower = (results[4] as MWNumericArray).ToArray(MWArrayComponent.Real) as Array;

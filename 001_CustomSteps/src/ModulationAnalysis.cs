@@ -260,7 +260,7 @@ namespace CustomSteps
 			{
 				// Only STFException is caught; it is shown to the user and then rethrown wrapped,
 				// so the sequence still sees a failure.
-				UserMsg.Tell("Error performing ModulationAnalysis.cs", UserMsg.EMsgType.Exception);
+				UserMsg.Tell("Error performing ModulationAnalysis.cs", UserMsg.EMsgType.Error);
 				throw new STFException( "Error performing ModulationAnalysis customstep", ex);
 			}
 		}

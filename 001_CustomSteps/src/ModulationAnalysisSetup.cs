@@ -93,7 +93,7 @@ namespace CustomSteps
                         // the operator causes is what gets captured.
                         DeviceAPI.SendCommandToDevice(":SINGLE");
                         
-                        UserMsg.Tell("Please change load current.", "Test Instruction", (UserMsg.EMsgType)UserMsg.EMsgType.Information);
+                        UserMsg.Tell("Please change load current.", "Test Instruction", (UserMsg.EMsgType)UserMsg.EMsgType.Info);
 
                         double VMax = System.Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:VAMP? " + VoltageChan));
                         // The minimum accepted amplitude depends on the probe. Above 100x
@@ -147,7 +147,7 @@ namespace CustomSteps
                         
                         // The operator powers the supply on while the single acquisition waits for
                         // the trigger.
-                        UserMsg.Tell("Please power on the power supply.", "Test Instruction", (UserMsg.EMsgType)UserMsg.EMsgType.Information);
+                        UserMsg.Tell("Please power on the power supply.", "Test Instruction", (UserMsg.EMsgType)UserMsg.EMsgType.Info);
 
                         double VMax = System.Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:VAMP? " + VoltageChan));
                         if (VoltProbeAtt > 100)
@@ -259,7 +259,7 @@ namespace CustomSteps
 
                     DeviceAPI.SendCommandToDevice(":RUN");
                     
-                    UserMsg.Tell("Please change load current.", "Test Instruction", (UserMsg.EMsgType)UserMsg.EMsgType.Information);
+                    UserMsg.Tell("Please change load current.", "Test Instruction", (UserMsg.EMsgType)UserMsg.EMsgType.Info);
 
                     double VMax = System.Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:VAMP? " + VoltageChan));
                     if (VoltProbeAtt > 100)
@@ -304,7 +304,7 @@ namespace CustomSteps
 
                     DeviceAPI.SendCommandToDevice(":RUN");
                     
-                    UserMsg.Tell("Please power on the power supply.", "Test Instruction", (UserMsg.EMsgType)UserMsg.EMsgType.Information);
+                    UserMsg.Tell("Please power on the power supply.", "Test Instruction", (UserMsg.EMsgType)UserMsg.EMsgType.Info);
 
                     double VMax = System.Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:VAMP? " + VoltageChan));
                     if (VoltProbeAtt > 100)

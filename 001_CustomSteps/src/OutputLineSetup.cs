@@ -193,7 +193,7 @@ namespace CustomSteps
 			}
 			catch (STFException ex)
 			{
-				UserMsg.Tell("Error performing OutputLineSetup.cs", UserMsg.EMsgType.Exception);
+				UserMsg.Tell("Error performing OutputLineSetup.cs", UserMsg.EMsgType.Error);
 				throw new STFException( "Error performing OutputLineSetup customstep", ex);
 			}
 		}

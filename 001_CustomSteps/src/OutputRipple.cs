@@ -72,17 +72,17 @@ namespace CustomSteps
                                     hp_Expr);
 
                 double pk_pk = (results[0] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
-                base.ReportAPI.AddAttributeResult("Peak-to-peak Ripple", AttributeResult.AttributeResultTable.FinalResult, pk_pk, "V");
+                base.ReportAPI.AddAttributeResult("Peak-to-peak Ripple", AttributeResult.AttributeResultTable.Primary, pk_pk, "V");
                 double vmax = (results[4] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
                 // Elements 6 and 7 hold the positions of the maximum and minimum; each is passed
                 // in both position fields of the result row.
                 double vmax_x = (results[6] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
-                base.ReportAPI.AddAttributeResult("VMax", AttributeResult.AttributeResultTable.FinalResult, vmax, "V", vmax_x.ToString(),vmax_x.ToString(), "VOut");
+                base.ReportAPI.AddAttributeResult("VMax", AttributeResult.AttributeResultTable.Primary, vmax, "V", vmax_x.ToString(),vmax_x.ToString(), "VOut");
                 double vmin = (results[5] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
                 double vmin_x = (results[7] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
-                base.ReportAPI.AddAttributeResult("VMin", AttributeResult.AttributeResultTable.FinalResult, vmin, "V", vmin_x.ToString(), vmin_x.ToString(), "VOut");
+                base.ReportAPI.AddAttributeResult("VMin", AttributeResult.AttributeResultTable.Primary, vmin, "V", vmin_x.ToString(), vmin_x.ToString(), "VOut");
                 double fft_result = (results[8] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
-                base.ReportAPI.AddAttributeResult("Frequency", AttributeResult.AttributeResultTable.FinalResult, fft_result, "Hz");
+                base.ReportAPI.AddAttributeResult("Frequency", AttributeResult.AttributeResultTable.Primary, fft_result, "Hz");
 
                 // Results 2 and 3 are the FFT magnitude and frequency arrays, read below as
                 // columns with (k, 0).

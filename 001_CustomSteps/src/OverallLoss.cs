@@ -100,18 +100,18 @@ namespace CustomSteps
 
                 /* Customer Edit End */
 
-                ReportAPI.AddAttributeResult("Vin RMS", AttributeResultTable.Results, dVRMS, "V");
-                ReportAPI.AddAttributeResult("Vin Max", AttributeResultTable.Results, dVMax, "V");
-                ReportAPI.AddAttributeResult("Vin Min", AttributeResultTable.Results, dVMin, "V");
-                ReportAPI.AddAttributeResult("Vin Vpp", AttributeResultTable.Results, dVpp, "V");
-                ReportAPI.AddAttributeResult("Iin RMS", AttributeResultTable.Results, dIRMS, "A");
-                ReportAPI.AddAttributeResult("Iin Max", AttributeResultTable.Results, dIMax, "A");
-                ReportAPI.AddAttributeResult("Iin Min", AttributeResultTable.Results, dIMin, "A");
-                ReportAPI.AddAttributeResult("Iin Vpp", AttributeResultTable.Results, dIpp, "A");
-                ReportAPI.AddAttributeResult("Real Power (Input)", AttributeResultTable.Results, dRPow, "W");
-                ReportAPI.AddAttributeResult("Apparent Power (Input)", AttributeResultTable.Results, dAPow, "VA");
-                ReportAPI.AddAttributeResult("Reactive Power (Input)", AttributeResultTable.Results, dQPow, "VAR");
-                ReportAPI.AddAttributeResult("Power Factor (Input)", AttributeResultTable.Results, Convert.ToString(dPF));
+                ReportAPI.AddAttributeResult("Vin RMS", AttributeResultTable.Primary, dVRMS, "V");
+                ReportAPI.AddAttributeResult("Vin Max", AttributeResultTable.Primary, dVMax, "V");
+                ReportAPI.AddAttributeResult("Vin Min", AttributeResultTable.Primary, dVMin, "V");
+                ReportAPI.AddAttributeResult("Vin Vpp", AttributeResultTable.Primary, dVpp, "V");
+                ReportAPI.AddAttributeResult("Iin RMS", AttributeResultTable.Primary, dIRMS, "A");
+                ReportAPI.AddAttributeResult("Iin Max", AttributeResultTable.Primary, dIMax, "A");
+                ReportAPI.AddAttributeResult("Iin Min", AttributeResultTable.Primary, dIMin, "A");
+                ReportAPI.AddAttributeResult("Iin Vpp", AttributeResultTable.Primary, dIpp, "A");
+                ReportAPI.AddAttributeResult("Real Power (Input)", AttributeResultTable.Primary, dRPow, "W");
+                ReportAPI.AddAttributeResult("Apparent Power (Input)", AttributeResultTable.Primary, dAPow, "VA");
+                ReportAPI.AddAttributeResult("Reactive Power (Input)", AttributeResultTable.Primary, dQPow, "VAR");
+                ReportAPI.AddAttributeResult("Power Factor (Input)", AttributeResultTable.Primary, Convert.ToString(dPF));
 
                 // The full-length power waveforms are kept in tmpReal and tmpApparent for the axis
                 // limits. Only the downsampled copies are plotted.
@@ -174,17 +174,17 @@ namespace CustomSteps
                     outPhase = Math.Round(outPhase, 3);
                     outCos = Math.Round(outCos, 3);
 
-                    ReportAPI.AddAttributeResult("Vin Freq", AttributeResultTable.Results, outFreqVin, "Hz");
-                    ReportAPI.AddAttributeResult("Iin Freq", AttributeResultTable.Results, outFreqIin, "Hz");
-                    ReportAPI.AddAttributeResult("Input Phase (Voltage-Current)", AttributeResultTable.Results, outPhase, "Degrees");
-                    ReportAPI.AddAttributeResult("Input Cos Phi", AttributeResultTable.Results, Convert.ToString(outCos));
+                    ReportAPI.AddAttributeResult("Vin Freq", AttributeResultTable.Primary, outFreqVin, "Hz");
+                    ReportAPI.AddAttributeResult("Iin Freq", AttributeResultTable.Primary, outFreqIin, "Hz");
+                    ReportAPI.AddAttributeResult("Input Phase (Voltage-Current)", AttributeResultTable.Primary, outPhase, "Degrees");
+                    ReportAPI.AddAttributeResult("Input Cos Phi", AttributeResultTable.Primary, Convert.ToString(outCos));
                 }
                 else
                 {
-                    ReportAPI.AddAttributeResult("Vin Freq", AttributeResultTable.Results, "N/A");
-                    ReportAPI.AddAttributeResult("Iin Freq", AttributeResultTable.Results, "N/A");
-                    ReportAPI.AddAttributeResult("Input Phase (Voltage-Current)", AttributeResultTable.Results, "N/A");
-                    ReportAPI.AddAttributeResult("Input Cos Phi", AttributeResultTable.Results, "N/A");
+                    ReportAPI.AddAttributeResult("Vin Freq", AttributeResultTable.Primary, "N/A");
+                    ReportAPI.AddAttributeResult("Iin Freq", AttributeResultTable.Primary, "N/A");
+                    ReportAPI.AddAttributeResult("Input Phase (Voltage-Current)", AttributeResultTable.Primary, "N/A");
+                    ReportAPI.AddAttributeResult("Input Cos Phi", AttributeResultTable.Primary, "N/A");
                 }
                 /* Customer Addition End: Input Freq/Phase Measurement */
 
@@ -209,18 +209,18 @@ namespace CustomSteps
 
                 // These row names mirror the input names with "out" in place of "in", so the two
                 // tables can be compared row by row.
-                ReportAPI.AddAttributeResult("Vout RMS", AttributeResultTable.Results2, ddVRMS, "V");
-                ReportAPI.AddAttributeResult("Vout Max", AttributeResultTable.Results2, ddVMax, "V");
-                ReportAPI.AddAttributeResult("Vout Min", AttributeResultTable.Results2, ddVMin, "V");
-                ReportAPI.AddAttributeResult("Vout Vpp", AttributeResultTable.Results2, ddVpp, "V");
-                ReportAPI.AddAttributeResult("Iout RMS", AttributeResultTable.Results2, ddIRMS, "A");
-                ReportAPI.AddAttributeResult("Iout Max", AttributeResultTable.Results2, ddIMax, "A");
-                ReportAPI.AddAttributeResult("Iout Min", AttributeResultTable.Results2, ddIMin, "A");
-                ReportAPI.AddAttributeResult("Iout Vpp", AttributeResultTable.Results2, ddIpp, "A");
-                ReportAPI.AddAttributeResult("Real Power (Output)", AttributeResultTable.Results2, ddRPow, "W");
-                ReportAPI.AddAttributeResult("Apparent Power (Output)", AttributeResultTable.Results2, ddAPow, "VA");
-                ReportAPI.AddAttributeResult("Reactive Power (Output)", AttributeResultTable.Results2, ddQPow, "VAR");
-                ReportAPI.AddAttributeResult("Power Factor (Output)", AttributeResultTable.Results2, Convert.ToString(ddPF));
+                ReportAPI.AddAttributeResult("Vout RMS", AttributeResultTable.Secondary, ddVRMS, "V");
+                ReportAPI.AddAttributeResult("Vout Max", AttributeResultTable.Secondary, ddVMax, "V");
+                ReportAPI.AddAttributeResult("Vout Min", AttributeResultTable.Secondary, ddVMin, "V");
+                ReportAPI.AddAttributeResult("Vout Vpp", AttributeResultTable.Secondary, ddVpp, "V");
+                ReportAPI.AddAttributeResult("Iout RMS", AttributeResultTable.Secondary, ddIRMS, "A");
+                ReportAPI.AddAttributeResult("Iout Max", AttributeResultTable.Secondary, ddIMax, "A");
+                ReportAPI.AddAttributeResult("Iout Min", AttributeResultTable.Secondary, ddIMin, "A");
+                ReportAPI.AddAttributeResult("Iout Vpp", AttributeResultTable.Secondary, ddIpp, "A");
+                ReportAPI.AddAttributeResult("Real Power (Output)", AttributeResultTable.Secondary, ddRPow, "W");
+                ReportAPI.AddAttributeResult("Apparent Power (Output)", AttributeResultTable.Secondary, ddAPow, "VA");
+                ReportAPI.AddAttributeResult("Reactive Power (Output)", AttributeResultTable.Secondary, ddQPow, "VAR");
+                ReportAPI.AddAttributeResult("Power Factor (Output)", AttributeResultTable.Secondary, Convert.ToString(ddPF));
 
                 // Same handling as the input side: the full arrays set the axis limits and the
                 // downsampled ones are drawn.
@@ -270,17 +270,17 @@ namespace CustomSteps
                     outPhase2 = Math.Round(outPhase2, 3);
                     outCos2 = Math.Round(outCos2, 3);
 
-                    ReportAPI.AddAttributeResult("Vout Freq", AttributeResultTable.Results2, outFreqVOut, "Hz");
-                    ReportAPI.AddAttributeResult("Iout Freq", AttributeResultTable.Results2, outFreqIOut, "Hz");
-                    ReportAPI.AddAttributeResult("Output Phase (Voltage-Current)", AttributeResultTable.Results2, outPhase2, "Degrees");
-                    ReportAPI.AddAttributeResult("Output Cos Phi", AttributeResultTable.Results2, Convert.ToString(outCos2));
+                    ReportAPI.AddAttributeResult("Vout Freq", AttributeResultTable.Secondary, outFreqVOut, "Hz");
+                    ReportAPI.AddAttributeResult("Iout Freq", AttributeResultTable.Secondary, outFreqIOut, "Hz");
+                    ReportAPI.AddAttributeResult("Output Phase (Voltage-Current)", AttributeResultTable.Secondary, outPhase2, "Degrees");
+                    ReportAPI.AddAttributeResult("Output Cos Phi", AttributeResultTable.Secondary, Convert.ToString(outCos2));
                 }
                 else
                 {
-                    ReportAPI.AddAttributeResult("Vout Freq", AttributeResultTable.Results2, "N/A");
-                    ReportAPI.AddAttributeResult("Iout Freq", AttributeResultTable.Results2, "N/A");
-                    ReportAPI.AddAttributeResult("Output Phase (Voltage-Current)", AttributeResultTable.Results2, "N/A");
-                    ReportAPI.AddAttributeResult("Output Cos Phi", AttributeResultTable.Results2, "N/A");
+                    ReportAPI.AddAttributeResult("Vout Freq", AttributeResultTable.Secondary, "N/A");
+                    ReportAPI.AddAttributeResult("Iout Freq", AttributeResultTable.Secondary, "N/A");
+                    ReportAPI.AddAttributeResult("Output Phase (Voltage-Current)", AttributeResultTable.Secondary, "N/A");
+                    ReportAPI.AddAttributeResult("Output Cos Phi", AttributeResultTable.Secondary, "N/A");
                 }
                 /* Customer Addition End: Output Freq/Phase Measurement */
 
@@ -303,7 +303,7 @@ namespace CustomSteps
 
                 // Efficiency is written as a three-place string to Results2, next to the output
                 // figures.
-                ReportAPI.AddAttributeResult("Overall System Efficiency", AttributeResultTable.Results2, Convert.ToString(p_loss));
+                ReportAPI.AddAttributeResult("Overall System Efficiency", AttributeResultTable.Secondary, Convert.ToString(p_loss));
                 /* Customer Addition End: Power Loss Calculation */
 
                 return true;

@@ -242,7 +242,7 @@ namespace CustomSteps
             }
             catch (STFException ex)
             {
-                UserMsg.Tell("Error performing PowerDeviceSetup.cs", UserMsg.EMsgType.Fatal);
+                UserMsg.Tell("Error performing PowerDeviceSetup.cs", UserMsg.EMsgType.Error);
                 throw new STFException("Error performing PowerDeviceSetup customstep", ex);
             }
             return true;

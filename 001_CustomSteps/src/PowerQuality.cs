@@ -49,14 +49,14 @@ namespace CustomSteps
                 dVCrest = Math.Round(dVCrest, 3);
                 dICrest = Math.Round(dICrest, 3);
 
-                ReportAPI.AddAttributeResult("VRMS", AttributeResultTable.Results, dVRMS, "V");
-                ReportAPI.AddAttributeResult("IRMS", AttributeResultTable.Results, dIRMS, "A");
-                ReportAPI.AddAttributeResult("Real Power", AttributeResultTable.Results, dRPow, "W");
-                ReportAPI.AddAttributeResult("Apparent Power", AttributeResultTable.Results, dAPow, "VA");
-                ReportAPI.AddAttributeResult("Reactive Power", AttributeResultTable.Results, dQPow, "VAR");
-                ReportAPI.AddAttributeResult("Power Factor", AttributeResultTable.Results, Convert.ToString(dPF));
-                ReportAPI.AddAttributeResult("V Crest Factor", AttributeResultTable.Results, Convert.ToString(dVCrest));
-                ReportAPI.AddAttributeResult("I Crest Factor", AttributeResultTable.Results, Convert.ToString(dICrest));
+                ReportAPI.AddAttributeResult("VRMS", AttributeResultTable.Primary, dVRMS, "V");
+                ReportAPI.AddAttributeResult("IRMS", AttributeResultTable.Primary, dIRMS, "A");
+                ReportAPI.AddAttributeResult("Real Power", AttributeResultTable.Primary, dRPow, "W");
+                ReportAPI.AddAttributeResult("Apparent Power", AttributeResultTable.Primary, dAPow, "VA");
+                ReportAPI.AddAttributeResult("Reactive Power", AttributeResultTable.Primary, dQPow, "VAR");
+                ReportAPI.AddAttributeResult("Power Factor", AttributeResultTable.Primary, Convert.ToString(dPF));
+                ReportAPI.AddAttributeResult("V Crest Factor", AttributeResultTable.Primary, Convert.ToString(dVCrest));
+                ReportAPI.AddAttributeResult("I Crest Factor", AttributeResultTable.Primary, Convert.ToString(dICrest));
 
                 // Power factor and real power are also published as sequence variables, so later
                 // steps can read them by these names.

@@ -86,7 +86,7 @@ namespace CustomSteps
                 ReportAPI.AddWaveformResult("Voltage", Waveform.m_strVoltChan, Waveform.m_arVoltWaveform, XOffset, XReference, 0, XScale, voltage_YOffSet, voltage_ymax, voltage_YScale, 0, "V", 10000);
                 ReportAPI.AddWaveformResult("Current", Waveform.m_strCurrentChan, Waveform.m_arCurrWaveform, XOffset, XReference, 0, XScale, current_YOffSet, current_ymax, current_YScale, 0, "A", 10000);
                 double totalPoint = Convert.ToDouble(((MathWorks.MATLAB.NET.Arrays.MWNumericArray)result[0]).ToScalarDouble());
-                ReportAPI.AddAttributeResult("Total violations", AttributeResult.AttributeResultTable.Measured, totalPoint, "Points");
+                ReportAPI.AddAttributeResult("Total violations", AttributeResult.AttributeResultTable.Primary, totalPoint, "Points");
 
                 Array errorLogX = (Array)((MathWorks.MATLAB.NET.Arrays.MWNumericArray)result[1]).ToArray(MathWorks.MATLAB.NET.Arrays.MWArrayComponent.Real); //ErrorLogX
                 Array errorLogY = (Array)((MathWorks.MATLAB.NET.Arrays.MWNumericArray)result[2]).ToArray(MathWorks.MATLAB.NET.Arrays.MWArrayComponent.Real); //ErrorLogY
@@ -154,7 +154,7 @@ namespace CustomSteps
             }
             catch (STFException ex)
             {
-                UserMsg.Tell("Error performing SOA.cs", UserMsg.EMsgType.Exception);
+                UserMsg.Tell("Error performing SOA.cs", UserMsg.EMsgType.Error);
                 throw new STFException("Error performing SOA customstep", ex);
             }
 

@@ -91,7 +91,7 @@ namespace CustomSteps
           double pass_y = (soaResult[7] as MWNumericArray).ToScalarDouble();
           double pass_x = (soaResult[6] as MWNumericArray).ToScalarDouble();
           double r_width = (soaResult[0] as MWNumericArray).ToScalarDouble();
-          ReportAPI.AddAttributeResult("Total violations",AttributeResult.AttributeResultTable.Summary
+          ReportAPI.AddAttributeResult("Total violations",AttributeResult.AttributeResultTable.Primary
     , r_width, "Points");
 
           Array r_status = (soaResult[3] as MWNumericArray).ToArray(MWArrayComponent.Real);
@@ -158,7 +158,7 @@ namespace CustomSteps
       }
       catch (STFException exp)
       {
-        UserMsg.Tell("Error performing SOA.cs", UserMsg.EMsgType.ERROR);
+        UserMsg.Tell("Error performing SOA.cs", UserMsg.EMsgType.Error);
         throw new STFException("Error performing SOA customstep", exp);
       }
     }

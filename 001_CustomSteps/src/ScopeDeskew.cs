@@ -165,7 +165,7 @@ namespace CustomSteps
             if (userChoice == DialogResult.Yes)
             {
                 DataAPI.SetVar("Deskew", "Done");
-                UserMsg.Tell("Deskew values loaded successfully!\n" + strSkewFactor, "Information", UserMsg.EMsgType.STF_MESSAGE_Normal);
+                UserMsg.Tell("Deskew values loaded successfully!\n" + strSkewFactor, "Information", UserMsg.EMsgType.Info);
                 UserInterfaceAPI.ChangeDisplayStatus("Resume test...", "");
                 return true;
             }
@@ -191,7 +191,7 @@ namespace CustomSteps
                 }
                 else
                 {
-                    UserMsg.Tell("Please perform channel deskew manually. When you have completed channel deskew, please click \"OK\".\n The software will proceed to save the deskew values.", "User Instruction", UserMsg.EMsgType.STF_MESSAGE_Normal);
+                    UserMsg.Tell("Please perform channel deskew manually. When you have completed channel deskew, please click \"OK\".\n The software will proceed to save the deskew values.", "User Instruction", UserMsg.EMsgType.Info);
                     string strDeviceSeries = Keysight.STF.Type.DeviceSeries.ToString(DeviceAPI.GetDeviceModelSeries());
 
                     DeviceAPI.SendCommandToDevice(":DIG");
@@ -223,8 +223,8 @@ namespace CustomSteps
                     CloseHandle(hWnd);
 
                     // Report to ResultViewer
-                    ReportAPI.AddAttributeResult("tests.xml#Deskew", strVoltChan + " skew: ", AttributeResult.AttributeResultTable.STF_TABLE_ATTRIBUTE_RESULT, dVoltChanSkew, "s");
-                    ReportAPI.AddAttributeResult("tests.xml#Deskew", strCurrChan + " skew: ", AttributeResult.AttributeResultTable.STF_TABLE_ATTRIBUTE_RESULT, dCurrChanSkew, "s");
+                    ReportAPI.AddAttributeResult("tests.xml#Deskew", strVoltChan + " skew: ", AttributeResult.AttributeResultTable.Primary, dVoltChanSkew, "s");
+                    ReportAPI.AddAttributeResult("tests.xml#Deskew", strCurrChan + " skew: ", AttributeResult.AttributeResultTable.Primary, dCurrChanSkew, "s");
                     TestAPI.AddTestTagToSuccess("tests.xml#Deskew");
                     ReportAPI.AddWaveformImage("tests.xml#Deskew", "Channel Deskew", image, true);
                 }
@@ -232,7 +232,7 @@ namespace CustomSteps
                 {
                     // Without both captured waveforms no plot can be made, so the deskew is
                     // reported as not complete.
-                    ReportAPI.AddAttributeResult("tests.xml#Deskew", "Channel deskew ", AttributeResult.AttributeResultTable.STF_TABLE_ATTRIBUTE_RESULT, "Not complete");
+                    ReportAPI.AddAttributeResult("tests.xml#Deskew", "Channel deskew ", AttributeResult.AttributeResultTable.Primary, "Not complete");
                     return true;
                 }
             }

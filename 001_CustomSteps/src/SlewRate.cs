@@ -98,29 +98,29 @@ namespace CustomSteps
                 {
                     // The unit is built from three parts: the V/ or A/ base, the prefix returned
                     // by SR, and "s". For example "V/" + "u" + "s" gives "V/us".
-                    ReportAPI.AddAttributeResult("Maximum Rising Slew Rate", AttributeResult.AttributeResultTable.FinalResult, maxRisingSlewRate, slewrateUnit + RisingSlewRateUnit + "s");
-                    ReportAPI.AddAttributeResult("Minimum Rising Slew Rate", AttributeResult.AttributeResultTable.FinalResult, minRisingSlewRate, slewrateUnit + minRisingSRUnit + "s");
-                    ReportAPI.AddAttributeResult("Average Rising Slew Rate", AttributeResult.AttributeResultTable.FinalResult, avgRisingSlewRate, slewrateUnit + avgRisingSRUnit + "s");
+                    ReportAPI.AddAttributeResult("Maximum Rising Slew Rate", AttributeResult.AttributeResultTable.Primary, maxRisingSlewRate, slewrateUnit + RisingSlewRateUnit + "s");
+                    ReportAPI.AddAttributeResult("Minimum Rising Slew Rate", AttributeResult.AttributeResultTable.Primary, minRisingSlewRate, slewrateUnit + minRisingSRUnit + "s");
+                    ReportAPI.AddAttributeResult("Average Rising Slew Rate", AttributeResult.AttributeResultTable.Primary, avgRisingSlewRate, slewrateUnit + avgRisingSRUnit + "s");
                 }
                 else
                 {
-                    ReportAPI.AddAttributeResult("Maximum Rising Slew Rate", AttributeResult.AttributeResultTable.FinalResult, "N/A");
-                    ReportAPI.AddAttributeResult("Minimum Rising Slew Rate", AttributeResult.AttributeResultTable.FinalResult, "N/A");
-                    ReportAPI.AddAttributeResult("Average Rising Slew Rate", AttributeResult.AttributeResultTable.FinalResult, "N/A");                    
+                    ReportAPI.AddAttributeResult("Maximum Rising Slew Rate", AttributeResult.AttributeResultTable.Primary, "N/A");
+                    ReportAPI.AddAttributeResult("Minimum Rising Slew Rate", AttributeResult.AttributeResultTable.Primary, "N/A");
+                    ReportAPI.AddAttributeResult("Average Rising Slew Rate", AttributeResult.AttributeResultTable.Primary, "N/A");                    
                 }
                 // The falling statistics use the same 9999 check, independently of the rising
                 // ones, so one direction can report numbers while the other reports N/A.
                 if (maxFallingSlewRate != 9999)
                 {
-                    ReportAPI.AddAttributeResult("Maximum Falling Slew Rate", AttributeResult.AttributeResultTable.FinalResult, maxFallingSlewRate, slewrateUnit + FallingSlewRateUnit + "s");
-                    ReportAPI.AddAttributeResult("Minimum Falling Slew Rate", AttributeResult.AttributeResultTable.FinalResult, minFallingSlewRate, slewrateUnit + minFallingSRUnit + "s");
-                    ReportAPI.AddAttributeResult("Average Falling Slew Rate", AttributeResult.AttributeResultTable.FinalResult, avgFallingSlewRate, slewrateUnit + avgFallingSRUnit + "s");
+                    ReportAPI.AddAttributeResult("Maximum Falling Slew Rate", AttributeResult.AttributeResultTable.Primary, maxFallingSlewRate, slewrateUnit + FallingSlewRateUnit + "s");
+                    ReportAPI.AddAttributeResult("Minimum Falling Slew Rate", AttributeResult.AttributeResultTable.Primary, minFallingSlewRate, slewrateUnit + minFallingSRUnit + "s");
+                    ReportAPI.AddAttributeResult("Average Falling Slew Rate", AttributeResult.AttributeResultTable.Primary, avgFallingSlewRate, slewrateUnit + avgFallingSRUnit + "s");
                 }
                 else
                 {
-                    ReportAPI.AddAttributeResult("Maximum Falling Slew Rate", AttributeResult.AttributeResultTable.FinalResult, "N/A");
-                    ReportAPI.AddAttributeResult("Minimum Falling Slew Rate", AttributeResult.AttributeResultTable.FinalResult, "N/A");
-                    ReportAPI.AddAttributeResult("Average Falling Slew Rate", AttributeResult.AttributeResultTable.FinalResult, "N/A");                    
+                    ReportAPI.AddAttributeResult("Maximum Falling Slew Rate", AttributeResult.AttributeResultTable.Primary, "N/A");
+                    ReportAPI.AddAttributeResult("Minimum Falling Slew Rate", AttributeResult.AttributeResultTable.Primary, "N/A");
+                    ReportAPI.AddAttributeResult("Average Falling Slew Rate", AttributeResult.AttributeResultTable.Primary, "N/A");                    
                 }
 
                 // Each per-edge array from SR is read as a 1-by-N row, which is why the loops
@@ -142,7 +142,7 @@ namespace CustomSteps
                     {
                         // Each edge gets its own numbered row, starting at 1, with its own unit
                         // prefix, its two level values and the method label.
-                        this.ReportAPI.AddAttributeResult(paramName + "_Rising Slew Rate, Edge #"+ (i+1).ToString(), AttributeResult.AttributeResultTable.FinalResult,
+                        this.ReportAPI.AddAttributeResult(paramName + "_Rising Slew Rate, Edge #"+ (i+1).ToString(), AttributeResult.AttributeResultTable.Primary,
                         Convert.ToDouble(edge.GetValue(0, i)),
                         slewrateUnit + risingEdgeSRUnit.GetValue(0, i) + "s",
                         Convert.ToString(risingEdgeLevel_SR_1.GetValue(0, i)),
@@ -153,7 +153,7 @@ namespace CustomSteps
                 }
                 else
                 {
-                    ReportAPI.AddAttributeResult(paramName + "_Rising Slew Rate", AttributeResult.AttributeResultTable.FinalResult, "N/A");
+                    ReportAPI.AddAttributeResult(paramName + "_Rising Slew Rate", AttributeResult.AttributeResultTable.Primary, "N/A");
                 }
                 // The falling edges repeat the rising-edge logic, using results 1, 4, 5 and 8.
                 if (Convert.ToDouble(fallingEdgeLevel_SR_1.GetValue(0, 0)) != 9999)
@@ -161,7 +161,7 @@ namespace CustomSteps
                     Array edge=(results[1] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToArray(MathWorks.MATLAB.NET.Arrays.MWArrayComponent.Real);
                     for (int i=0; i<edge.Length; i++)
                     {
-                        this.ReportAPI.AddAttributeResult(paramName + "_Falling Slew Rate, Edge #" + (i+1).ToString(), AttributeResult.AttributeResultTable.FinalResult, 
+                        this.ReportAPI.AddAttributeResult(paramName + "_Falling Slew Rate, Edge #" + (i+1).ToString(), AttributeResult.AttributeResultTable.Primary, 
                         Convert.ToDouble(edge.GetValue(0, i)), 
                         slewrateUnit + fallingEdgeSRUnit.GetValue(0, i) + "s", 
                         Convert.ToString(fallingEdgeLevel_SR_1.GetValue(0, i)), 
@@ -172,7 +172,7 @@ namespace CustomSteps
                 }   
                 else
                 {
-                    ReportAPI.AddAttributeResult(paramName + "_Falling Slew Rate", AttributeResult.AttributeResultTable.FinalResult, "N/A");
+                    ReportAPI.AddAttributeResult(paramName + "_Falling Slew Rate", AttributeResult.AttributeResultTable.Primary, "N/A");
                 }
                 //Create math waveforms                
                 Array raw_Waveform = (results[6] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToArray(MathWorks.MATLAB.NET.Arrays.MWArrayComponent.Real);

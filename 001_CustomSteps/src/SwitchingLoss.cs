@@ -87,33 +87,33 @@ namespace CustomSteps
                 // reported as N/A together, even though only the maximum is checked.
                 if (MaxSwichPwrL != 9999)
                 {
-                    ReportAPI.AddAttributeResult("Maximum Switching Power Loss", AttributeResult.AttributeResultTable.Main, MaxSwichPwrL, "W");
-                    ReportAPI.AddAttributeResult("Minimum Switching Power Loss", AttributeResult.AttributeResultTable.Main, MinSwichPwrL, "W");
-                    ReportAPI.AddAttributeResult("Average Switching Power Loss", AttributeResult.AttributeResultTable.Main, AvgSwichPwrL, "W");
-                    ReportAPI.AddAttributeResult("Maximum Switching Energy Loss", AttributeResult.AttributeResultTable.Main, MaxSwichEnergyL, "J");
-                    ReportAPI.AddAttributeResult("Minimum Switching Energy Loss", AttributeResult.AttributeResultTable.Main, MinSwichEnergyL, "J");
-                    ReportAPI.AddAttributeResult("Average Switching Energy Loss", AttributeResult.AttributeResultTable.Main, AvgSwichEnergyL, "J");
-                    ReportAPI.AddAttributeResult("Maximum Total Power Loss", AttributeResult.AttributeResultTable.Main, MaxTotalPwrL, "W");
-                    ReportAPI.AddAttributeResult("Minimum Total Power Loss", AttributeResult.AttributeResultTable.Main, MinTotalPwrL, "W");
-                    ReportAPI.AddAttributeResult("Average Total Power Loss", AttributeResult.AttributeResultTable.Main, AvgTotalPwrL, "W");
-                    ReportAPI.AddAttributeResult("Maximum Total Energy Loss", AttributeResult.AttributeResultTable.Main, MaxTotalEnergyL, "J");
-                    ReportAPI.AddAttributeResult("Minimum Total Energy Loss", AttributeResult.AttributeResultTable.Main, MinTotalEnergyL, "J");
-                    ReportAPI.AddAttributeResult("Average Total Energy Loss", AttributeResult.AttributeResultTable.Main, AvgTotalEnergyL, "J");
+                    ReportAPI.AddAttributeResult("Maximum Switching Power Loss", AttributeResult.AttributeResultTable.Primary, MaxSwichPwrL, "W");
+                    ReportAPI.AddAttributeResult("Minimum Switching Power Loss", AttributeResult.AttributeResultTable.Primary, MinSwichPwrL, "W");
+                    ReportAPI.AddAttributeResult("Average Switching Power Loss", AttributeResult.AttributeResultTable.Primary, AvgSwichPwrL, "W");
+                    ReportAPI.AddAttributeResult("Maximum Switching Energy Loss", AttributeResult.AttributeResultTable.Primary, MaxSwichEnergyL, "J");
+                    ReportAPI.AddAttributeResult("Minimum Switching Energy Loss", AttributeResult.AttributeResultTable.Primary, MinSwichEnergyL, "J");
+                    ReportAPI.AddAttributeResult("Average Switching Energy Loss", AttributeResult.AttributeResultTable.Primary, AvgSwichEnergyL, "J");
+                    ReportAPI.AddAttributeResult("Maximum Total Power Loss", AttributeResult.AttributeResultTable.Primary, MaxTotalPwrL, "W");
+                    ReportAPI.AddAttributeResult("Minimum Total Power Loss", AttributeResult.AttributeResultTable.Primary, MinTotalPwrL, "W");
+                    ReportAPI.AddAttributeResult("Average Total Power Loss", AttributeResult.AttributeResultTable.Primary, AvgTotalPwrL, "W");
+                    ReportAPI.AddAttributeResult("Maximum Total Energy Loss", AttributeResult.AttributeResultTable.Primary, MaxTotalEnergyL, "J");
+                    ReportAPI.AddAttributeResult("Minimum Total Energy Loss", AttributeResult.AttributeResultTable.Primary, MinTotalEnergyL, "J");
+                    ReportAPI.AddAttributeResult("Average Total Energy Loss", AttributeResult.AttributeResultTable.Primary, AvgTotalEnergyL, "J");
                 }
                 else
                 {
-                    ReportAPI.AddAttributeResult("Maximum Switching Power Loss", AttributeResult.AttributeResultTable.Main, "N/A");
-                    ReportAPI.AddAttributeResult("Minimum Switching Power Loss", AttributeResult.AttributeResultTable.Main, "N/A");
-                    ReportAPI.AddAttributeResult("Average Switching Power Loss", AttributeResult.AttributeResultTable.Main, "N/A");
-                    ReportAPI.AddAttributeResult("Maximum Switching Energy Loss", AttributeResult.AttributeResultTable.Main, "N/A");
-                    ReportAPI.AddAttributeResult("Minimum Switching Energy Loss", AttributeResult.AttributeResultTable.Main, "N/A");
-                    ReportAPI.AddAttributeResult("Average Switching Energy Loss", AttributeResult.AttributeResultTable.Main, "N/A");
-                    ReportAPI.AddAttributeResult("Maximum Total Power Loss", AttributeResult.AttributeResultTable.Main, "N/A");
-                    ReportAPI.AddAttributeResult("Minimum Total Power Loss", AttributeResult.AttributeResultTable.Main, "N/A");
-                    ReportAPI.AddAttributeResult("Average Total Power Loss", AttributeResult.AttributeResultTable.Main, "N/A");
-                    ReportAPI.AddAttributeResult("Maximum Total Energy Loss", AttributeResult.AttributeResultTable.Main, "N/A");
-                    ReportAPI.AddAttributeResult("Minimum Total Energy Loss", AttributeResult.AttributeResultTable.Main, "N/A");
-                    ReportAPI.AddAttributeResult("Average Total Energy Loss", AttributeResult.AttributeResultTable.Main, "N/A");
+                    ReportAPI.AddAttributeResult("Maximum Switching Power Loss", AttributeResult.AttributeResultTable.Primary, "N/A");
+                    ReportAPI.AddAttributeResult("Minimum Switching Power Loss", AttributeResult.AttributeResultTable.Primary, "N/A");
+                    ReportAPI.AddAttributeResult("Average Switching Power Loss", AttributeResult.AttributeResultTable.Primary, "N/A");
+                    ReportAPI.AddAttributeResult("Maximum Switching Energy Loss", AttributeResult.AttributeResultTable.Primary, "N/A");
+                    ReportAPI.AddAttributeResult("Minimum Switching Energy Loss", AttributeResult.AttributeResultTable.Primary, "N/A");
+                    ReportAPI.AddAttributeResult("Average Switching Energy Loss", AttributeResult.AttributeResultTable.Primary, "N/A");
+                    ReportAPI.AddAttributeResult("Maximum Total Power Loss", AttributeResult.AttributeResultTable.Primary, "N/A");
+                    ReportAPI.AddAttributeResult("Minimum Total Power Loss", AttributeResult.AttributeResultTable.Primary, "N/A");
+                    ReportAPI.AddAttributeResult("Average Total Power Loss", AttributeResult.AttributeResultTable.Primary, "N/A");
+                    ReportAPI.AddAttributeResult("Maximum Total Energy Loss", AttributeResult.AttributeResultTable.Primary, "N/A");
+                    ReportAPI.AddAttributeResult("Minimum Total Energy Loss", AttributeResult.AttributeResultTable.Primary, "N/A");
+                    ReportAPI.AddAttributeResult("Average Total Energy Loss", AttributeResult.AttributeResultTable.Primary, "N/A");
                 };
 
                 System.Array array2 = (ResValue[16] as MWNumericArray).ToArray(MWArrayComponent.Real) as System.Array;
@@ -141,12 +141,12 @@ namespace CustomSteps
                         // array and array4 are read at the same index as array7, so they must hold
                         // at least as many rows as there are edges. GetValue(i, 0) expects a
                         // two-dimensional column array from ToArray.
-                        ReportAPI.AddAttributeResult("Switching Pwr Loss, Edge" + (i + 1).ToString(), AttributeResult.AttributeResultTable.Main, Convert.ToDouble(array7.GetValue(i, 0)), "W", Convert.ToString(array.GetValue(i, 0)), Convert.ToString(array4.GetValue(i, 0)), new String[] { "Voltage", "Current", "Instantaneous Power" });
+                        ReportAPI.AddAttributeResult("Switching Pwr Loss, Edge" + (i + 1).ToString(), AttributeResult.AttributeResultTable.Primary, Convert.ToDouble(array7.GetValue(i, 0)), "W", Convert.ToString(array.GetValue(i, 0)), Convert.ToString(array4.GetValue(i, 0)), new String[] { "Voltage", "Current", "Instantaneous Power" });
                     }
                 }
                 else
                 {
-                    ReportAPI.AddAttributeResult("Switching Pwr Loss", AttributeResult.AttributeResultTable.Main, "N/A");
+                    ReportAPI.AddAttributeResult("Switching Pwr Loss", AttributeResult.AttributeResultTable.Primary, "N/A");
                 }
                 System.Array array8 = (ResValue[3] as MWNumericArray).ToArray(MWArrayComponent.Real) as System.Array;
                 if (Convert.ToDouble(array8.GetValue(0, 0)) != 9999)
@@ -155,12 +155,12 @@ namespace CustomSteps
                     {
                         // Energy rows for each edge reuse the same array and array4 columns as the
                         // power rows, indexed by edge.
-                        ReportAPI.AddAttributeResult("Switching Eng Loss, Edge #" + (i + 1).ToString(), AttributeResult.AttributeResultTable.Main, Convert.ToDouble(array8.GetValue(i, 0)), "J", Convert.ToString(array.GetValue(i, 0)), Convert.ToString(array4.GetValue(i, 0)), new String[] { "Voltage", "Current", "Instantaneous Power" });
+                        ReportAPI.AddAttributeResult("Switching Eng Loss, Edge #" + (i + 1).ToString(), AttributeResult.AttributeResultTable.Primary, Convert.ToDouble(array8.GetValue(i, 0)), "J", Convert.ToString(array.GetValue(i, 0)), Convert.ToString(array4.GetValue(i, 0)), new String[] { "Voltage", "Current", "Instantaneous Power" });
                     }
                 }
                 else
                 {
-                    ReportAPI.AddAttributeResult("Switching Eng Loss", AttributeResult.AttributeResultTable.Main, "N/A");
+                    ReportAPI.AddAttributeResult("Switching Eng Loss", AttributeResult.AttributeResultTable.Primary, "N/A");
                 }
                 System.Array array9 = (ResValue[8] as MWNumericArray).ToArray(MWArrayComponent.Real) as System.Array;
                 if (Convert.ToDouble(array9.GetValue(0, 0)) != 9999)
@@ -169,12 +169,12 @@ namespace CustomSteps
                     {
                         // Rows for each cycle take their extra columns from array5 and array6,
                         // which must match array9 in length.
-                        ReportAPI.AddAttributeResult("Total Pwr Loss, Cycle #" + (i + 1).ToString(), AttributeResult.AttributeResultTable.Main, Convert.ToDouble(array9.GetValue(i, 0)), "W", Convert.ToString(array5.GetValue(i, 0)), Convert.ToString(array6.GetValue(i, 0)), new String[] { "Voltage", "Current", "Instantaneous Power" });
+                        ReportAPI.AddAttributeResult("Total Pwr Loss, Cycle #" + (i + 1).ToString(), AttributeResult.AttributeResultTable.Primary, Convert.ToDouble(array9.GetValue(i, 0)), "W", Convert.ToString(array5.GetValue(i, 0)), Convert.ToString(array6.GetValue(i, 0)), new String[] { "Voltage", "Current", "Instantaneous Power" });
                     }
                 }
                 else
                 {
-                    ReportAPI.AddAttributeResult("Total Pwr Loss", AttributeResult.AttributeResultTable.Main, "N/A");
+                    ReportAPI.AddAttributeResult("Total Pwr Loss", AttributeResult.AttributeResultTable.Primary, "N/A");
                 }
                 System.Array array10 = (ResValue[11] as MWNumericArray).ToArray(MWArrayComponent.Real) as System.Array;
                 if (Convert.ToDouble(array10.GetValue(0, 0)) != 9999)
@@ -183,12 +183,12 @@ namespace CustomSteps
                     {
                         // Energy rows for each cycle share array5 and array6 with the power rows
                         // and are indexed by cycle.
-                        ReportAPI.AddAttributeResult("Total Eng Loss, Cycle #" + (i + 1).ToString(), AttributeResult.AttributeResultTable.Main, Convert.ToDouble(array10.GetValue(i, 0)), "J", Convert.ToString(array5.GetValue(i, 0)), Convert.ToString(array6.GetValue(i, 0)), new String[] { "Voltage", "Current", "Instantaneous Power" });
+                        ReportAPI.AddAttributeResult("Total Eng Loss, Cycle #" + (i + 1).ToString(), AttributeResult.AttributeResultTable.Primary, Convert.ToDouble(array10.GetValue(i, 0)), "J", Convert.ToString(array5.GetValue(i, 0)), Convert.ToString(array6.GetValue(i, 0)), new String[] { "Voltage", "Current", "Instantaneous Power" });
                     }
                 }
                 else
                 {
-                    ReportAPI.AddAttributeResult("Total Eng Loss", AttributeResult.AttributeResultTable.Main, "N/A");
+                    ReportAPI.AddAttributeResult("Total Eng Loss", AttributeResult.AttributeResultTable.Primary, "N/A");
                 }
 
                 MWArray[] Freqresult = { };
@@ -203,15 +203,15 @@ namespace CustomSteps
                 // frequency fields become N/A.
                 if (MaxFreq != 9999 && array10.Length > 1)
                 {                    
-                    ReportAPI.AddAttributeResult("Maximum Frequency", AttributeResult.AttributeResultTable.Main, MaxFreq, "Hz");
-                    ReportAPI.AddAttributeResult("Minimum Frequency", AttributeResult.AttributeResultTable.Main, MinFreq, "Hz");
-                    ReportAPI.AddAttributeResult("Mean Frequency", AttributeResult.AttributeResultTable.Main, AvgFreq, "Hz");
+                    ReportAPI.AddAttributeResult("Maximum Frequency", AttributeResult.AttributeResultTable.Primary, MaxFreq, "Hz");
+                    ReportAPI.AddAttributeResult("Minimum Frequency", AttributeResult.AttributeResultTable.Primary, MinFreq, "Hz");
+                    ReportAPI.AddAttributeResult("Mean Frequency", AttributeResult.AttributeResultTable.Primary, AvgFreq, "Hz");
                 }
                 else
                 {
-                    ReportAPI.AddAttributeResult("Maximum Frequency", AttributeResult.AttributeResultTable.Main, "N/A");
-                    ReportAPI.AddAttributeResult("Minimum Frequency", AttributeResult.AttributeResultTable.Main, "N/A");
-                    ReportAPI.AddAttributeResult("Mean Frequency", AttributeResult.AttributeResultTable.Main, "N/A");
+                    ReportAPI.AddAttributeResult("Maximum Frequency", AttributeResult.AttributeResultTable.Primary, "N/A");
+                    ReportAPI.AddAttributeResult("Minimum Frequency", AttributeResult.AttributeResultTable.Primary, "N/A");
+                    ReportAPI.AddAttributeResult("Mean Frequency", AttributeResult.AttributeResultTable.Primary, "N/A");
                 }
 
                 MWArray[] XValues = { };

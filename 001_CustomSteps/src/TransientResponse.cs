@@ -52,14 +52,14 @@ namespace CustomSteps
                     for(int i = 0; i < OSValues.Length; i++)
                     {
                         // Rows are numbered from 1, e.g. the third peak is "Overshoot Peak, #3".
-                        ReportAPI.AddAttributeResult("Overshoot Peak, #" + (i+1).ToString(), AttributeResultTable.Specifications, Convert.ToDouble(OSValues.GetValue(0, i)), "V", Convert.ToString(OSTime1s.GetValue(0, i)), Convert.ToString(OSTimes.GetValue(0, i)), new string[] { "VOut", "VOut Filtered"});
-                        ReportAPI.AddAttributeResult("Overshoot Recovery Time, #" + (i+1).ToString(), AttributeResultTable.Specifications, Convert.ToDouble(OSRecovery.GetValue(0, i)), "s", Convert.ToString(OSTime1s.GetValue(0, i)), Convert.ToString(OSTimes.GetValue(0, i)), new string[] { "VOut", "VOut Filtered" });
+                        ReportAPI.AddAttributeResult("Overshoot Peak, #" + (i+1).ToString(), AttributeResultTable.Primary, Convert.ToDouble(OSValues.GetValue(0, i)), "V", Convert.ToString(OSTime1s.GetValue(0, i)), Convert.ToString(OSTimes.GetValue(0, i)), new string[] { "VOut", "VOut Filtered"});
+                        ReportAPI.AddAttributeResult("Overshoot Recovery Time, #" + (i+1).ToString(), AttributeResultTable.Primary, Convert.ToDouble(OSRecovery.GetValue(0, i)), "s", Convert.ToString(OSTime1s.GetValue(0, i)), Convert.ToString(OSTimes.GetValue(0, i)), new string[] { "VOut", "VOut Filtered" });
                     }
                 }
                 else
                 {
-                    ReportAPI.AddAttributeResult("Overshoot Peak", AttributeResultTable.Specifications, "N/A");
-                    ReportAPI.AddAttributeResult("Overshoot Recovery Time", AttributeResultTable.Specifications, "N/A");
+                    ReportAPI.AddAttributeResult("Overshoot Peak", AttributeResultTable.Primary, "N/A");
+                    ReportAPI.AddAttributeResult("Overshoot Recovery Time", AttributeResultTable.Primary, "N/A");
                 }
 
                 // Undershoot uses the same 9999 convention and row layout as overshoot.
@@ -67,14 +67,14 @@ namespace CustomSteps
                 {
                     for (int j = 0; j < USValues.Length; j++)
                     {
-                        ReportAPI.AddAttributeResult("Undershoot Peak, #" + (j + 1).ToString(), AttributeResultTable.Specifications, Convert.ToDouble(USValues.GetValue(0, j)), "V", Convert.ToString(USTime1s.GetValue(0, j)), Convert.ToString(USTimes.GetValue(0, j)), new string[] { "VOut", "VOut Filtered" });
-                        ReportAPI.AddAttributeResult("Undershoot Recovery Time, #" + (j + 1).ToString(), AttributeResultTable.Specifications, Convert.ToDouble(USRecovery.GetValue(0, j)), "s", Convert.ToString(USTime1s.GetValue(0, j)), Convert.ToString(USTimes.GetValue(0, j)), new string[] { "VOut", "VOut Filtered" });
+                        ReportAPI.AddAttributeResult("Undershoot Peak, #" + (j + 1).ToString(), AttributeResultTable.Primary, Convert.ToDouble(USValues.GetValue(0, j)), "V", Convert.ToString(USTime1s.GetValue(0, j)), Convert.ToString(USTimes.GetValue(0, j)), new string[] { "VOut", "VOut Filtered" });
+                        ReportAPI.AddAttributeResult("Undershoot Recovery Time, #" + (j + 1).ToString(), AttributeResultTable.Primary, Convert.ToDouble(USRecovery.GetValue(0, j)), "s", Convert.ToString(USTime1s.GetValue(0, j)), Convert.ToString(USTimes.GetValue(0, j)), new string[] { "VOut", "VOut Filtered" });
                     }
                 }
                 else
                 {
-                    ReportAPI.AddAttributeResult("Undershoot Peak", AttributeResultTable.Specifications, "N/A");
-                    ReportAPI.AddAttributeResult("Undershoot Recovery Time", AttributeResultTable.Specifications, "N/A");
+                    ReportAPI.AddAttributeResult("Undershoot Peak", AttributeResultTable.Primary, "N/A");
+                    ReportAPI.AddAttributeResult("Undershoot Recovery Time", AttributeResultTable.Primary, "N/A");
                 }
 
                 // Load-change frequency is taken from the current waveform on rising edges; only
@@ -85,11 +85,11 @@ namespace CustomSteps
                 // 9999 again means no frequency was found.
                 if (FoundFreq != 9999)
                 {
-                    ReportAPI.AddAttributeResult("Frequency of load change", AttributeResultTable.Specifications, FoundFreq, "Hz");
+                    ReportAPI.AddAttributeResult("Frequency of load change", AttributeResultTable.Primary, FoundFreq, "Hz");
                 }
                 else
                 {
-                    ReportAPI.AddAttributeResult("Frequency of load change", AttributeResultTable.Specifications, "N/A");
+                    ReportAPI.AddAttributeResult("Frequency of load change", AttributeResultTable.Primary, "N/A");
                 }
 
                 System.Array NewMathWaveform = ((MWNumericArray)rt[8]).ToArray(MWArrayComponent.Real);
@@ -135,7 +135,7 @@ namespace CustomSteps
             {
                 // The user is told first, then the exception is rethrown wrapped so the caller
                 // still sees the failure with its original cause.
-                UserMsg.Tell("Error performing TransientResponse.cs", UserMsg.EMsgType.ERR_MSG);
+                UserMsg.Tell("Error performing TransientResponse.cs", UserMsg.EMsgType.Error);
 
                 throw new STFException("Error performing TransientResponse customstep", ex);
             }

@@ -20,7 +20,7 @@ namespace CustomSteps
             // remaining tests instead of reporting a result.
             if (Waveform.m_arVoltWaveform == null)
             {
-                UserMsg.Tell("No input voltage signal to analyse.", "Incorrect Signal Detected", UserMsg.EMsgType.ERR_MSG);
+                UserMsg.Tell("No input voltage signal to analyse.", "Incorrect Signal Detected", UserMsg.EMsgType.Error);
                 CancelTests();
                 // Returns true even after cancelling, so this step itself is not reported as
                 // failed.
@@ -28,7 +28,7 @@ namespace CustomSteps
             }
             if (Waveform.m_arOutVoltWaveform == null)
             {
-                UserMsg.Tell("No output voltage signal to analyse.", "Incorrect Signal Detected", UserMsg.EMsgType.ERR_MSG);
+                UserMsg.Tell("No output voltage signal to analyse.", "Incorrect Signal Detected", UserMsg.EMsgType.Error);
                 CancelTests();
                 return true;
             }
@@ -47,12 +47,12 @@ namespace CustomSteps
             {
                 // The two marker values are passed as text alongside the waveform names, so the
                 // report can place the markers on those waveforms.
-                ReportAPI.AddAttributeResult("Turn Off Time", AttributeResultTable.Specifications,
+                ReportAPI.AddAttributeResult("Turn Off Time", AttributeResultTable.Primary,
                     TurnOffTime, "s", TurnOffMarker1.ToString(), TurnOffMarker2.ToString(), new string[] { "VIn_TurnOff", "VOut_TurnOff" });
             }
             else
             {
-                ReportAPI.AddAttributeResult("Turn Off Time", AttributeResultTable.Specifications, "N/A");
+                ReportAPI.AddAttributeResult("Turn Off Time", AttributeResultTable.Primary, "N/A");
             }
 
             MWArray[] p = pm.XYRef(3, "X", (MWNumericArray)Waveform.m_arWaveformTime);

@@ -272,7 +272,7 @@ namespace Keysight.STF.Core
             // The timebase filter applies only to the overloads that take ground. The overloads
             // taking xUnit/yUnit always add the result.
             if (colorResult == WaveformTypeColor.NONE
-                || colorResult == WaveformTypeColor.MATH
+                || colorResult == WaveformTypeColor.Math
                 || !AppState.TimebaseMode)
             {
                 WaveformResult result = new WaveformResult(WaveformName, colorResult, points, xMin, xMax, xOffset, yMin, yMax, yOffset,
@@ -300,7 +300,7 @@ namespace Keysight.STF.Core
         {
             WaveformTypeColor colorResult = GetWaveformTypeColor(color);
             if (colorResult == WaveformTypeColor.NONE
-                || colorResult == WaveformTypeColor.MATH
+                || colorResult == WaveformTypeColor.Math
                 || !AppState.TimebaseMode)
             {
                 WaveformResult result = new WaveformResult(WaveformName, colorResult, points,
@@ -325,7 +325,7 @@ namespace Keysight.STF.Core
         {
             WaveformTypeColor colorResult = GetWaveformTypeColor(color);
             if (colorResult == WaveformTypeColor.NONE
-                || colorResult == WaveformTypeColor.MATH
+                || colorResult == WaveformTypeColor.Math
                 || !AppState.TimebaseMode)
             {
                 WaveformResult result = new WaveformResult(WaveformName, colorResult, points, xMin, xMax, xOffset, yMin, yMax, yOffset,
@@ -349,7 +349,7 @@ namespace Keysight.STF.Core
         {
             WaveformTypeColor colorResult = GetWaveformTypeColor(color);
             if (colorResult == WaveformTypeColor.NONE
-                || colorResult == WaveformTypeColor.MATH
+                || colorResult == WaveformTypeColor.Math
                 || !AppState.TimebaseMode)
             {
                 WaveformResult result = new WaveformResult(WaveformName, colorResult, points, xMin, xMax, xOffset, yMin, yMax, yOffset,
@@ -615,16 +615,16 @@ namespace Keysight.STF.Core
                     switch (lastChar)
                     {
                         case '1':
-                            type = WaveformTypeColor.CHAN_1;
+                            type = WaveformTypeColor.Channel1;
                             break;
                         case '2':
-                            type = WaveformTypeColor.CHAN_2;
+                            type = WaveformTypeColor.Channel2;
                             break;
                         case '3':
-                            type = WaveformTypeColor.CHAN_3;
+                            type = WaveformTypeColor.Channel3;
                             break;
                         case '4':
-                            type = WaveformTypeColor.CHAN_4;
+                            type = WaveformTypeColor.Channel4;
                             break;
                     }
                 }
@@ -632,7 +632,7 @@ namespace Keysight.STF.Core
                 {
                     if (color[0] == 'V' || color[0] == 'v')
                     {
-                        type = WaveformTypeColor.MATH;
+                        type = WaveformTypeColor.Math;
                     }
                     else
                     {

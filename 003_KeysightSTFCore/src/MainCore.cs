@@ -207,12 +207,12 @@ namespace Keysight.STF.Core
                     ComboBoxConfigsControl cfgCtrl = (ComboBoxConfigsControl)config;
                     foreach (Choice ce in cfgCtrl.Choices)
                     {
-                        if (ce.Default && (cfgCtrl.Type == ConfigsControlVarType.String))
+                        if (ce.Default && (cfgCtrl.Type == ConfigsControlVarType.Alpha))
                         {
                             m_DataManager.SetStrVar(cfgCtrl.Name, ce.Value, true);
                             break;
                         }
-                        else if (ce.Default && (cfgCtrl.Type == ConfigsControlVarType.Number))
+                        else if (ce.Default && (cfgCtrl.Type == ConfigsControlVarType.Numeric))
                         {
                            m_DataManager.SetNumVar(cfgCtrl.Name, Convert.ToDouble(ce.Value), true);
                            break;
@@ -352,7 +352,7 @@ namespace Keysight.STF.Core
             string defaultRapMinFirm = this.m_ScriptManager.GetAppInfo().RaptorMinVersionFriendly;
             if (defaultRapMinFirm != null && defaultRapMinFirm != string.Empty)
             {
-               m_DeviceManager.SetMinFirmwareRevision(DeviceSeries.Scope.Raptor, defaultRapMinFirm);
+               m_DeviceManager.SetMinFirmwareRevision(DeviceSeries.Scope.RaptorInfiniium, defaultRapMinFirm);
             }
 
             // Connect to the visa address if it is given in command line
@@ -1017,22 +1017,22 @@ namespace Keysight.STF.Core
             {
                 if (info == null)
                 {
-                    return new DeviceInfo(null, null, null, null, null, DeviceInfo.DeviceInfoLicense.ScopeLock);
+                    return new DeviceInfo(null, null, null, null, null, DeviceInfo.DeviceInfoLicense.DeviceLocked);
                 }
                 else
                 {
-                    return new DeviceInfo(info.Model, info.SerialNo, info.VisaAddress, info.Interface, info.FirmwareRevision, DeviceInfo.DeviceInfoLicense.ScopeLock);                
+                    return new DeviceInfo(info.Model, info.SerialNo, info.VisaAddress, info.Interface, info.FirmwareRevision, DeviceInfo.DeviceInfoLicense.DeviceLocked);                
                 }
             }
             else if (AppState.LicensePCLock)
             {
                 if (info == null)
                 {
-                    return new DeviceInfo(null, null, null, null, null, DeviceInfo.DeviceInfoLicense.PCLock);
+                    return new DeviceInfo(null, null, null, null, null, DeviceInfo.DeviceInfoLicense.PCLocked);
                 }
                 else
                 {
-                    return new DeviceInfo(info.Model, info.SerialNo, info.VisaAddress, info.Interface, info.FirmwareRevision, DeviceInfo.DeviceInfoLicense.PCLock);
+                    return new DeviceInfo(info.Model, info.SerialNo, info.VisaAddress, info.Interface, info.FirmwareRevision, DeviceInfo.DeviceInfoLicense.PCLocked);
                 }               
             }
             else
@@ -1186,7 +1186,7 @@ namespace Keysight.STF.Core
             {
                 if (cfg.ReportDisplay == ReportDisplayStyle.Parameter)
                 {
-                    if (cfg.Type == ConfigsControlVarType.Number)
+                    if (cfg.Type == ConfigsControlVarType.Numeric)
                     {
                         // A number converted with ToString is never empty, so numeric parameters
                         // are always added.
@@ -1199,7 +1199,7 @@ namespace Keysight.STF.Core
                             m_ReportManager.AddReportHeaderItem("Device Details ", cfg.Label, value);
                         }
                     }
-                    else if (cfg.Type == ConfigsControlVarType.String)
+                    else if (cfg.Type == ConfigsControlVarType.Alpha)
                     {
                         string value = m_DataManager.GetStrVar(cfg.Name);
                         if (!String.IsNullOrEmpty(value) && value != "")
@@ -1511,7 +1511,7 @@ namespace Keysight.STF.Core
                     if (licensePass && this.m_DeviceManager.IsConnected() && AppState.LicenseScopeLock == false && AppState.OnlineMode == true)
                     {
                         if (m_DeviceManager.GetScopeSeries(GetConnectedDeviceInfo().Model) == DeviceSeries.Scope.Infiniium ||
-                            m_DeviceManager.GetScopeSeries(GetConnectedDeviceInfo().Model) == DeviceSeries.Scope.Raptor)
+                            m_DeviceManager.GetScopeSeries(GetConnectedDeviceInfo().Model) == DeviceSeries.Scope.RaptorInfiniium)
                         {
                             this.m_DeviceManager.DisconnectDevice();
                             AppState.ConnectedToInstrument = m_DeviceManager.IsConnected();
@@ -1941,8 +1941,8 @@ namespace Keysight.STF.Core
                 List<SpecResult> specResults = new List<SpecResult>();
                 List<String> imageResults = new List<String>();
                 
-                AttributeResult[] previewResults = GetAttributeResults(tag, AttributeResult.AttributeResultTable.PreviewResult, true);
-                AttributeResult[] detailedResults = GetAttributeResults(tag, AttributeResult.AttributeResultTable.DetailedResult, true);
+                AttributeResult[] previewResults = GetAttributeResults(tag, AttributeResult.AttributeResultTable.Primary, true);
+                AttributeResult[] detailedResults = GetAttributeResults(tag, AttributeResult.AttributeResultTable.Secondary, true);
                 if (previewResults != null)
                 {
                     foreach (AttributeResult resultRef in previewResults)
@@ -1966,7 +1966,7 @@ namespace Keysight.STF.Core
                     {
                         // A Nil pass/fail state produces a SpecResult with no verdict. Any state
                         // other than Pass or Nil counts as a fail.
-                        if (resultRef.PassFail == PassFailResult.PassFailState.Nil)
+                        if (resultRef.PassFail == PassFailResult.PassFailState.NA)
                         {
                             specResults.Add(new SpecResult(resultRef.Name, resultRef.SpecRange, resultRef.ActualValue, resultRef.Margin));
                         }

@@ -532,10 +532,10 @@ namespace Keysight.STF.Core
                     foreach (ConfigsControl tmpConfig in configs.Configs)
                     {
                         ConfigConnectionMode tmpConfigConnectionMode = ConfigConnectionMode.NoChange;
-                        if (tmpConfig.ConnectMode == ConnectionMode.Edit)
-                            tmpConfigConnectionMode = ConfigConnectionMode.Disconnected;
-                        else if (tmpConfig.ConnectMode == ConnectionMode.Disconnected)
+                        if (tmpConfig.ConnectMode == ConnectionMode.Both)
                             tmpConfigConnectionMode = ConfigConnectionMode.Edit;
+                        else if (tmpConfig.ConnectMode == ConnectionMode.OfflineOnly)
+                            tmpConfigConnectionMode = ConfigConnectionMode.Disconnected;
                         ConfigInfo tmpConfigInfo = new ConfigInfo(tmpConfig.Name,
                                                                     new ReadOnlyCollection<string>((IList<string>)tmpConfig.PossibleAcceptableValues()),
                                                                     tmpConfig.Label,

@@ -11,7 +11,7 @@ namespace Keysight.STF.Type
     [Serializable]
     public class AttributeResult
     {
-        public enum AttributeResultTable { Primary, Secondary }
+        public enum AttributeResultTable { Primary, Secondary, NoTable }
 
         private string m_Name;
         private string m_Value;

@@ -7,7 +7,7 @@ namespace Keysight.STF.Type
     /// </summary>
     public class DeviceInfo
     {
-        public enum DeviceInfoLicense : int { DeviceLocked = 0, PCLocked = 1, Both = 2, None = 3 }
+        public enum DeviceInfoLicense : int { DeviceLocked = 0, PCLocked = 1, Both = 2, None = 3, Floating = 4, COMPLETE = 5 }
 
         private const string INTERFACE_LAN = "LAN";
         private const string INTERFACE_GPIB = "GPIB";

@@ -38,10 +38,9 @@ namespace Keysight.STF.Type
         private const string STORM_MODEL_REGEX = @"^(M|D)SOS\w{4}$";
         private const string JENGA_MODEL_REGEX = @"^(M|D)SOZ\w{4}$";
         /// <summary>
-        /// Unanchored and "8*" means zero or more eights, so any model containing "54" matches this
-        /// pattern.
+        /// The old Infiniium models start with "548".
         /// </summary>
-        private const string OLD_INFINIIUM_MODEL_REGEX = @"548*";
+        private const string OLD_INFINIIUM_MODEL_REGEX = @"^548";
 
         /// <summary>
         /// RaptorInfiniium also maps to "Infiniium", so ToScope of this result never gives back

@@ -47,7 +47,9 @@ namespace Keysight.STF.Type
 
         ResultOnly,
 
-        None
+        None,
+
+        Parameter
     }
 
     /// <summary>
@@ -96,7 +98,8 @@ namespace Keysight.STF.Type
         Channel2,
         Channel3,
         Channel4,
-        Math
+        Math,
+        NONE
     }
 
     /// <summary>
@@ -665,26 +668,26 @@ namespace Keysight.STF.Type
         /// Returns application information
         /// </summary>
         /// <returns>Structure containing application details</returns>
-        Keysight.STF.Remote.AppInfo GetAppInfo();
+        AppInfo GetAppInfo();
 
         /// <summary>
         /// Returns an array of information for each test. 
         /// This array is a SoftTestsInfo object and is accessible via SoftAppsInfo.SoftAppName.SoftTestsInfo.
         /// </summary>
         /// <returns>Array of structure containing test details</returns>
-        Keysight.STF.Remote.Test[] GetTests();
+        Test[] GetTests();
 
         TestGroup GetTestGroup();
 
         UserConfigs GetUserConfigs();
         UIConfigs GetUIConfigs();
 
-        Keysight.STF.Remote.SpecialVarActions[] GetSpecialVars();
+        SpecialVarActions[] GetSpecialVars();
 
         /// <summary>
         /// The tag must match a tag returned by GetTests.
         /// </summary>
-        Keysight.STF.Remote.Test GetSpecificTest(string testTag);
+        Test GetSpecificTest(string testTag);
     }
     #endregion
 }

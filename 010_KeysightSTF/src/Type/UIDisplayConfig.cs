@@ -89,7 +89,8 @@ namespace Keysight.STF.Type
             PrimaryAttribute,
             SecondaryAttribute,
             PassFail,
-            None
+            None,
+            FullResult
         }
 
          private List<string> m_ColumnNames; 

@@ -1,6 +1,5 @@
 using System;
 using Keysight.STF.Remote;
-using Keysight.STF.Device;
 
 namespace Keysight.STF.Type
 {

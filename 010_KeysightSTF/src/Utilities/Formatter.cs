@@ -190,7 +190,7 @@ namespace Keysight.STF.Utilities
                 if (value_unit.Length > 1)
                     newValue = newValue + " " + value_unit[1];
 
-                newValue.Replace('u', 'µ');
+                newValue = newValue.Replace('u', 'µ');
             }
             return newValue;
         }
