@@ -23,7 +23,7 @@ namespace Keysight.STF.Utilities
 			try
 			{
 				//Check if path is full path
-				if ( path.IndexOf(':') == -1 )
+				if ( !Path.IsPathRooted(path) )
 				{
                     path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\" + path;
 				}
