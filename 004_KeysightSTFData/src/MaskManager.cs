@@ -30,7 +30,7 @@ namespace Keysight.STF.Data
         {
             // The mask folder sits under the given directory, for example "C:\\App" gives
             // "C:\\App\\Mask".
-            m_MaskFolderPath = workingDirectory + "\\" + MASK_FOLDER_NAME;
+            m_MaskFolderPath = Path.Combine(workingDirectory, MASK_FOLDER_NAME);
             // Runs on every construction and deletes every file in the folder except the default
             // mask file.
             ClearAllFiles(new string[] {DEFAULT_MASK_FILENAME});

@@ -53,8 +53,8 @@ namespace Keysight.STF.Report
             m_ReportStorage = new ReportStorage();
             // Paths are joined with a backslash, so the directory should not end with one; e.g.
             // "C:\app" gives "C:\app\report".
-            m_ReportStorage.ReportPrereqDirectory = m_WorkingDir + "\\" + BASE_REPORT_FOLDER_NAME;
-            m_ReportStorage.ReportTemporaryDirectory = m_WorkingDir + "\\" + TEMP_REPORT_FOLDER_NAME;
+            m_ReportStorage.ReportPrereqDirectory = System.IO.Path.Combine(m_WorkingDir, BASE_REPORT_FOLDER_NAME);
+            m_ReportStorage.ReportTemporaryDirectory = System.IO.Path.Combine(m_WorkingDir, TEMP_REPORT_FOLDER_NAME);
             // Runs on construction, so every new manager wipes the temp folder and refills it from
             // the template folder.
             InitializeTempReportDirectory();

@@ -110,7 +110,7 @@ namespace Keysight.STF.Report
                 if (File.Exists(m_TempReportDirectory + "\\" + name))
                     File.Delete(m_TempReportDirectory + "\\" + name);
 
-                image.Save(m_TempReportDirectory + "\\" + name, ImageFormat.Png);
+                image.Save((m_TempReportDirectory + "\\" + name).Replace('\\', Path.DirectorySeparatorChar), ImageFormat.Png);
                 // The image is disposed on success, so the caller must not use it afterwards; on
                 // failure it is left undisposed.
                 image.Dispose();

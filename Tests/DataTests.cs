@@ -1,0 +1,156 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Reflection;
+using Keysight.STF.Data;
+using Keysight.STF.Type;
+using Xunit;
+
+namespace Tests
+{
+    public class DataTests : IDisposable
+    {
+        private readonly string m_Dir = Path.Combine(Path.GetTempPath(), "stf-data-" + Guid.NewGuid().ToString("N"));
+        private readonly DataManager m_Data = new DataManager("unused");
+
+        public DataTests()
+        {
+            Directory.CreateDirectory(m_Dir);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(m_Dir, true);
+        }
+
+        private static ProjectFileHeader Header(string appName)
+        {
+            ProjectFileHeader header = new ProjectFileHeader();
+            header.AppName = appName;
+            return header;
+        }
+
+        [Fact]
+        public void VariablesAreStoredByTypeAndListedInTheirTables()
+        {
+            m_Data.SetVar("Vin", 230.0, true);
+            m_Data.SetVar("Mode", "AC", false);
+            m_Data.SetWavVar("Wave", new double[] { 1, 0, 2, 1 });
+
+            Assert.Equal(230.0, m_Data.GetNumVar("Vin"));
+            Assert.Equal("AC", m_Data.GetStrVar("Mode"));
+            Assert.Equal(new double[] { 1, 0, 2, 1 }, m_Data.GetWavVar("Wave"));
+            Assert.True(m_Data.GetNumTable().ContainsKey("Vin"));
+            Assert.True(m_Data.GetStrTable().ContainsKey("Mode"));
+            Assert.True(m_Data.GetWavTable().ContainsKey("Wave"));
+        }
+
+        [Fact]
+        public void AssignmentAndSubstitutionUseTheVariableTables()
+        {
+            m_Data.SetAssignmentVar("%NUM:x% = 1.5");
+            m_Data.SetAssignmentVar("%STR:name%=Vout");
+
+            Assert.Equal(1.5, m_Data.GetNumVar("x"));
+            Assert.Equal("x=1.5 of Vout", m_Data.SubsituteString("x=%NUM:x% of %STR:name%"));
+            Assert.Equal("(1.0)+(0.0)", m_Data.SubsituteString("streq(%STR:name%,Vout )+streq(a,b)"));
+            Assert.Throws<DataException>(() => m_Data.SubsituteString("%WAV:x%"));
+            Assert.Throws<DataException>(() => m_Data.SetAssignmentVar("%WAV:x%=1"));
+        }
+
+        [Fact]
+        public void CachedResultsReachTheTestOnlyWhenFlushed()
+        {
+            m_Data.AddCacheAttributeResult("t.xml#A", new AttributeResult("Vrms", AttributeResult.AttributeResultTable.Primary, "1 V"));
+            m_Data.AddCachePassFailResult("t.xml#A", new PassFailResult("< 2 V", "1 V", 50, PassFailResult.PassFailState.Pass));
+
+            Assert.Empty(m_Data.GetAttributeResult("t.xml#A") ?? new AttributeResult[0]);
+            m_Data.FlushResultsCache();
+
+            Assert.Equal("Vrms", Assert.Single(m_Data.GetAttributeResult("t.xml#A")).Name);
+            Assert.Single(m_Data.GetPassFailResult("t.xml#A"));
+            m_Data.FlushResultsCache();
+            Assert.Single(m_Data.GetAttributeResult("t.xml#A"));
+        }
+
+        [Fact]
+        public void ProjectSavesAndLoadsSettingsResultsAndReport()
+        {
+            string report = Path.Combine(m_Dir, "htmlreport");
+            Directory.CreateDirectory(report);
+            File.WriteAllText(Path.Combine(report, "report.html"), "<html/>");
+            m_Data.SetNumVar("Vin", 230, true);
+            m_Data.AddAttributeResult("t.xml#A", new AttributeResult("Vrms", AttributeResult.AttributeResultTable.Primary, "1 V"));
+
+            Assert.True(m_Data.SaveProject(m_Dir, "P1", report, Header("PowerApp")));
+            string project = Path.Combine(m_Dir, "P1");
+            Assert.True(File.Exists(Path.Combine(project, "P1.prj")));
+            Assert.True(File.Exists(Path.Combine(project, "results.dat")));
+            Assert.True(File.Exists(Path.Combine(project, "htmlreport", "report.html")));
+
+            DataManager other = new DataManager("unused");
+            other.SetNumVar("Vin", 100, true);
+            ProjectFileHeader header = Header("PowerApp");
+            Assert.True(other.LoadProject(project, "P1", report, ref header));
+
+            Assert.Equal(230, other.GetNumVar("Vin"));
+            Assert.Equal("1 V", Assert.Single(other.GetAttributeResult("t.xml#A")).Value);
+            Assert.Equal(m_Dir, other.GetLastLoadedProjectDirectory());
+            Assert.Equal("P1", other.GetLastLoadedProjectName());
+        }
+
+        [Fact]
+        public void ProjectOfAnotherApplicationIsNotLoaded()
+        {
+            Assert.True(m_Data.SaveProject(m_Dir, "P1", null, Header("OtherApp")));
+            ProjectFileHeader header = Header("PowerApp");
+
+            Assert.False(new DataManager("unused").LoadProject(Path.Combine(m_Dir, "P1"), "P1", null, ref header));
+        }
+
+        [Fact]
+        public void AppSettingsKeepConfigVariablesAndPreferences()
+        {
+            m_Data.SetNumVar("Vin", 120, true);
+            Assert.True(m_Data.SaveAppSettings(Header("PowerApp"), new[] { new GlobalAppPreference("Theme", "Dark") }));
+
+            DataManager other = new DataManager("unused");
+            other.SetNumVar("Vin", 1, true);
+            ProjectFileHeader header = null;
+            GlobalAppPreference[] preferences = null;
+            Assert.True(other.LoadAppSettings(ref header, ref preferences));
+
+            Assert.Equal("PowerApp", header.AppName);
+            Assert.Equal("Dark", Assert.Single(preferences).Value);
+            Assert.Equal(120, other.GetNumVar("Vin"));
+        }
+
+        [Fact]
+        public void SpecialVariablesGetTheirDefaultsAndABadTypeIsRefused()
+        {
+            m_Data.SetSpecialVariables(new[]
+            {
+                new SpecialVarActions { VarName = "Count", DefaultValue = "3", TableType = "num" },
+                new SpecialVarActions { VarName = "Label", DefaultValue = "x", TableType = "STR" },
+            });
+
+            Assert.Equal(3, m_Data.GetNumVar("Count"));
+            Assert.Equal("x", m_Data.GetStrVar("Label"));
+            Assert.Throws<STFException>(() => m_Data.SetSpecialVariables(new[] { new SpecialVarActions { VarName = "N", DefaultValue = "x", TableType = "NUM" } }));
+            Assert.Throws<STFException>(() => m_Data.SetSpecialVariables(new[] { new SpecialVarActions { VarName = "N", DefaultValue = "1", TableType = "WAV" } }));
+        }
+
+        [Fact]
+        public void NewDataManagerClearsTheMaskFolderButTheDefaultMask()
+        {
+            string maskDir = Path.Combine(Path.GetDirectoryName(typeof(DataManager).Assembly.Location), "Mask");
+            Directory.CreateDirectory(maskDir);
+            File.WriteAllText(Path.Combine(maskDir, "Mask.msk"), "0,1");
+            File.WriteAllText(Path.Combine(maskDir, "old.msk"), "0,1");
+
+            new DataManager("unused");
+
+            Assert.Equal(new[] { "Mask.msk" }, Array.ConvertAll(Directory.GetFiles(maskDir), Path.GetFileName));
+        }
+    }
+}

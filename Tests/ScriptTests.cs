@@ -1,0 +1,108 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Xml.Serialization;
+using Keysight.STF.Script;
+using Keysight.STF.Type;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// A step type for the step library that the script tests load from libs/.
+    /// </summary>
+    public class EchoStep : Step
+    {
+        [XmlAttribute("text")]
+        public string Text { get; set; }
+
+        public override bool PerformStep()
+        {
+            return true;
+        }
+    }
+
+    public class ScriptTests : IDisposable
+    {
+        private const string XSI = "xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\"";
+        private readonly string m_Root = Path.Combine(Path.GetTempPath(), "stf-script-" + Guid.NewGuid().ToString("N"));
+
+        public ScriptTests()
+        {
+            Directory.CreateDirectory(Path.Combine(m_Root, "tests"));
+            Directory.CreateDirectory(Path.Combine(m_Root, "libs"));
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(m_Root, true);
+        }
+
+        private void Write(string name, string xml)
+        {
+            ScriptFiles.WriteEncrypted(Path.Combine(m_Root, "tests", name), xml);
+        }
+
+        private void WriteApp()
+        {
+            Write("app.dat", "<AppInfo><Name>PowerApp</Name><AppVersion>1.2.0.0</AppVersion></AppInfo>");
+            Write("testgroup.xml", "<TestGroup><Name>All</Name><Tests><Tag>tests.xml#T1</Tag></Tests>"
+                + "<SubGroups><TestGroup><Name>Sub</Name><Tests><Tag>tests.xml#T2</Tag></Tests><SubGroups/></TestGroup></SubGroups></TestGroup>");
+            Write("tests.xml", "<ArrayOfTest " + XSI + ">"
+                + "<Test><Header><Tag>T1</Tag><Name>First</Name></Header><InitSteps><OfflineSteps/></InitSteps>"
+                + "<AnalyzeSteps><Step xsi:type=\"EchoStep\" action=\"a\" text=\"hello\"/></AnalyzeSteps><ReportSteps/></Test>"
+                + "<Test><Header><Tag>T2</Tag><Name>Second</Name></Header><AnalyzeSteps/><ReportSteps/></Test></ArrayOfTest>");
+            Write("userconfig.xml", "<UserConfigs " + XSI + "><Configs><ConfigsControl xsi:type=\"NumericConfigsControl\"><Name>Vin</Name><Default>230</Default></ConfigsControl></Configs></UserConfigs>");
+            Write("specialvars.xml", "<ArrayOfSpecialVarActions><SpecialVarActions><VarName>Count</VarName><DefaultValue>1</DefaultValue><TableType>NUM</TableType></SpecialVarActions></ArrayOfSpecialVarActions>");
+            File.Copy(typeof(EchoStep).Assembly.Location, Path.Combine(m_Root, "libs", "EchoSteps.dll"));
+        }
+
+        [Fact]
+        public void ScriptManagerReadsTheEncryptedScriptAndTheStepLibraries()
+        {
+            WriteApp();
+
+            ScriptManager script = new ScriptManager(m_Root);
+
+            Assert.Equal("PowerApp", script.GetAppInfo().Name);
+            Assert.False(script.IsBeta);
+            Assert.Equal(new[] { "First", "Second" }, script.GetTests().Select(t => t.Header.Name));
+            Test first = script.GetSpecificTest("tests.xml#T1");
+            Assert.Equal("tests.xml", first.Header.Filename);
+            Step step = Assert.Single(first.AnalyzeSteps);
+            Assert.Equal("EchoStep", step.GetType().Name);
+            Assert.Equal("a", step.Action);
+            Assert.Equal("Vin", Assert.Single(script.GetUserConfigs().Configs).Name);
+            Assert.Equal("Count", Assert.Single(script.GetSpecialVars()).VarName);
+            Assert.Null(script.GetUIConfigs());
+        }
+
+        [Fact]
+        public void ScriptManagerRefusesAnAppWithoutItsFilesOrLibraries()
+        {
+            Assert.Throws<ScriptException>(() => new ScriptManager(m_Root));
+
+            WriteApp();
+            Directory.Delete(Path.Combine(m_Root, "libs"), true);
+            Assert.Throws<ScriptException>(() => new ScriptManager(m_Root));
+        }
+
+        [Fact]
+        public void UnknownTestTagIsAScriptError()
+        {
+            WriteApp();
+            ScriptManager script = new ScriptManager(m_Root);
+
+            Assert.Throws<ScriptException>(() => script.GetSpecificTest("tests.xml#T9"));
+            Assert.Throws<ScriptException>(() => script.GetSpecificTest("T1"));
+        }
+
+        [Fact]
+        public void ExtracterWrapsAFileItCannotReadInAScriptException()
+        {
+            File.WriteAllText(Path.Combine(m_Root, "tests", "app.dat"), "<AppInfo/>");
+
+            Assert.Throws<ScriptException>(() => new Extracter(Path.Combine(m_Root, "tests")).GetObjectFromFile(true, "app.dat", typeof(AppInfo)));
+        }
+    }
+}
