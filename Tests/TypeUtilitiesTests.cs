@@ -117,10 +117,10 @@ namespace Tests
             UserMsg.IsRemote = true;
             try
             {
-                Assert.Equal(DialogResult.No, UserMsg.Ask(null, "Continue?", "Setup", MessageBoxButtons.YesNo, MessageBoxDefaultButton.Button1));
+                Assert.Equal(DialogResult.No, UserMsg.Ask("Continue?", "Setup", MessageBoxButtons.YesNo, MessageBoxDefaultButton.Button1));
 
                 UserMsg.RemoteSuppressAllMessages = true;
-                UserMsg.Tell(null, "Done", "", UserMsg.EMsgType.Info);
+                UserMsg.Tell("Done", UserMsg.EMsgType.Info);
                 Assert.Equal("Done", UserMsg.RemoteSuppressedMessages[0].Message);
                 Assert.Equal(DialogResult.OK, UserMsg.RemoteSuppressedMessages[0].Response);
                 Assert.Throws<UserMessageResponseErrorException>(
