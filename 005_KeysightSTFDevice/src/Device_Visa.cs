@@ -385,7 +385,7 @@ namespace Keysight.STF.Device
 				Output(":WAVeform:SOURce " + channel);
 				if ( points > 0 )
 				{
-					Output(":WAVeform:POINt " + points);
+					Output(":WAVeform:POINts " + points);
 				}
 
 				// The buffer is sized from the point count the instrument reports, which can
