@@ -1,27 +1,12 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Xml.Serialization;
 using Keysight.STF.Script;
 using Keysight.STF.Type;
 using Xunit;
 
 namespace Tests
 {
-    /// <summary>
-    /// A step type for the step library that the script tests load from libs/.
-    /// </summary>
-    public class EchoStep : Step
-    {
-        [XmlAttribute("text")]
-        public string Text { get; set; }
-
-        public override bool PerformStep()
-        {
-            return true;
-        }
-    }
-
     public class ScriptTests : IDisposable
     {
         private const string XSI = "xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\"";
@@ -50,11 +35,11 @@ namespace Tests
                 + "<SubGroups><TestGroup><Name>Sub</Name><Tests><Tag>tests.xml#T2</Tag></Tests><SubGroups/></TestGroup></SubGroups></TestGroup>");
             Write("tests.xml", "<ArrayOfTest " + XSI + ">"
                 + "<Test><Header><Tag>T1</Tag><Name>First</Name></Header><InitSteps><OfflineSteps/></InitSteps>"
-                + "<AnalyzeSteps><Step xsi:type=\"EchoStep\" action=\"a\" text=\"hello\"/></AnalyzeSteps><ReportSteps/></Test>"
+                + "<AnalyzeSteps><Step xsi:type=\"ComputeStep\" action=\"%NUM:x%=1\"/></AnalyzeSteps><ReportSteps/></Test>"
                 + "<Test><Header><Tag>T2</Tag><Name>Second</Name></Header><AnalyzeSteps/><ReportSteps/></Test></ArrayOfTest>");
             Write("userconfig.xml", "<UserConfigs " + XSI + "><Configs><ConfigsControl xsi:type=\"NumericConfigsControl\"><Name>Vin</Name><Default>230</Default></ConfigsControl></Configs></UserConfigs>");
             Write("specialvars.xml", "<ArrayOfSpecialVarActions><SpecialVarActions><VarName>Count</VarName><DefaultValue>1</DefaultValue><TableType>NUM</TableType></SpecialVarActions></ArrayOfSpecialVarActions>");
-            File.Copy(typeof(EchoStep).Assembly.Location, Path.Combine(m_Root, "libs", "EchoSteps.dll"));
+            File.Copy(Path.Combine(AppContext.BaseDirectory, "libs", "StdStepsLibrary.dll"), Path.Combine(m_Root, "libs", "StdStepsLibrary.dll"));
         }
 
         [Fact]
@@ -70,8 +55,8 @@ namespace Tests
             Test first = script.GetSpecificTest("tests.xml#T1");
             Assert.Equal("tests.xml", first.Header.Filename);
             Step step = Assert.Single(first.AnalyzeSteps);
-            Assert.Equal("EchoStep", step.GetType().Name);
-            Assert.Equal("a", step.Action);
+            Assert.Equal("ComputeStep", step.GetType().Name);
+            Assert.Equal("%NUM:x%=1", step.Action);
             Assert.Equal("Vin", Assert.Single(script.GetUserConfigs().Configs).Name);
             Assert.Equal("Count", Assert.Single(script.GetSpecialVars()).VarName);
             Assert.Null(script.GetUIConfigs());
