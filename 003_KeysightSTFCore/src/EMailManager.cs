@@ -21,7 +21,7 @@ namespace Keysight.STF.Core
         public EmailInfo EmailInformation
         {
             // Returns an empty EmailInfo unless both a message and a server are set. To is rebuilt
-            // as addresses each followed by ";".
+            // as the addresses separated by ",", the form the setter takes.
             get
             {
                 EmailInfo info = new EmailInfo();
@@ -35,8 +35,9 @@ namespace Keysight.STF.Core
                     info.To = String.Empty;
                     foreach (MailAddress toMail in m_EmailInfo.To)
                     {
-                        info.To += (toMail.Address + ";");
+                        info.To += (toMail.Address + ",");
                     }
+                    info.To = info.To.TrimEnd(',');
                 }
                 return info;
             }

@@ -862,7 +862,12 @@ namespace Keysight.STF.Core
                     RemoteEvents.FireResultsChangedEvent();
                     AppState.IsRemoting = false;
 
-                    m_EMailManager.EmailInformation.Body = "Test completed.";
+                    if (m_EMailManager.EnabledEmail)
+                    {
+                        EmailInfo email = m_EMailManager.EmailInformation;
+                        email.Body = "Test completed.";
+                        m_EMailManager.EmailInformation = email;
+                    }
                     m_EMailManager.SendEmail();
                 }
             }
@@ -1193,10 +1198,7 @@ namespace Keysight.STF.Core
                         string value = m_DataManager.GetNumVar(cfg.Name).ToString();
                         if (!String.IsNullOrEmpty(value) && value != "")
                         {
-                            // The group name here has a trailing space and differs from the
-                            // "Device Details" used for strings, so numeric and string parameters
-                            // may end up in separate groups.
-                            m_ReportManager.AddReportHeaderItem("Device Details ", cfg.Label, value);
+                            m_ReportManager.AddReportHeaderItem("Device Details", cfg.Label, value);
                         }
                     }
                     else if (cfg.Type == ConfigsControlVarType.Alpha)

@@ -414,6 +414,9 @@ namespace Keysight.STF.Core
                 AppState.IsRemoting = true;
 #endif
                 EmailInfo retval = m_MainCore.EMailManager.EmailInformation;
+#if !DEBUG
+                AppState.IsRemoting = false;
+#endif
                 return retval;
             }
             set
@@ -436,6 +439,9 @@ namespace Keysight.STF.Core
                 AppState.IsRemoting = true;
 #endif
                 bool retval = m_MainCore.EMailManager.EnabledEmail;
+#if !DEBUG
+                AppState.IsRemoting = false;
+#endif
                 return retval;
             }
             set
