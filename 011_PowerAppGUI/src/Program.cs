@@ -1,4 +1,18 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Runtime.Remoting;
+using System.Runtime.Remoting.Channels;
+using System.Runtime.Remoting.Channels.Tcp;
+using System.Runtime.Serialization.Formatters;
+using System.Windows.Forms;
+using Agilent.SA.Graph.DrawEngine;
+using Keysight.STF.Core;
+using Keysight.STF.Remote;
+using Keysight.STF.Type;
+using Keysight.STF.Utilities;
 
 namespace PowerAppGUI
 {		
@@ -361,4 +375,178 @@ namespace PowerAppGUI
 	public delegate void ChangedValueHandler(object sender, System.EventArgs e);
 
 	public enum enumMaskEditMode { eMovingPoint, eAddingPoint, eDeletingPoint }
+
+	/// <summary>
+	/// The program's start: builds the core on the app directory (args: root [VISA address]),
+	/// serves it to remote clients as "STFRM" on port 9888, and answers the events that the main
+	/// window answered, until a remote client asks it to exit.
+	/// </summary>
+	public static class Program
+	{
+		private static MainCore agCore;
+		private static ApplicationContext agContext = new ApplicationContext();
+		private static WindowsFormsSynchronizationContext agUIThread;
+		private static string[] arSelectedTests = new string[0];
+		private static string strSelectedGroup;
+		private static string strPromptOption = CustomPromptAction.Show.ToString();
+
+		[STAThread]
+		public static void Main(string[] args)
+		{
+			agUIThread = new WindowsFormsSynchronizationContext();
+			agCore = new MainCore(args);
+			RemoteManager.CoreApp = agCore;
+			strSelectedGroup = agCore.GetTestGroup().Name;
+
+			// full type filtering, so that clients can hand in their event sinks...
+			BinaryServerFormatterSinkProvider serverProvider = new BinaryServerFormatterSinkProvider();
+			serverProvider.TypeFilterLevel = TypeFilterLevel.Full;
+			IDictionary properties = new Hashtable();
+			properties["port"] = 9888;
+			ChannelServices.RegisterChannel(new TcpChannel(properties, new BinaryClientFormatterSinkProvider(), serverProvider), false);
+			RemotingConfiguration.RegisterWellKnownServiceType(typeof(RemoteManager), "STFRM", WellKnownObjectMode.Singleton);
+
+			agCore.OnRemotingGetAvailTests += delegate { return GetTestTags(FindGroup(agCore.GetTestGroup(), strSelectedGroup)).ToArray(); };
+			agCore.OnRemotingGetSelectedTests += delegate { return arSelectedTests; };
+			agCore.OnRemotingSetSelectedTests += delegate(object sender, string[] tags) { arSelectedTests = tags; };
+			agCore.OnRemotingGetAvailTestGroups += delegate { return GetGroups(agCore.GetTestGroup()).ToArray(); };
+			agCore.OnRemotingGetSelectedTestGroup += delegate { return new string[] { strSelectedGroup }; };
+			agCore.OnRemotingSetSelectedTestGroup += delegate(object sender, string[] group) { strSelectedGroup = group[0]; };
+			agCore.OnRemotingSetOfflineMode += delegate(object sender, string[] offline) { AppState.OnlineMode = !bool.Parse(offline[0]); };
+			agCore.OnRemotingGetConnectionPromptOption += delegate { return new string[] { strPromptOption }; };
+			agCore.OnRemotingSetConnectionPromptOption += delegate(object sender, string[] option) { strPromptOption = option[0]; };
+			agCore.OnRemotingRunTests += delegate
+			{
+				// the main window told the user why a run could not start...
+				try { agCore.ExecuteTests(arSelectedTests); }
+				catch( STFException e ) { UserMsg.Tell(e.Message, UserMsg.EMsgType.Error); }
+			};
+			agCore.OnRemotingCancelTests += delegate { agCore.CancelTestsExecution(); };
+			agCore.OnRemotingNewProject += delegate { agCore.NewProject(); };
+			agCore.OnRemotingLoadProject += delegate(object sender, string[] project)
+			{
+				string strGroup;
+				if( agCore.LoadProject(Path.GetDirectoryName(project[0]), Path.GetFileNameWithoutExtension(project[0]), out strGroup) && !string.IsNullOrEmpty(strGroup) )
+					strSelectedGroup = strGroup;
+			};
+			agCore.OnRemotingExtiApp += delegate { agUIThread.Post(delegate { agContext.ExitThread(); }, null); };
+			agCore.OnRemotingUserConfigChanged += delegate { };
+			agCore.OnCompleteAllTests += new MainCore.CompleteAllTestEventHandler(agCore_OnCompleteAllTests);
+
+			Application.Run(agContext);
+			agCore.CloseCore();
+		}
+
+		private static TestGroup FindGroup(TestGroup agGroup, string strName)
+		{
+			if( agGroup.Name == strName )
+				return agGroup;
+			foreach( TestGroup agSubGroup in agGroup.SubGroups )
+			{
+				TestGroup agFound = FindGroup(agSubGroup, strName);
+				if( agFound != null )
+					return agFound;
+			}
+			return null;
+		}
+
+		private static List<TestGroup> GetGroups(TestGroup agGroup)
+		{
+			List<TestGroup> agGroups = new List<TestGroup>();
+			agGroups.Add(agGroup);
+			foreach( TestGroup agSubGroup in agGroup.SubGroups )
+				agGroups.AddRange(GetGroups(agSubGroup));
+			return agGroups;
+		}
+
+		private static List<string> GetTestTags(TestGroup agGroup)
+		{
+			List<string> arTags = new List<string>();
+			if( agGroup == null )
+				return arTags;
+			arTags.AddRange(agGroup.Tag);
+			foreach( TestGroup agSubGroup in agGroup.SubGroups )
+				arTags.AddRange(GetTestTags(agSubGroup));
+			return arTags;
+		}
+
+		/// <summary>
+		/// Draws the run's waveform, mask and bar graph results, hands the images to the core and
+		/// generates the report, as the main window did.
+		/// </summary>
+		private static void agCore_OnCompleteAllTests(List<string> arTestTags, bool bCanceled)
+		{
+			foreach( string strTag in arTestTags )
+			{
+				WaveformResult[] arWaveforms = agCore.GetWaveformResults(strTag, true);
+				if( arWaveforms != null )
+				{
+					foreach( WaveformResult agResult in arWaveforms )
+					{
+						if( agResult != null && !agResult.ImageOnly && agResult.Points != null )
+							agCore.SaveImage(strTag, agResult, DrawGraph(agResult.XUnit, agResult.YUnit, agResult.XMin, agResult.XMax, agResult.YMin, agResult.YMax, agResult.XDelta, agResult.Points, null));
+					}
+				}
+				MaskTestResult agMask = agCore.GetMaskTestResult(strTag, true);
+				if( agMask != null )
+					agCore.SaveImage(strTag, agMask, DrawGraph(agMask.XUnit, agMask.YUnit, agMask.XMin, agMask.XMax, agMask.YMin, agMask.YMax, 0, null, new double[][] { agMask.MaskPoints, agMask.WaveformPoints, agMask.ViolatePoints }));
+				BarGraphResult agBars = agCore.GetBarGraphResult(strTag, true);
+				if( agBars != null )
+					agCore.SaveImage(strTag, agBars, DrawGraph("", "", 0, Math.Max(1, agBars.Actual.Length - 1), 0, 0, 1, agBars.Actual, null));
+			}
+			agCore.GenerateReport();
+		}
+
+		/// <summary>
+		/// Draws a graph: the points of a trace against time, or sets of x,y pairs (a mask, the
+		/// measured points and the violations) as lines and dots.
+		/// </summary>
+		private static Image DrawGraph(string strXUnit, string strYUnit, double nXMin, double nXMax, double nYMin, double nYMax, double nXDelta, double[] arPoints, double[][] arXYSets)
+		{
+			DrawEngineCtl agGraph = new DrawEngineCtl();
+			agGraph.Size = new Size(640, 400);
+			agGraph.CData.XUnit = strXUnit;
+			agGraph.CData.YUnit = strYUnit;
+			agGraph.CScale.XAxisMin = nXMin;
+			agGraph.CScale.XAxisMax = nXMax;
+			agGraph.CScale.YMin = nYMin;
+			agGraph.CScale.YMax = nYMax;
+			if( arPoints != null )
+			{
+				agGraph.CData[0].XFirst = nXMin;
+				agGraph.CData[0].XDelta = nXDelta;
+				agGraph.CData[0].DataSet(arPoints, false, false, arPoints.Length, 0);
+			}
+			if( arXYSets != null )
+			{
+				agGraph.Paint += delegate(object sender, PaintEventArgs e)
+				{
+					Rectangle rcGrid = agGraph.CGrid.GridRectangle;
+					Color[] arColors = { Color.Red, Color.Yellow, Color.Magenta };
+					for( int nSet = 0; nSet < arXYSets.Length; nSet++ )
+					{
+						double[] arXY = arXYSets[nSet];
+						if( arXY == null || arXY.Length < 2 )
+							continue;
+						PointF[] arScreen = new PointF[arXY.Length / 2];
+						for( int i = 0; i < arScreen.Length; i++ )
+							arScreen[i] = new PointF((float)(rcGrid.Left + (arXY[2 * i] - nXMin) / (nXMax - nXMin) * rcGrid.Width),
+								(float)(rcGrid.Bottom - (arXY[2 * i + 1] - nYMin) / (nYMax - nYMin) * rcGrid.Height));
+						using( Brush agBrush = new SolidBrush(arColors[nSet]) )
+						{
+							if( nSet == 0 && arScreen.Length > 1 )
+								e.Graphics.DrawLines(new Pen(agBrush), arScreen);
+							else
+								foreach( PointF pt in arScreen )
+									e.Graphics.FillRectangle(agBrush, pt.X - 1, pt.Y - 1, 3, 3);
+						}
+					}
+				};
+			}
+			Bitmap agImage = new Bitmap(agGraph.Width, agGraph.Height);
+			agGraph.DrawToBitmap(agImage, new Rectangle(0, 0, agImage.Width, agImage.Height));
+			agGraph.Dispose();
+			return agImage;
+		}
+	}  // Program class
 }
