@@ -45,19 +45,11 @@ namespace Keysight.PowerMeas {
         // folder path and the embedded resource therefore both come from this library's own file.
         Assembly assembly= Assembly.GetExecutingAssembly();
       
-        // Location is the full path of the loaded file, file name included. The next two steps
-        // reduce it to its folder.
+        // Location is the full path of the loaded file, file name included. The next step
+        // reduces it to its folder.
         string ctfFilePath= assembly.Location;
       
-        // Only a backslash is treated as a separator, so Location must hold at least one. If none
-        // is found, LastIndexOf gives -1 and Remove throws ArgumentOutOfRangeException, which
-        // fails the whole type initialization.
-        int lastDelimiter= ctfFilePath.LastIndexOf(@"\");
-      
-        // This cuts from the last backslash to the end, keeping only the folder with no trailing
-        // separator. For example, "C:\Tools\PowerMeas.dll" has length 22 and its last backslash at
-        // index 8, so Remove(8, 14) leaves "C:\Tools".
-        ctfFilePath= ctfFilePath.Remove(lastDelimiter, (ctfFilePath.Length - lastDelimiter));
+        ctfFilePath= Path.GetDirectoryName(ctfFilePath);
       
         // This name is matched with Contains rather than equality, so a manifest name that carries
         // any prefix in front of it still matches.
