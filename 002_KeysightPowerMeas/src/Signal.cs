@@ -34,6 +34,14 @@ namespace Keysight.PowerMeas
         /// </summary>
         public static double[] Vector(MWArray[] args, int index, string name)
         {
+            return Vector(args, index, name, false);
+        }
+
+        /// <summary>
+        /// A numeric input as a vector, which may be empty when allowEmpty is set.
+        /// </summary>
+        public static double[] Vector(MWArray[] args, int index, string name, bool allowEmpty)
+        {
             MWNumericArray array = Numeric(args, index, name);
             double[,] matrix = (double[,])array.ToArray(MWArrayComponent.Real);
             int rows = matrix.GetLength(0);
@@ -42,7 +50,7 @@ namespace Keysight.PowerMeas
             for (int c = 0; c < cols; c++)
                 for (int r = 0; r < rows; r++)
                     result[c * rows + r] = matrix[r, c];
-            if (result.Length == 0)
+            if (result.Length == 0 && !allowEmpty)
                 throw new ArgumentException(name + " is empty.");
             return result;
         }
@@ -257,7 +265,7 @@ namespace Keysight.PowerMeas
                         int j = i - 1;
                         while (x[j] < level)
                             j--;
-                        edges.Add(new Edge { Index = j + 1, Time = Interpolate(x, t, j, level), Rising = false });
+                        edges.Add(new Edge { Index = j + 1, Time = CrossingTime(x, t, j, level), Rising = false });
                     }
                     state = -1;
                 }
@@ -268,7 +276,7 @@ namespace Keysight.PowerMeas
                         int j = i - 1;
                         while (x[j] >= level)
                             j--;
-                        edges.Add(new Edge { Index = j + 1, Time = Interpolate(x, t, j, level), Rising = true });
+                        edges.Add(new Edge { Index = j + 1, Time = CrossingTime(x, t, j, level), Rising = true });
                     }
                     state = 1;
                 }
@@ -298,7 +306,7 @@ namespace Keysight.PowerMeas
                     continue;
                 bool crossed = rising ? (x[i - 1] < level && x[i] >= level) : (x[i - 1] > level && x[i] <= level);
                 if (crossed)
-                    return Interpolate(x, t, i - 1, level);
+                    return CrossingTime(x, t, i - 1, level);
             }
             return double.NaN;
         }
@@ -351,7 +359,10 @@ namespace Keysight.PowerMeas
             return trend;
         }
 
-        private static double Interpolate(double[] x, double[] t, int j, double level)
+        /// <summary>
+        /// The time where x passes level between samples j and j + 1, by linear interpolation.
+        /// </summary>
+        public static double CrossingTime(double[] x, double[] t, int j, double level)
         {
             double dx = x[j + 1] - x[j];
             if (dx == 0)
