@@ -67,7 +67,7 @@ namespace Keysight.STF.Core
                 // reach the caller. If e-mail is enabled before any EmailInformation is set, the
                 // message is null.
                 SmtpClient clnt = new SmtpClient(m_SMTPServer);
-                clnt.UseDefaultCredentials = true;
+                clnt.Credentials = System.Net.CredentialCache.DefaultNetworkCredentials;
                 clnt.Send(m_EmailInfo);
             }
         }
