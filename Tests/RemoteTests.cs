@@ -148,6 +148,7 @@ namespace Tests
             ConfigInfo gain = m_Server.GetAllOptions("ConfigsInfo").Cast<ConfigInfo>().Single(c => c.Variable == "Gain");
 
             Assert.Equal("Gain", gain.Label);
+            Assert.Equal(gain.Values, m_Server.GetAllOptionsForMember("ConfigValues", "Gain").Cast<string>());
             m_Server.SetConfig("Gain", "5");
             Assert.Equal("5", m_Server.GetConfig("Gain"));
             Assert.Throws<InvalidConfigActionException>(() => m_Server.GetConfig("NoSuchConfig"));

@@ -590,7 +590,7 @@ namespace Keysight.STF.Core
                     UserConfigs configs = m_MainCore.GetUserConfigs();
                     foreach (ConfigsControl tmpConfig in configs.Configs)
                     {
-                        if (tmpConfig.Name == memberName.Trim().ToLower())
+                        if (tmpConfig.Name == memberName.Trim())
                         {
                             retval = tmpConfig.PossibleAcceptableValues();
                         }
