@@ -54,13 +54,27 @@ namespace Tests
         }
 
         /// <summary>
-        /// Gets behind the licence, which nothing grants: the test answers TestManager's licence
-        /// check itself.
+        /// Runs the tests as a remote client runs them, behind the licence, which nothing grants:
+        /// the test answers TestManager's licence check itself for this run. Waits for the run to
+        /// end and returns the run's errors.
         /// </summary>
-        public void AnswerLicenceCheck()
+        public string RunBehindTheLicence(params string[] remoteTags)
         {
             TestManager manager = (TestManager)typeof(MainCore).GetProperty("TestManager", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(RemoteManager.CoreApp);
-            manager.CheckLicense += () => true;
+            TestManager.CoreCheckEventHandler grant = () => true;
+            manager.CheckLicense += grant;
+            string errors = "";
+            MainCore.TestErrorEventHandler onError = (message, exception) => errors += message;
+            RemoteManager.CoreApp.OnTestError += onError;
+            Server.ConnectOscilloscope(ScopeAddress);
+            Server.SelectedTests = remoteTags;
+            Server.Run();
+            for (int i = 0; i < 300 && Server.Running; i++)
+                Thread.Sleep(100);
+            RemoteManager.CoreApp.OnTestError -= onError;
+            manager.CheckLicense -= grant;
+            Assert.False(Server.Running);
+            return errors;
         }
 
         public void Dispose()
@@ -103,13 +117,6 @@ namespace Tests
         {
             m_Program = program;
             m_Server = program.Server;
-        }
-
-        private void WaitForRunEnd()
-        {
-            for (int i = 0; i < 300 && m_Server.Running; i++)
-                Thread.Sleep(100);
-            Assert.False(m_Server.Running);
         }
 
         [Fact]
@@ -190,13 +197,9 @@ namespace Tests
         [Fact]
         public void ResultsOfARunBehindTheLicenceAreReadWithTheirImages()
         {
-            m_Program.AnswerLicenceCheck();
-            m_Server.ConnectOscilloscope(m_Program.ScopeAddress);
             m_Server.SetConfig("Gain", "2");
-            m_Server.SelectedTests = new[] { "stdsteps.Compute" };
 
-            m_Server.Run();
-            WaitForRunEnd();
+            Assert.Equal("", m_Program.RunBehindTheLicence("stdsteps.Compute"));
 
             Assert.Equal("6", m_Server.GetConfig("Result"));
             MeasurementResult result = m_Server.GetResults().Results.Single(r => r.TestID == "stdsteps.Compute");

@@ -413,9 +413,8 @@ namespace Keysight.STF.Core
         }
         public void AddWaveformImage(string testTag, string imageName, string filePath, bool deleteOriginal)
         {
-            // Only a path containing a colon, such as a drive letter, counts as absolute. A UNC
-            // path or "..\x.png" has no colon and gets the working directory prepended.
-            if (filePath.IndexOf(":") == -1)
+            // A relative path is taken under the working folder.
+            if (!Path.IsPathRooted(filePath))
             {
                 // Assume its under the working folder!
                 filePath = AppState.WorkingDirectory + "//" + filePath;
@@ -430,7 +429,7 @@ namespace Keysight.STF.Core
             }
 
             // now copy the original file to working directory
-            Image image = Image.FromFile(filePath);  // load this file to STF
+            Image image = Image.FromFile(filePath.Replace('\\', Path.DirectorySeparatorChar));  // load this file to STF
             // The copy is saved under the running test's tag, while the result below is cached
             // under the testTag argument. The two can differ only when this overload is called
             // directly.

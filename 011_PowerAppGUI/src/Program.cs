@@ -432,6 +432,8 @@ namespace PowerAppGUI
 			agCore.OnRemotingExtiApp += delegate { agUIThread.Post(delegate { agContext.ExitThread(); }, null); };
 			agCore.OnRemotingUserConfigChanged += delegate { };
 			agCore.OnCompleteAllTests += new MainCore.CompleteAllTestEventHandler(agCore_OnCompleteAllTests);
+			agCore.OnRequestTimebaseCursorPoints += new MainCore.RequestTimebaseCursorPointsHandler(agCore_OnRequestTimebaseCursorPoints);
+			agCore.OnChangeProgressMessage += delegate(string strMessage, string strCaption) { Console.WriteLine(strCaption + ": " + strMessage); };
 
 			Application.Run(agContext);
 			agCore.CloseCore();
@@ -468,6 +470,35 @@ namespace PowerAppGUI
 			foreach( TestGroup agSubGroup in agGroup.SubGroups )
 				arTags.AddRange(GetTestTags(agSubGroup));
 			return arTags;
+		}
+
+		/// <summary>
+		/// Answers a step's request for a waveform: the named waveform and its time axis as the
+		/// connected scope holds them.
+		/// </summary>
+		private static void agCore_OnRequestTimebaseCursorPoints(string strWaveform, ref double[] arPoints, ref double[] arTimes)
+		{
+			FrameworkAPI agScope = new FrameworkAPI(agCore);
+			agScope.SendCommandToDevice(":WAVeform:FORMat WORD");
+			agScope.SendCommandToDevice(":WAVeform:BYTeorder LSBFirst");
+			double[] arCodes = agScope.QueryWaveform(strWaveform);
+			double nYIncrement = QueryNumber(agScope, ":WAVeform:YINCrement?");
+			double nYOrigin = QueryNumber(agScope, ":WAVeform:YORigin?");
+			double nYReference = QueryNumber(agScope, ":WAVeform:YREFerence?");
+			double nXIncrement = QueryNumber(agScope, ":WAVeform:XINCrement?");
+			double nXOrigin = QueryNumber(agScope, ":WAVeform:XORigin?");
+			arPoints = new double[arCodes.Length];
+			arTimes = new double[arCodes.Length];
+			for( int i = 0; i < arCodes.Length; i++ )
+			{
+				arPoints[i] = (arCodes[i] - nYReference) * nYIncrement + nYOrigin;
+				arTimes[i] = i * nXIncrement + nXOrigin;
+			}
+		}
+
+		private static double QueryNumber(FrameworkAPI agScope, string strQuery)
+		{
+			return double.Parse(agScope.QueryDevice(strQuery), System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		/// <summary>

@@ -86,13 +86,12 @@ namespace StdStepsLibrary
                     while ((result == INVALID_VALUE) && (i < MaxAttempts))
                     {
                         System.Threading.Thread.Sleep(WaitInterval);
-                        result = double.Parse(DeviceAPI.QueryDevice(query));
+                        response = DeviceAPI.QueryDevice(query);
+                        result = double.Parse(response);
                         i++;
                     }
                 }     
 
-                // Stores the first reply, not the retried reading, so a valid value found by the
-                // loop is never saved.
                 DataAPI.AssignExpression("%" + matchCmd.Groups[1].Value + ":" + varName + "%=" + response);
 
                 retVal = true;

@@ -44,7 +44,7 @@ namespace StdStepsLibrary
 
         public override bool PerformStep()
         {
-            bool retVal = false;
+            bool retVal = true;
 
             try
             {
@@ -55,7 +55,6 @@ namespace StdStepsLibrary
                 throw;
             }
 
-            // Always returns false, even when attaching succeeds.
             return retVal;
         }
 

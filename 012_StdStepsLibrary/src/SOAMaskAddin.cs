@@ -65,9 +65,9 @@ namespace StdStepsLibrary
             }
 
             Brush NewBrush = new HatchBrush(HatchStyle.Percent40, Color.Gray, Color.Transparent);
-            // An empty list yields an empty array; a polygon needs at least two points to fill
-            // anything visible.
-            g.FillPolygon(NewBrush, pointArray);
+            // Nothing is filled before a mask is loaded.
+            if (pointArray.Length > 0)
+                g.FillPolygon(NewBrush, pointArray);
 
         }
 
