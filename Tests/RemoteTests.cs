@@ -43,14 +43,20 @@ namespace Tests
             m_Program.SetApartmentState(ApartmentState.STA);
             m_Program.Start();
             // the client proxy is made once the program has registered its channel...
-            for (int i = 0; ; i++)
+            for (int i = 0; RemoteManager.CoreApp == null || !Listening(); i++)
             {
                 if (m_StartError != null)
                     throw m_StartError;
-                try { new TcpClient("127.0.0.1", 9888).Close(); break; }
-                catch (SocketException) when (i < 300) { Thread.Sleep(100); }
+                Assert.True(i < 300, "the program starts");
+                Thread.Sleep(100);
             }
             Server = RemoteStfUtilities.GetRemoteStf("127.0.0.1");
+        }
+
+        private static bool Listening()
+        {
+            try { new TcpClient("127.0.0.1", 9888).Close(); return true; }
+            catch (SocketException) { return false; }
         }
 
         /// <summary>

@@ -384,8 +384,7 @@ namespace PowerAppGUI
 	public static class Program
 	{
 		private static MainCore agCore;
-		private static ApplicationContext agContext = new ApplicationContext();
-		private static WindowsFormsSynchronizationContext agUIThread;
+		private static volatile bool bExitRequested = false;
 		private static string[] arSelectedTests = new string[0];
 		private static string strSelectedGroup;
 		private static string strPromptOption = CustomPromptAction.Show.ToString();
@@ -393,7 +392,6 @@ namespace PowerAppGUI
 		[STAThread]
 		public static void Main(string[] args)
 		{
-			agUIThread = new WindowsFormsSynchronizationContext();
 			agCore = new MainCore(args);
 			RemoteManager.CoreApp = agCore;
 			strSelectedGroup = agCore.GetTestGroup().Name;
@@ -429,13 +427,18 @@ namespace PowerAppGUI
 				if( agCore.LoadProject(Path.GetDirectoryName(project[0]), Path.GetFileNameWithoutExtension(project[0]), out strGroup) && !string.IsNullOrEmpty(strGroup) )
 					strSelectedGroup = strGroup;
 			};
-			agCore.OnRemotingExtiApp += delegate { agUIThread.Post(delegate { agContext.ExitThread(); }, null); };
+			agCore.OnRemotingExtiApp += delegate { bExitRequested = true; };
 			agCore.OnRemotingUserConfigChanged += delegate { };
 			agCore.OnCompleteAllTests += new MainCore.CompleteAllTestEventHandler(agCore_OnCompleteAllTests);
 			agCore.OnRequestTimebaseCursorPoints += new MainCore.RequestTimebaseCursorPointsHandler(agCore_OnRequestTimebaseCursorPoints);
 			agCore.OnChangeProgressMessage += delegate(string strMessage, string strCaption) { Console.WriteLine(strCaption + ": " + strMessage); };
 
-			Application.Run(agContext);
+			// the message loop, until a remote client asks the program to exit...
+			while( !bExitRequested )
+			{
+				Application.DoEvents();
+				System.Threading.Thread.Sleep(50);
+			}
 			agCore.CloseCore();
 		}
 
