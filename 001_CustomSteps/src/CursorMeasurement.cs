@@ -15,7 +15,6 @@ namespace CustomSteps
     public class CursorMeasurement : Step
     {
         private string m_Waveform;
-        private string m_Action;
 
         /// <summary>
         /// <c>waveform</c> is an XML String attribute.
@@ -37,28 +36,6 @@ namespace CustomSteps
         {
             get { return m_Waveform; }
             set { m_Waveform = value; }
-        }
-
-        /// <summary>
-        /// <c>action</c> is an XML String attribute.
-        /// It is tagged as an XmlAttribute so it can be serialized/de-serialized by the STF XML parser.
-        /// get/set on this attribute will get/set the member variable, m_Action.
-        /// </summary>
-        /// <value>
-        /// <c>String</c> that indicates respective data needed corresponding to wavefom name.
-        /// </value>
-        /// <example>
-        /// XML code for this attribute is as such
-        /// <code>
-        /// action="Voltage" action="Current"
-        /// </code>
-        /// </example>
-
-        [XmlAttribute("action")]
-        public string Action
-        {
-            get { return m_Action; }
-            set { m_Action = value; }
         }
 
         /// <summary>

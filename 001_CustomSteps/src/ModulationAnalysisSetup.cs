@@ -1,12 +1,9 @@
 using System;
 using System.Windows.Forms;
-using Keysight.STF.Type.StepParameters;
-using SafeWriteObject;
 using System.Threading;
 using Keysight.STF.Type;
 using Keysight.STF.Utilities;
 
-using PowerMeas;
 
 namespace CustomSteps
 {
@@ -176,7 +173,7 @@ namespace CustomSteps
                         // FindDynamicRange measure the signal, and their results replace the
                         // configured amplitude and trigger level.
                         EnhanceDynamicRange DynamicRange = new EnhanceDynamicRange();
-                        DynamicRange.Autoscale(VoltageChan, DeviceAPI);
+                        DynamicRange.Autoscale(VoltageChan, DeviceAPI, Duration);
                         DynamicRange.FindDynamicRange(VoltageChan, DeviceAPI);
                         double sAmpMax = DynamicRange.m_dMax;
                         double sAmpMin = DynamicRange.m_dMin;
@@ -340,7 +337,7 @@ namespace CustomSteps
                     // before Autoscale reads the channel.
                     System.Threading.Thread.Sleep(500);
                     EnhanceDynamicRange DynamicRange = new EnhanceDynamicRange();
-                    DynamicRange.Autoscale(VoltageChan, DeviceAPI);
+                    DynamicRange.Autoscale(VoltageChan, DeviceAPI, Duration);
                     DynamicRange.FindDynamicRange(VoltageChan, DeviceAPI, VoltProbeAtt, false);
                     double sAmpMax = DynamicRange.m_dMax;
                     double sAmpMin = DynamicRange.m_dMin;

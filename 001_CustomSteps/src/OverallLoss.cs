@@ -1,7 +1,7 @@
 using System;
 using Keysight.STF.Type;
 using Keysight.STF.Utilities;
-using Keysight.STF.Type.AttributeResult;
+using static Keysight.STF.Type.AttributeResult;
 using Keysight.PowerMeas;
 
 namespace CustomSteps

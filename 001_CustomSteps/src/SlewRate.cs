@@ -3,7 +3,7 @@ namespace CustomSteps
     using System;
     using System.Windows.Forms;
     using Keysight.STF.Type;
-    using Keysight.STF.Type.AttributeResult;
+    using static Keysight.STF.Type.AttributeResult;
     using Keysight.STF.Utilities;
     using Keysight;
     using Keysight.PowerMeas;

@@ -1,5 +1,6 @@
 using System;
 using Keysight.STF.Type;
+using static Keysight.STF.Type.AttributeResult;
 using Keysight.STF.Utilities;
 using MathWorks.MATLAB.NET.Arrays;
 using Keysight.PowerMeas;

@@ -48,7 +48,7 @@ namespace CustomSteps
             {
                 ReportAPI.AddAttributeResult("Turn On Time", AttributeResult.AttributeResultTable.NoTable,
                                                     turnOn, "s", inOffset.ToString(), outOffset.ToString(),
-                                                    "VIn_TurnOn", "VOut_TurnOn");
+                                                    new string[] { "VIn_TurnOn", "VOut_TurnOn" });
             }
             else
             {

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading;
 using System.IO;
 using Keysight.STF.Type;
-using Microsoft.Msdn.Samples;
 using Keysight.STF.Utilities;
 using Keysight.PowerMeas;
 using MathWorks.MATLAB.NET.Arrays;
