@@ -18,6 +18,7 @@ namespace CustomSteps
 
 		public override bool PerformStep()
 		{
+			wav.SetAPI(DeviceAPI);
 			// The static field stays set for later runs, so only the first run after startup
 			// stores a copy of the reference.
 			if (m_arOldVoltWaveform == null)

@@ -75,12 +75,12 @@ namespace CustomSteps
                 double[] PowerLossWaveform_display = new double[10000];
                 PowerLossWaveform_display = w.downsampleWaveform(PowerLossWaveform);
 
-                // XYRef with "X" gives interval, max and min of the time axis, in that order; the
+                // XYRef with "X" gives interval, min and max of the time axis, in that order; the
                 // "Y" calls below give ground, low and high.
                 object[] timeRef = pm.XYRef(3, "X", (MWNumericArray)Waveform.m_arWaveformTime);
                 double interval = (timeRef[0] as MWNumericArray).ToScalarDouble();
-                double time_max = (timeRef[1] as MWNumericArray).ToScalarDouble();
-                double time_min = (timeRef[2] as MWNumericArray).ToScalarDouble();
+                double time_min = (timeRef[1] as MWNumericArray).ToScalarDouble();
+                double time_max = (timeRef[2] as MWNumericArray).ToScalarDouble();
 
                 object[] volt = pm.XYRef(3, "Y", (MWNumericArray)Waveform.m_arVoltWaveform);
                 double volt_gnd = (volt[0] as MWNumericArray).ToScalarDouble();

@@ -38,9 +38,8 @@ namespace CustomSteps
             double dPeakCurrent = (results[0] as MWNumericArray).ToScalarDouble();
             double dPeakTime = (results[1] as MWNumericArray).ToScalarDouble();
             double dTotalEnergy = (results[2] as MWNumericArray).ToScalarDouble();
-            // Average power is read from output 4, the same output that the instantaneous power
-            // graph uses below.
-            double dAvgPower = (results[4] as MWNumericArray).ToScalarDouble();
+            // Average power is output 3; output 4 is the instantaneous power graphed below.
+            double dAvgPower = (results[3] as MWNumericArray).ToScalarDouble();
 
             // Add attribute to report
             ReportAPI.AddAttributeResult("Peak Current", AttributeResult.AttributeResultTable.Primary, dPeakCurrent, "A", dPeakTime.ToString(), dPeakTime.ToString(), "Current");

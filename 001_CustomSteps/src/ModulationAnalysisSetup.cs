@@ -92,7 +92,7 @@ namespace CustomSteps
                         
                         UserMsg.Tell("Please change load current.", "Test Instruction", (UserMsg.EMsgType)UserMsg.EMsgType.Info);
 
-                        double VMax = System.Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:VAMP? " + VoltageChan));
+                        double VMax = System.Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:VMAX? " + VoltageChan));
                         // The minimum accepted amplitude depends on the probe. Above 100x
                         // attenuation at least 5 is required; otherwise 1.5 is enough. Readings
                         // above 9999999 are also treated as no signal.
@@ -146,7 +146,7 @@ namespace CustomSteps
                         // the trigger.
                         UserMsg.Tell("Please power on the power supply.", "Test Instruction", (UserMsg.EMsgType)UserMsg.EMsgType.Info);
 
-                        double VMax = System.Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:VAMP? " + VoltageChan));
+                        double VMax = System.Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:VMAX? " + VoltageChan));
                         if (VoltProbeAtt > 100)
                         {
                             if (VMax < 5 || VMax > 9999999)
@@ -258,7 +258,7 @@ namespace CustomSteps
                     
                     UserMsg.Tell("Please change load current.", "Test Instruction", (UserMsg.EMsgType)UserMsg.EMsgType.Info);
 
-                    double VMax = System.Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:VAMP? " + VoltageChan));
+                    double VMax = System.Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:VMAX? " + VoltageChan));
                     if (VoltProbeAtt > 100)
                     {
                         if (VMax < 5 || VMax > 9999999)
@@ -303,7 +303,7 @@ namespace CustomSteps
                     
                     UserMsg.Tell("Please power on the power supply.", "Test Instruction", (UserMsg.EMsgType)UserMsg.EMsgType.Info);
 
-                    double VMax = System.Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:VAMP? " + VoltageChan));
+                    double VMax = System.Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:VMAX? " + VoltageChan));
                     if (VoltProbeAtt > 100)
                     {
                         if (VMax < 5 || VMax > 9999999)

@@ -83,13 +83,13 @@ namespace CustomSteps
 
           //Run the SOA function
 
-          MWArray[] soaResult = pm.SOA(8, (MWNumericArray)tmpV, (MWNumericArray)tmpI, (MWNumericArray)tmpTime, (MWNumericArray)vlimit, (MWNumericArray)ilimit);
-          /* Pull out the results */
+          MWArray[] soaResult = pm.SOA(10, (MWNumericArray)tmpV, (MWNumericArray)tmpI, (MWNumericArray)tmpTime, (MWNumericArray)vlimit, (MWNumericArray)ilimit);
+          /* Pull out the results: [4], [5] are the mask's rows, [6]-[9] its extremes */
 
-          double x_fail = (soaResult[5] as MWNumericArray).ToScalarDouble();
-          double y_fail = (soaResult[4] as MWNumericArray).ToScalarDouble();
-          double pass_y = (soaResult[7] as MWNumericArray).ToScalarDouble();
-          double pass_x = (soaResult[6] as MWNumericArray).ToScalarDouble();
+          double maskMaxX = (soaResult[6] as MWNumericArray).ToScalarDouble();
+          double maskMinX = (soaResult[7] as MWNumericArray).ToScalarDouble();
+          double maskMaxY = (soaResult[8] as MWNumericArray).ToScalarDouble();
+          double maskMinY = (soaResult[9] as MWNumericArray).ToScalarDouble();
           double r_width = (soaResult[0] as MWNumericArray).ToScalarDouble();
           ReportAPI.AddAttributeResult("Total violations",AttributeResult.AttributeResultTable.Primary
     , r_width, "Points");
@@ -115,15 +115,6 @@ namespace CustomSteps
 
 
 
-          /* Extract limit points from method output */
-
-          vlimit.SetValue(x_fail, 0);
-          vlimit.SetValue(x_fail, 1);
-          vlimit.SetValue(x_fail, 7);
-
-          ilimit.SetValue(pass_y, 3);
-          ilimit.SetValue(pass_y, 4);
-
           double[] dLimit = new double[vlimit.Length * 2];
 
           for (int k = 0; k < dLimit.Length; k += 2)
@@ -137,13 +128,13 @@ namespace CustomSteps
           if (System.Convert.ToDouble(r_status.GetValue(0, 0)) != 0)
           {
             /* Plot the graph with the pass/fail flags */
-            ReportAPI.AddMaskResult("I-V", dLi, flag, dLimit, x_fail, y_fail, pass_y, pass_x, "V", "A", metric);
+            ReportAPI.AddMaskResult("I-V", dLi, flag, dLimit, maskMinX, maskMaxX, maskMinY, maskMaxY, "V", "A", metric);
 
           }
           else
           {
             /* All pass, plot the graph */
-            ReportAPI.AddMaskResult("I-V", dLi, dLimit, x_fail, y_fail, pass_y, pass_x, "A", "V", metric);
+            ReportAPI.AddMaskResult("I-V", dLi, dLimit, maskMinX, maskMaxX, maskMinY, maskMaxY, "V", "A", metric);
 
 
           }

@@ -32,9 +32,10 @@ namespace CustomSteps
 
         #region Private Member
         /// <summary>
-        /// Static, so the folder set by PerformStep is also what ReadSkewFactors uses.
+        /// Static, so the folder set by PerformStep is also what ReadSkewFactors uses; it starts as
+        /// that same folder, so the setup steps find saved skews before any deskew has run.
         /// </summary>
-        public static string m_strPath = string.Empty;
+        public static string m_strPath = Path.GetDirectoryName(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location));
         #endregion
 
         #region Static Parameters
@@ -149,8 +150,7 @@ namespace CustomSteps
             m_strPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
             // Goes up one folder from the assembly's folder, which is where TestData and the plot
             // image live.
-            int index = m_strPath.LastIndexOf("\\");
-            m_strPath = m_strPath.Remove(index, m_strPath.Length - index);
+            m_strPath = Path.GetDirectoryName(m_strPath);
 
             // Saved skews are sent to the scope before the user is asked, so they are applied even
             // if the user then chooses a new deskew.
@@ -206,7 +206,7 @@ namespace CustomSteps
                 if (Waveform.m_arVoltWaveform != null && Waveform.m_arCurrWaveform != null)
                 {
                     // Execute MATLAB function to plot waveform and save as .png
-                    string image = m_strPath + "\\plot.png";
+                    string image = Path.Combine(m_strPath, "plot.png");
 
                     PowerMeas pm = new PowerMeas();
                     pm.Deskew(0, Waveform.m_arVoltWaveform, Waveform.m_arCurrWaveform, Waveform.m_arWaveformTime, dVoltMean, dCurrMean, image);

@@ -413,9 +413,8 @@ namespace Keysight.STF.Core
         }
         public void AddWaveformImage(string testTag, string imageName, string filePath, bool deleteOriginal)
         {
-            // Only a path containing a colon, such as a drive letter, counts as absolute. A UNC
-            // path or "..\x.png" has no colon and gets the working directory prepended.
-            if (filePath.IndexOf(":") == -1)
+            // A path that is not rooted, such as "..\x.png", gets the working directory prepended.
+            if (!Path.IsPathRooted(filePath))
             {
                 // Assume its under the working folder!
                 filePath = AppState.WorkingDirectory + "//" + filePath;

@@ -46,7 +46,7 @@ namespace Keysight.STF.Script
         {
             m_WorkingDir = directory;
             m_Extract = new Extracter(directory + @"\" + TESTS_DIRECTORY);
-            m_AsmLoader = new AssemblyLoader(directory + @"\" + CUSTOM_LIB_DIRECTORY);
+            m_AsmLoader = new AssemblyLoader(Path.Combine(directory, CUSTOM_LIB_DIRECTORY));
 
             m_Appinfo = (AppInfo)m_Extract.GetObjectFromFile(true, APP_DAT_FILENAME, typeof(AppInfo));
 
@@ -159,7 +159,7 @@ namespace Keysight.STF.Script
         private void ChangeWorkingDir(String directory)
         {
             m_WorkingDir = directory;
-            m_AsmLoader.Directory = directory + @"\" + CUSTOM_LIB_DIRECTORY;
+            m_AsmLoader.Directory = Path.Combine(directory, CUSTOM_LIB_DIRECTORY);
             m_Extract.Path = directory + @"\" + TESTS_DIRECTORY;
         }
 
