@@ -243,7 +243,7 @@ namespace SimScope
                 case "STOP": m_Running = false; break;
                 case "SING":
                 case "DIG": m_Running = false; m_Triggered |= TriggerMet(); break;
-                case "AUT": Autoscale(); break;
+                case "AUT": Autoscale(); m_Running = true; break;
                 case "TRIG:EDGE:LEV": m_Values["TRIG:LEV:" + m_Values["TRIG:EDGE:SOUR"]] = args; break;
                 case "TRIG:LEV":
                     string[] sl = args.Split(',');
@@ -359,14 +359,31 @@ namespace SimScope
         }
 
         /// <summary>
-        /// The source's record of count points across the timebase range.
+        /// The source's record of count points across the timebase range; an AC-coupled input
+        /// loses its DC part (the record's mean).
         /// </summary>
         private double[] Record(string source, int count, double left, double range)
         {
             double[] v = new double[count];
             for (int i = 0; i < count; i++)
                 v[i] = Signal(source, left + i * range / count);
+            if (AcCoupled(source))
+            {
+                double mean = v.Average();
+                for (int i = 0; i < count; i++)
+                    v[i] -= mean;
+            }
             return v;
+        }
+
+        /// <summary>
+        /// An input is AC coupled by :CHANnel:INPut AC (Infiniium) or :CHANnel:COUPling AC.
+        /// </summary>
+        private bool AcCoupled(string source)
+        {
+            string input, coupling;
+            return (m_Values.TryGetValue(source + ":INP", out input) && input.ToUpperInvariant() == "AC")
+                || (m_Values.TryGetValue(source + ":COUP", out coupling) && coupling.ToUpperInvariant() == "AC");
         }
 
         private string WaveformBlock()
@@ -497,7 +514,8 @@ namespace SimScope
         /// <summary>
         /// :AUToscale: a timebase of four periods of the lowest frequency present, each channel's
         /// scale and offset set so that its signal fills six of the eight divisions, and the
-        /// trigger on the first channel that has a periodic signal, at its middle.
+        /// trigger on the first channel that has a periodic signal, at its middle; the scope then
+        /// runs.
         /// </summary>
         private void Autoscale()
         {
