@@ -1,12 +1,9 @@
 using System;
 using System.Windows.Forms;
-using Keysight.STF.Type.StepParameters;
-using SafeWriteObject;
 using System.Threading;
 using Keysight.STF.Type;
 using Keysight.STF.Utilities;
 
-using PowerMeas;
 
 namespace CustomSteps
 {
@@ -95,7 +92,7 @@ namespace CustomSteps
                         
                         UserMsg.Tell("Please change load current.", "Test Instruction", (UserMsg.EMsgType)UserMsg.EMsgType.Info);
 
-                        double VMax = System.Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:VAMP? " + VoltageChan));
+                        double VMax = System.Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:VMAX? " + VoltageChan));
                         // The minimum accepted amplitude depends on the probe. Above 100x
                         // attenuation at least 5 is required; otherwise 1.5 is enough. Readings
                         // above 9999999 are also treated as no signal.
@@ -149,7 +146,7 @@ namespace CustomSteps
                         // the trigger.
                         UserMsg.Tell("Please power on the power supply.", "Test Instruction", (UserMsg.EMsgType)UserMsg.EMsgType.Info);
 
-                        double VMax = System.Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:VAMP? " + VoltageChan));
+                        double VMax = System.Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:VMAX? " + VoltageChan));
                         if (VoltProbeAtt > 100)
                         {
                             if (VMax < 5 || VMax > 9999999)
@@ -176,7 +173,7 @@ namespace CustomSteps
                         // FindDynamicRange measure the signal, and their results replace the
                         // configured amplitude and trigger level.
                         EnhanceDynamicRange DynamicRange = new EnhanceDynamicRange();
-                        DynamicRange.Autoscale(VoltageChan, DeviceAPI);
+                        DynamicRange.Autoscale(VoltageChan, DeviceAPI, Duration);
                         DynamicRange.FindDynamicRange(VoltageChan, DeviceAPI);
                         double sAmpMax = DynamicRange.m_dMax;
                         double sAmpMin = DynamicRange.m_dMin;
@@ -261,7 +258,7 @@ namespace CustomSteps
                     
                     UserMsg.Tell("Please change load current.", "Test Instruction", (UserMsg.EMsgType)UserMsg.EMsgType.Info);
 
-                    double VMax = System.Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:VAMP? " + VoltageChan));
+                    double VMax = System.Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:VMAX? " + VoltageChan));
                     if (VoltProbeAtt > 100)
                     {
                         if (VMax < 5 || VMax > 9999999)
@@ -306,7 +303,7 @@ namespace CustomSteps
                     
                     UserMsg.Tell("Please power on the power supply.", "Test Instruction", (UserMsg.EMsgType)UserMsg.EMsgType.Info);
 
-                    double VMax = System.Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:VAMP? " + VoltageChan));
+                    double VMax = System.Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:VMAX? " + VoltageChan));
                     if (VoltProbeAtt > 100)
                     {
                         if (VMax < 5 || VMax > 9999999)
@@ -340,7 +337,7 @@ namespace CustomSteps
                     // before Autoscale reads the channel.
                     System.Threading.Thread.Sleep(500);
                     EnhanceDynamicRange DynamicRange = new EnhanceDynamicRange();
-                    DynamicRange.Autoscale(VoltageChan, DeviceAPI);
+                    DynamicRange.Autoscale(VoltageChan, DeviceAPI, Duration);
                     DynamicRange.FindDynamicRange(VoltageChan, DeviceAPI, VoltProbeAtt, false);
                     double sAmpMax = DynamicRange.m_dMax;
                     double sAmpMin = DynamicRange.m_dMin;
