@@ -10,6 +10,16 @@ namespace Tests
     /// </summary>
     public static class ScriptFiles
     {
+        /// <summary>
+        /// Encrypts every script source of a folder into the target folder, as the build does.
+        /// </summary>
+        public static void EncryptFolder(string sourceFolder, string targetFolder)
+        {
+            Directory.CreateDirectory(targetFolder);
+            foreach (string source in Directory.GetFiles(sourceFolder))
+                WriteEncrypted(Path.Combine(targetFolder, Path.GetFileName(source)), File.ReadAllText(source));
+        }
+
         public static void WriteEncrypted(string path, string xml)
         {
             byte[] key = new UnicodeEncoding().GetBytes(new Extracter().Key.Substring(0, 8));

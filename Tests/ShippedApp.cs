@@ -17,13 +17,13 @@ namespace Tests
             foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
             {
                 string relative = file.Substring(source.Length + 1);
+                if (relative.StartsWith("tests" + Path.DirectorySeparatorChar))
+                    continue;
                 string target = Path.Combine(root, relative);
                 Directory.CreateDirectory(Path.GetDirectoryName(target));
-                if (relative.StartsWith("tests" + Path.DirectorySeparatorChar))
-                    ScriptFiles.WriteEncrypted(target, File.ReadAllText(file));
-                else
-                    File.Copy(file, target);
+                File.Copy(file, target);
             }
+            ScriptFiles.EncryptFolder(Path.Combine(source, "tests"), Path.Combine(root, "tests"));
             Directory.CreateDirectory(Path.Combine(root, "libs"));
             foreach (string library in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "libs"), "*.dll"))
                 File.Copy(library, Path.Combine(root, "libs", Path.GetFileName(library)));
