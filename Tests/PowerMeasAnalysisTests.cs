@@ -324,6 +324,9 @@ namespace Tests
             Near(1, Math.Sin(2 * Math.PI * 1e5 * Scalar(r[6])), 1e-9);
             Near(-1, Math.Sin(2 * Math.PI * 1e5 * Scalar(r[7])), 1e-9);
             Near(1e5, Scalar(r[8]), 1e-9);
+            // with no high-pass the DC line stays in the band, and the ripple is still the
+            // strongest line beside it
+            Near(1e5, Scalar(pm.Ripple(9, Make(t, x => 5 + 0.02 * Math.Sin(2 * Math.PI * 1e5 * x)), t, 3e5, 0)[8]), 1e-9);
         }
 
         [Fact]

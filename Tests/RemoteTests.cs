@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Keysight.STF.Core;
+using Keysight.STF.Device;
 using Keysight.STF.Remote;
 using Keysight.STF.Remote.Exceptions;
 using SimScope;
@@ -14,8 +15,9 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The program started as its Main starts it, on the shipped app directory and a simulated
-    /// scope, serving remote clients on port 9888; Exit ends it when the tests are done.
+    /// The program started as its Main starts it, on the shipped app directory alone: the user
+    /// picks the simulated scope, the one instrument VISA lists, in the connection dialog. It serves
+    /// remote clients on port 9888; Exit ends it when the tests are done.
     /// </summary>
     public class RunningProgram : IDisposable
     {
@@ -25,6 +27,8 @@ namespace Tests
         private readonly Server m_Scope;
         private readonly Thread m_Program;
         private Exception m_StartError;
+        public string[] ListedByTheDialog;
+        public bool ConnectedByTheDialog;
 
         public RunningProgram()
         {
@@ -35,13 +39,25 @@ namespace Tests
             })), 0);
             m_Scope.Start();
             ScopeAddress = "TCPIP0::127.0.0.1::" + m_Scope.Port + "::SOCKET";
+            Environment.SetEnvironmentVariable("VISA_RESOURCES", ScopeAddress);
             m_Program = new Thread(() =>
             {
-                try { PowerAppGUI.Program.Main(new[] { Root, ScopeAddress }); }
+                try { PowerAppGUI.Program.Main(new[] { Root }); }
                 catch (Exception e) { m_StartError = e; }
             });
             m_Program.SetApartmentState(ApartmentState.STA);
             m_Program.Start();
+            ConnectionForm dialog = null;
+            Assert.True(SpinWait.SpinUntil(() => (dialog = Application.OpenForms.OfType<ConnectionForm>().FirstOrDefault(f => f.Visible)) != null, 30000), "the connection dialog opens");
+            ListBox devices = (ListBox)dialog.Controls.Find("DeviceList", true)[0];
+            // the user waits for the scan's list, picks the scope and connects...
+            Assert.True(SpinWait.SpinUntil(() => (int)dialog.Invoke((Func<int>)(() => devices.Items.Count)) > 0, 30000), "the dialog lists the scope");
+            dialog.Invoke((MethodInvoker)(() =>
+            {
+                ListedByTheDialog = devices.Items.Cast<string>().ToArray();
+                devices.SelectedIndex = 0;
+                ((Button)dialog.Controls.Find("Connect", true)[0]).PerformClick();
+            }));
             // the client proxy is made once the program has registered its channel...
             for (int i = 0; RemoteManager.CoreApp == null || !Listening(); i++)
             {
@@ -51,6 +67,7 @@ namespace Tests
                 Thread.Sleep(100);
             }
             Server = RemoteStfUtilities.GetRemoteStf("127.0.0.1");
+            ConnectedByTheDialog = AppState.ConnectedToInstrument;
         }
 
         private static bool Listening()
@@ -185,6 +202,44 @@ namespace Tests
             {
                 m_Server.SuppressMessages = false;
             }
+        }
+
+        [Fact]
+        public void ARunsErrorIsToldToTheRemoteUser()
+        {
+            m_Server.SuppressMessages = true;
+            try
+            {
+                // the step's question, which no rule answers while messages are suppressed, fails the run
+                string error = m_Program.RunBehindTheLicence("stdsteps.MessageBox");
+
+                Assert.NotEqual("", error);
+                Assert.Contains(m_Server.SuppressedMessages, m => m.Message == error);
+            }
+            finally
+            {
+                m_Server.SuppressMessages = false;
+            }
+        }
+
+        [Fact]
+        public void StartedWithOnlyTheAppDirectoryTheUserPicksTheScopeInTheConnectionDialog()
+        {
+            Assert.Equal(new[] { "DSO9404A (SIM0000042)  " + m_Program.ScopeAddress }, m_Program.ListedByTheDialog);
+            Assert.True(m_Program.ConnectedByTheDialog);
+        }
+
+        [Fact]
+        public void ScopeWithFirmwareBelowTheAppsFloorIsRefused()
+        {
+            using (Server old = new Server(new Scope(Settings.Parse(new[] { "idn SimScope,DSO8104A,SIM0000007,04.20.00100" })), 0))
+            {
+                old.Start();
+                m_Server.ConnectOscilloscope("TCPIP0::127.0.0.1::" + old.Port + "::SOCKET");
+                Assert.False(AppState.ConnectedToInstrument);
+            }
+            m_Server.ConnectOscilloscope(m_Program.ScopeAddress);
+            Assert.True(AppState.ConnectedToInstrument);
         }
 
         [Fact]

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Text;
+using System.Xml;
 using Keysight.STF.License;
 using Keysight.STF.Report;
 using Keysight.STF.Type;
@@ -42,6 +43,10 @@ namespace Tests
             string html = File.ReadAllText(htmlPath, Encoding.Unicode);
             foreach (string text in new[] { "Device Details", "DSO9404A", "Power Quality", "Vrms", "230 V", "Irms", "Fail", "src=\"wave.png\"" })
                 Assert.Contains(text, html);
+            XmlDocument xml = new XmlDocument();
+            xml.Load(Path.Combine(m_Root, "htmlreport", "report.xml"));
+            Assert.IsType<XmlDeclaration>(xml.FirstChild);
+            Assert.Equal("type=\"text/xsl\" href=\"report.xslt\" ", ((XmlProcessingInstruction)xml.FirstChild.NextSibling).Data);
         }
 
         [Fact]

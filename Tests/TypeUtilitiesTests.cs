@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Keysight.STF.Remote;
 using Keysight.STF.Remote.Exceptions;
@@ -132,6 +133,32 @@ namespace Tests
                 UserMsg.IsRemote = false;
                 UserMsg.OnGetAppMessageEventHandler -= getHandler;
             }
+        }
+
+        [Fact]
+        public void LocalMessagesAreShownWithNoWindowAndGiveTheButtonPressed()
+        {
+            // the user presses the box's last button: OK, then No
+            System.Windows.Forms.Timer user = new System.Windows.Forms.Timer { Interval = 200 };
+            string shown = "";
+            user.Tick += delegate
+            {
+                foreach (Form box in Application.OpenForms.Cast<Form>().ToArray())
+                {
+                    shown += box.Text + ";";
+                    box.Controls.OfType<Button>().Last().PerformClick();
+                }
+            };
+            user.Start();
+            UserMsg.Initialize("App");
+            UserMsg.IsRemote = false;
+
+            UserMsg.Tell("Done", UserMsg.EMsgType.Info);
+            DialogResult pressed = UserMsg.Ask("Continue?", "Setup", MessageBoxButtons.YesNo, MessageBoxDefaultButton.Button1);
+            user.Dispose();
+
+            Assert.Equal("App ;App: Setup;", shown);
+            Assert.Equal(DialogResult.No, pressed);
         }
 
         [Fact]

@@ -45,7 +45,7 @@ namespace Keysight.PowerMeas
                 double m = Math.Sqrt(re[k] * re[k] + im[k] * im[k]) / n;
                 magnitude[k] = k == 0 || 2 * k == n ? m : m * Math.Sqrt(2);
                 frequency[k] = k / (n * dt);
-                if (k > 0 && magnitude[k] > magnitude[peak])
+                if (k > 0 && (peak == 0 || magnitude[k] > magnitude[peak]))
                     peak = k;
             }
             int iMax = 0, iMin = 0;

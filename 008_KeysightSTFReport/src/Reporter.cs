@@ -98,11 +98,6 @@ namespace Keysight.STF.Report
                 xmlWriter = new StreamWriter(xmlPath);
                 x = new XmlSerializer(typeof(Reporter));
 
-                // The stylesheet reference is written before the serialized XML so the XML file
-                // opens styled in a browser; only the file name is used, so the XSL must sit
-                // beside the XML file.
-                xmlWriter.WriteLine("<?xml:stylesheet type=\"text/xsl\" href=\"" + Path.GetFileName(xslPath) + "\" ?>");
-
                 // Serializing to memory first lets the same bytes go to the XML file and, after
                 // rewinding, into the transform.
                 x.Serialize(str, this);
@@ -111,7 +106,11 @@ namespace Keysight.STF.Report
 
                 string xmlStr = xmlReader.ReadToEnd();                
 
-                xmlWriter.Write(xmlStr);
+                // The stylesheet reference follows the XML declaration so the XML file opens
+                // styled in a browser; only the file name is used, so the XSL must sit beside the
+                // XML file.
+                int declarationEnd = xmlStr.IndexOf("?>") + 2;
+                xmlWriter.Write(xmlStr.Substring(0, declarationEnd) + Environment.NewLine + "<?xml-stylesheet type=\"text/xsl\" href=\"" + Path.GetFileName(xslPath) + "\" ?>" + xmlStr.Substring(declarationEnd));
                 // Closed here so the XML file is complete before the transform runs; the second
                 // Close in finally is then harmless.
                 xmlWriter.Close();

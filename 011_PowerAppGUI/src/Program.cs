@@ -377,9 +377,10 @@ namespace PowerAppGUI
 	public enum enumMaskEditMode { eMovingPoint, eAddingPoint, eDeletingPoint }
 
 	/// <summary>
-	/// The program's start: builds the core on the app directory (args: root [VISA address]),
-	/// serves it to remote clients as "STFRM" on port 9888, and answers the events that the main
-	/// window answered, until a remote client asks it to exit.
+	/// The program's start: builds the core on the app directory (args: root [VISA address]; without
+	/// an address the connection dialog picks the scope), serves it to remote clients as "STFRM" on
+	/// port 9888, and answers the events that the main window answered, until a remote client asks
+	/// it to exit.
 	/// </summary>
 	public static class Program
 	{
@@ -394,6 +395,8 @@ namespace PowerAppGUI
 		{
 			agCore = new MainCore(args);
 			RemoteManager.CoreApp = agCore;
+			if( args.Length < 2 && agCore.GetPreferencesValue("Show connection dialog") == "true" )
+				agCore.OpenConnectionDialog();
 			strSelectedGroup = agCore.GetTestGroup().Name;
 
 			// full type filtering, so that clients can hand in their event sinks...
@@ -429,6 +432,7 @@ namespace PowerAppGUI
 			};
 			agCore.OnRemotingExtiApp += delegate { bExitRequested = true; };
 			agCore.OnRemotingUserConfigChanged += delegate { };
+			agCore.OnTestError += delegate(string strMessage, STFException e) { UserMsg.Tell(strMessage, UserMsg.EMsgType.Error); };
 			agCore.OnCompleteAllTests += new MainCore.CompleteAllTestEventHandler(agCore_OnCompleteAllTests);
 			agCore.OnRequestTimebaseCursorPoints += new MainCore.RequestTimebaseCursorPointsHandler(agCore_OnRequestTimebaseCursorPoints);
 			agCore.OnChangeProgressMessage += delegate(string strMessage, string strCaption) { Console.WriteLine(strCaption + ": " + strMessage); };
@@ -518,7 +522,7 @@ namespace PowerAppGUI
 					foreach( WaveformResult agResult in arWaveforms )
 					{
 						if( agResult != null && !agResult.ImageOnly && agResult.Points != null )
-							agCore.SaveImage(strTag, agResult, DrawGraph(agResult.XUnit, agResult.YUnit, agResult.XMin, agResult.XMax, agResult.YMin, agResult.YMax, agResult.XDelta, agResult.Points, null));
+							agCore.SaveImage(strTag, agResult, DrawGraph(agResult.XUnit, agResult.YUnit, agResult.XMin, agResult.XMax, agResult.YMin, agResult.YMax, agResult.XDelta, agResult.IsXY ? null : agResult.Points, agResult.IsXY ? new double[][] { agResult.Points } : null));
 					}
 				}
 				MaskTestResult agMask = agCore.GetMaskTestResult(strTag, true);
@@ -532,8 +536,8 @@ namespace PowerAppGUI
 		}
 
 		/// <summary>
-		/// Draws a graph: the points of a trace against time, or sets of x,y pairs (a mask, the
-		/// measured points and the violations) as lines and dots.
+		/// Draws a graph: the points of a trace against time, or sets of x,y pairs (a spectrum or a
+		/// mask, the measured points and the violations) as lines and dots.
 		/// </summary>
 		private static Image DrawGraph(string strXUnit, string strYUnit, double nXMin, double nXMax, double nYMin, double nYMax, double nXDelta, double[] arPoints, double[][] arXYSets)
 		{

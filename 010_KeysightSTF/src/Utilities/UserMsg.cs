@@ -174,12 +174,12 @@ namespace Keysight.STF.Utilities
             // Find the first visible window of the parent process
             IntPtr hwnd_cp = System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle;
             // Prefers an enabled popup owned by the main window so the box sits above any open
-            // dialog; falls back to the main window handle.
+            // dialog; falls back to the main window handle, and to no owner when there is no window.
             IntPtr hwnd_n = GetWindow(hwnd_cp, (uint)GetWindow_Cmd.GW_ENABLEDPOPUP);
             Window32Wrapper iwin32 = null;
             if (hwnd_n != System.IntPtr.Zero)
                 iwin32 = new Window32Wrapper(hwnd_n);
-            else
+            else if (hwnd_cp != System.IntPtr.Zero)
                 iwin32 = new Window32Wrapper(hwnd_cp);
             Tell(iwin32, strMessage, strCaption, eReportingLevel);
         }
@@ -234,7 +234,7 @@ namespace Keysight.STF.Utilities
             Window32Wrapper iwin32 = null;
             if (hwnd_n != System.IntPtr.Zero)
                 iwin32 = new Window32Wrapper(hwnd_n);
-            else
+            else if (hwnd_cp != System.IntPtr.Zero)
                 iwin32 = new Window32Wrapper(hwnd_cp);
             return Ask(iwin32, strMessage, strCaption, mbb, mbdb);
         }
