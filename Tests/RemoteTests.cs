@@ -40,6 +40,8 @@ namespace Tests
             m_Scope.Start();
             ScopeAddress = "TCPIP0::127.0.0.1::" + m_Scope.Port + "::SOCKET";
             Environment.SetEnvironmentVariable("VISA_RESOURCES", ScopeAddress);
+            // a first start: no settings saved beside the program by earlier tests, so the preferences are the defaults
+            File.Delete(Path.Combine(Path.GetDirectoryName(typeof(Keysight.STF.Data.DataManager).Assembly.Location), "settings.ini"));
             m_Program = new Thread(() =>
             {
                 try { PowerAppGUI.Program.Main(new[] { Root }); }
@@ -48,7 +50,9 @@ namespace Tests
             m_Program.SetApartmentState(ApartmentState.STA);
             m_Program.Start();
             ConnectionForm dialog = null;
-            Assert.True(SpinWait.SpinUntil(() => (dialog = Application.OpenForms.OfType<ConnectionForm>().FirstOrDefault(f => f.Visible)) != null, 30000), "the connection dialog opens");
+            Assert.True(SpinWait.SpinUntil(() => (dialog = Application.OpenForms.OfType<ConnectionForm>().FirstOrDefault(f => f.Visible)) != null || m_StartError != null, 30000), "the connection dialog opens");
+            if (m_StartError != null)
+                throw m_StartError;
             ListBox devices = (ListBox)dialog.Controls.Find("DeviceList", true)[0];
             // the user waits for the scan's list, picks the scope and connects...
             Assert.True(SpinWait.SpinUntil(() => (int)dialog.Invoke((Func<int>)(() => devices.Items.Count)) > 0, 30000), "the dialog lists the scope");

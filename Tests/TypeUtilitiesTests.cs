@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Keysight.STF.Remote;
 using Keysight.STF.Remote.Exceptions;
@@ -139,24 +140,38 @@ namespace Tests
         public void LocalMessagesAreShownWithNoWindowAndGiveTheButtonPressed()
         {
             // the user presses the box's last button: OK, then No
-            System.Windows.Forms.Timer user = new System.Windows.Forms.Timer { Interval = 200 };
             string shown = "";
-            user.Tick += delegate
-            {
-                foreach (Form box in Application.OpenForms.Cast<Form>().ToArray())
-                {
-                    shown += box.Text + ";";
-                    box.Controls.OfType<Button>().Last().PerformClick();
-                }
-            };
-            user.Start();
             UserMsg.Initialize("App");
             UserMsg.IsRemote = false;
+            DialogResult pressed = DialogResult.None;
+            Exception error = null;
 
-            UserMsg.Tell("Done", UserMsg.EMsgType.Info);
-            DialogResult pressed = UserMsg.Ask("Continue?", "Setup", MessageBoxButtons.YesNo, MessageBoxDefaultButton.Button1);
-            user.Dispose();
+            // on a thread of its own, as the program's, so no earlier test's message loop is in the way
+            Thread program = new Thread(() =>
+            {
+                System.Windows.Forms.Timer user = new System.Windows.Forms.Timer { Interval = 200 };
+                user.Tick += delegate
+                {
+                    foreach (Form box in Application.OpenForms.Cast<Form>().ToArray())
+                    {
+                        shown += box.Text + ";";
+                        box.Controls.OfType<Button>().Last().PerformClick();
+                    }
+                };
+                user.Start();
+                try
+                {
+                    UserMsg.Tell("Done", UserMsg.EMsgType.Info);
+                    pressed = UserMsg.Ask("Continue?", "Setup", MessageBoxButtons.YesNo, MessageBoxDefaultButton.Button1);
+                }
+                catch (Exception e) { error = e; }
+                user.Dispose();
+            });
+            program.SetApartmentState(ApartmentState.STA);
+            program.Start();
+            program.Join();
 
+            Assert.Null(error);
             Assert.Equal("App ;App: Setup;", shown);
             Assert.Equal(DialogResult.No, pressed);
         }
