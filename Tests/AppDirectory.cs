@@ -13,7 +13,7 @@ namespace Tests
         public const string XSI = "xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\"";
         public readonly string Root = Path.Combine(Path.GetTempPath(), "stf-app-" + Guid.NewGuid().ToString("N"));
 
-        /// <param name="tests">The Test elements of tests.xml; the test group lists "tests.xml#T1".</param>
+        /// <param name="tests">The Test elements of tests.xml; the test group lists "tests.xml#T1" to "#T4".</param>
         public AppDirectory(string tests)
         {
             foreach (string folder in new[] { "tests", "libs", "License", "report" })
@@ -24,7 +24,8 @@ namespace Tests
             File.Copy(Path.Combine(AppContext.BaseDirectory, "app", "report", "report.xslt"), Path.Combine(Root, "report", "report.xslt"));
             Write("app.dat", "<AppInfo><Name>PowerApp</Name><AppVersion>1.2.0.0</AppVersion><DefaultDeviceName>DUT</DefaultDeviceName>"
                 + "<InfiniiumRequiredOptions>PWR</InfiniiumRequiredOptions><InfiniiumRequiredFeatureString>PWR</InfiniiumRequiredFeatureString><ToolItems/></AppInfo>");
-            Write("testgroup.xml", "<TestGroup><Name>All</Name><Tests><Tag>tests.xml#T1</Tag></Tests><SubGroups/></TestGroup>");
+            Write("testgroup.xml", "<TestGroup><Name>All</Name><Tests><Tag>tests.xml#T1</Tag><Tag>tests.xml#T2</Tag>"
+                + "<Tag>tests.xml#T3</Tag><Tag>tests.xml#T4</Tag></Tests><SubGroups/></TestGroup>");
             Write("userconfig.xml", "<UserConfigs " + XSI + "><Configs><ConfigsControl xsi:type=\"NumericConfigsControl\"><Name>Rload</Name><Default>50</Default></ConfigsControl></Configs></UserConfigs>");
             Write("uiconfig.xml", "<UIConfigs><Configs/></UIConfigs>");
             Write("tests.xml", "<ArrayOfTest " + XSI + ">" + tests + "</ArrayOfTest>");

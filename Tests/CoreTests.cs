@@ -206,6 +206,21 @@ namespace Tests
         }
 
         [Fact]
+        public void ScriptWithoutUIConfigsReportsAPassFailResultAndSavesTheProject()
+        {
+            File.Delete(Path.Combine(m_App.Root, "tests", "uiconfig.xml"));
+            StartBehindLicence();
+            m_Core.OnBeginTest += header => new FrameworkAPI(m_Core).AddPassFailResult("Vout < 5 V", 3.3, "V", 1.7, PassFailResult.PassFailState.Pass);
+
+            Run run = Execute("tests.xml#T3");
+
+            Assert.True(run.Done.Wait(30000));
+            Assert.Null(run.Error);
+            Assert.Contains("Vout &lt; 5 V", File.ReadAllText(m_Core.GenerateReport(), Encoding.Unicode));
+            Assert.True(m_Core.SaveProject(m_App.Root, "Bench", "All"));
+        }
+
+        [Fact]
         public void NestedTestRunsInPlaceAndRunIfSkipsAStep()
         {
             StartBehindLicence();

@@ -182,6 +182,7 @@ namespace Tests
             ConfigInfo gain = m_Server.GetAllOptions("ConfigsInfo").Cast<ConfigInfo>().Single(c => c.Variable == "Gain");
 
             Assert.Equal("Gain", gain.Label);
+            Assert.Equal(ConfigConnectionMode.Edit, gain.AvailableMode);
             Assert.Equal(gain.Values, m_Server.GetAllOptionsForMember("ConfigValues", "Gain").Cast<string>());
             m_Server.SetConfig("Gain", "5");
             Assert.Equal("5", m_Server.GetConfig("Gain"));
@@ -239,10 +240,10 @@ namespace Tests
             using (Server old = new Server(new Scope(Settings.Parse(new[] { "idn SimScope,DSO8104A,SIM0000007,04.20.00100" })), 0))
             {
                 old.Start();
-                m_Server.ConnectOscilloscope("TCPIP0::127.0.0.1::" + old.Port + "::SOCKET");
+                Assert.False(m_Server.ConnectOscilloscope("TCPIP0::127.0.0.1::" + old.Port + "::SOCKET"));
                 Assert.False(AppState.ConnectedToInstrument);
             }
-            m_Server.ConnectOscilloscope(m_Program.ScopeAddress);
+            Assert.True(m_Server.ConnectOscilloscope(m_Program.ScopeAddress));
             Assert.True(AppState.ConnectedToInstrument);
         }
 
@@ -269,6 +270,7 @@ namespace Tests
             Assert.Equal("6", m_Server.GetConfig("Result"));
             MeasurementResult result = m_Server.GetResults().Results.Single(r => r.TestID == "stdsteps.Compute");
             Assert.Equal("Compute", result.TestName);
+            Assert.Equal("\n\n", new ResultContainer().ToString());
         }
 
         [Fact]

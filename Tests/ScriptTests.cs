@@ -32,11 +32,12 @@ namespace Tests
         {
             Write("app.dat", "<AppInfo><Name>PowerApp</Name><AppVersion>1.2.0.0</AppVersion></AppInfo>");
             Write("testgroup.xml", "<TestGroup><Name>All</Name><Tests><Tag>tests.xml#T1</Tag></Tests>"
-                + "<SubGroups><TestGroup><Name>Sub</Name><Tests><Tag>tests.xml#T2</Tag></Tests><SubGroups/></TestGroup></SubGroups></TestGroup>");
+                + "<SubGroups><TestGroup><Name>Sub</Name><Tests><Tag>tests.xml#T2</Tag><Tag>tests.xml#T1</Tag></Tests><SubGroups/></TestGroup></SubGroups></TestGroup>");
             Write("tests.xml", "<ArrayOfTest " + XSI + ">"
                 + "<Test><Header><Tag>T1</Tag><Name>First</Name></Header><InitSteps><OfflineSteps/></InitSteps>"
                 + "<AnalyzeSteps><Step xsi:type=\"ComputeStep\" action=\"%NUM:x%=1\"/></AnalyzeSteps><ReportSteps/></Test>"
-                + "<Test><Header><Tag>T2</Tag><Name>Second</Name></Header><AnalyzeSteps/><ReportSteps/></Test></ArrayOfTest>");
+                + "<Test><Header><Tag>T2</Tag><Name>Second</Name></Header><AnalyzeSteps/><ReportSteps/></Test>"
+                + "<Test><Header><Tag>T3</Tag><Name>Outside the groups</Name></Header><AnalyzeSteps/><ReportSteps/></Test></ArrayOfTest>");
             Write("userconfig.xml", "<UserConfigs " + XSI + "><Configs><ConfigsControl xsi:type=\"NumericConfigsControl\"><Name>Vin</Name><Default>230</Default></ConfigsControl></Configs></UserConfigs>");
             Write("specialvars.xml", "<ArrayOfSpecialVarActions><SpecialVarActions><VarName>Count</VarName><DefaultValue>1</DefaultValue><TableType>NUM</TableType></SpecialVarActions></ArrayOfSpecialVarActions>");
             File.Copy(Path.Combine(AppContext.BaseDirectory, "libs", "StdStepsLibrary.dll"), Path.Combine(m_Root, "libs", "StdStepsLibrary.dll"));
@@ -52,6 +53,7 @@ namespace Tests
             Assert.Equal("PowerApp", script.GetAppInfo().Name);
             Assert.False(script.IsBeta);
             Assert.Equal(new[] { "First", "Second" }, script.GetTests().Select(t => t.Header.Name));
+            Assert.Equal("Outside the groups", script.GetSpecificTest("tests.xml#T3").Header.Name);
             Test first = script.GetSpecificTest("tests.xml#T1");
             Assert.Equal("tests.xml", first.Header.Filename);
             Step step = Assert.Single(first.AnalyzeSteps);
@@ -86,8 +88,12 @@ namespace Tests
         public void ExtracterWrapsAFileItCannotReadInAScriptException()
         {
             File.WriteAllText(Path.Combine(m_Root, "tests", "app.dat"), "<AppInfo/>");
+            Extracter extracter = new Extracter(Path.Combine(m_Root, "tests"));
 
-            Assert.Throws<ScriptException>(() => new Extracter(Path.Combine(m_Root, "tests")).GetObjectFromFile(true, "app.dat", typeof(AppInfo)));
+            Assert.Throws<ScriptException>(() => extracter.GetObjectFromFile(true, "app.dat", typeof(AppInfo)));
+            // the file is not held open, so it can be replaced and read
+            Write("app.dat", "<AppInfo><Name>PowerApp</Name></AppInfo>");
+            Assert.Equal("PowerApp", ((AppInfo)extracter.GetObjectFromFile(true, "app.dat", typeof(AppInfo))).Name);
         }
     }
 }

@@ -66,9 +66,11 @@ namespace Keysight.STF.Core
                 // Sends synchronously with the current Windows credentials; SmtpClient errors
                 // reach the caller. If e-mail is enabled before any EmailInformation is set, the
                 // message is null.
-                SmtpClient clnt = new SmtpClient(m_SMTPServer);
-                clnt.Credentials = System.Net.CredentialCache.DefaultNetworkCredentials;
-                clnt.Send(m_EmailInfo);
+                using (SmtpClient clnt = new SmtpClient(m_SMTPServer))
+                {
+                    clnt.Credentials = System.Net.CredentialCache.DefaultNetworkCredentials;
+                    clnt.Send(m_EmailInfo);
+                }
             }
         }
 

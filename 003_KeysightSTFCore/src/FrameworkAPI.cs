@@ -430,10 +430,8 @@ namespace Keysight.STF.Core
 
             // now copy the original file to working directory
             Image image = Image.FromFile(filePath.Replace('\\', Path.DirectorySeparatorChar));  // load this file to STF
-            // The copy is saved under the running test's tag, while the result below is cached
-            // under the testTag argument. The two can differ only when this overload is called
-            // directly.
-            string fileName = m_core.SaveImage(m_core.TestManager.RunningTestTag, imageName, image);
+            // The copy is saved under the same testTag argument the result below is cached under.
+            string fileName = m_core.SaveImage(testTag, imageName, image);
             if (image != null)
             {
                 // The image must be disposed before the original is deleted below, because

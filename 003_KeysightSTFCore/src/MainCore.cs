@@ -268,7 +268,9 @@ namespace Keysight.STF.Core
 
         void InitializeUserInterfaceConfigs()
         {
-            this.m_UIConfigs = m_ScriptManager.GetUIConfigs();
+            // A script without UI configs gets an empty list, so the readers of m_UIConfigs find
+            // none.
+            this.m_UIConfigs = m_ScriptManager.GetUIConfigs() ?? new UIConfigs { Configs = new List<UIDisplayConfig>() };
 
             if (m_UIConfigs != null)
             {
@@ -1146,9 +1148,9 @@ namespace Keysight.STF.Core
                 modeString = "Offline";
             }
 
-            // The last loaded project name takes priority over the projectTitle argument. The
-            // argument is used only when no project has been loaded yet.
-            if (!String.IsNullOrEmpty(m_DataManager.GetLastLoadedProjectName()) && m_DataManager.GetLastLoadedProjectName() != "")
+            // A projectTitle argument takes priority; without one, the last loaded project name is
+            // used, else the default name.
+            if (projectTitle == null && !String.IsNullOrEmpty(m_DataManager.GetLastLoadedProjectName()) && m_DataManager.GetLastLoadedProjectName() != "")
             {
                 projectName = m_DataManager.GetLastLoadedProjectName();
             }
@@ -1777,8 +1779,8 @@ namespace Keysight.STF.Core
         public bool RemoteConnectToDevice(string visaAddress)
         {
             // InitializeDefaultConnection catches every error from MakeNewConnection, so the
-            // DeviceException path covers only failures outside that call. A returned true
-            // therefore does not prove the instrument is connected.
+            // result is the connection state it records; the DeviceException path covers only
+            // failures outside that call.
             bool connected;
             try
             {
@@ -1790,7 +1792,7 @@ namespace Keysight.STF.Core
                 {
                     OnRemotingUpdateAllAppStatus(null, null);
                 }
-                connected = true;
+                connected = AppState.ConnectedToInstrument;
             }
             catch (DeviceException)
             {

@@ -759,6 +759,7 @@ namespace Keysight.STF.Core
             AppState.IsRemoting = true;
             if (m_MainCore.RemoteGetSelectedTestTags().Length == 0)
             {
+                AppState.IsRemoting = false;
                 throw new InvalidConfigurationException("No tests selected. Set the SelectedTests property before running.");
             }
             m_MainCore.RemoteRunTests();

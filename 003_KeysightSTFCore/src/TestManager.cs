@@ -258,6 +258,7 @@ namespace Keysight.STF.Core
                             {
                                 break;
                             }
+                            m_CurrentIterationNum = iteration;
 
                             // Each iteration works on a copy, so the shared TestList is never
                             // drained and every pass runs the full set.

@@ -33,6 +33,7 @@ namespace Keysight.STF.Device
             connForm.License = licenseInterface;
             // ShowDialog blocks until the user closes the form, so this must run on a UI thread.
             connForm.ShowDialog();
+            connForm.Dispose();
         }
 
         /// <summary>
@@ -246,12 +247,19 @@ namespace Keysight.STF.Device
             // The form takes the field by reference, so scanning may also replace the VisaCOM
             // instance this manager holds.
             ConnectionForm connForm = new ConnectionForm(ref m_VisaCOMIO);
-            connForm.License = licenseInterface;
-            DeviceInfo[] deviceInfo = connForm.GetScannedDevice();
-            // The form is only used to scan and is never shown, so it is disposed here to release
-            // its window handle. If the scan throws, Dispose is skipped.
-            connForm.Dispose();
-            connForm = null;
+            DeviceInfo[] deviceInfo = null;
+            try
+            {
+                connForm.License = licenseInterface;
+                deviceInfo = connForm.GetScannedDevice();
+            }
+            finally
+            {
+                // The form is only used to scan and is never shown, so it is disposed here to
+                // release its window handle, also when the scan throws.
+                connForm.Dispose();
+                connForm = null;
+            }
 
             return deviceInfo;
         }

@@ -392,9 +392,9 @@ namespace Keysight.STF.Device
 				// differ from the requested points.
 				waveData = new double[Convert.ToInt32(Query(":WAVeform:POINts?"))];
 				Output(":WAVeform:DATA?");
-				// Each sample is two bytes, so sample i is built from bytes 2i and 2i+1 and read
-				// as a signed 16-bit value.
-				object oWave= (object)m_IODevice.ReadIEEEBlock(IEEEBinaryType.BinaryType_UI2, true, true);
+				// The block is read as bytes; each sample is two bytes, so sample i is built from
+				// bytes 2i and 2i+1 and read as a signed 16-bit value.
+				object oWave= (object)m_IODevice.ReadIEEEBlock(IEEEBinaryType.BinaryType_UI1, true, true);
 
 				byte[] data = (byte[])oWave;
 				for(int i=0; i<data.Length; i+= 2)

@@ -381,14 +381,14 @@ namespace Keysight.STF.Remote
         public string CsvResults => m_CsvResults;
 
         [Browsable(false)]
-        public MeasurementResult[] m_WorstResults;
+        public MeasurementResult[] m_WorstResults = new List<MeasurementResult>().ToArray();
         [Browsable(false)]
         public string m_XmlResults = string.Empty;
         [Browsable(false)]
         public string m_CsvResults = string.Empty;
 
         /// <summary>
-        /// Results exposes the public field m_WorstResults. It stays null until something assigns
+        /// Results exposes the public field m_WorstResults. It is empty until something assigns
         /// it, and ToString iterates it.
         /// </summary>
         public MeasurementResult[] Results => m_WorstResults;

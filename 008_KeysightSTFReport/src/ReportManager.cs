@@ -62,9 +62,10 @@ namespace Keysight.STF.Report
 
         private void ChangeWorkingDirectory(string directory)
         {
-            // Only the stored directory changes; the storage paths set in the constructor are not
-            // recomputed.
+            // The storage paths follow the new directory; the folders are not cleared or filled.
             m_WorkingDir = directory;
+            m_ReportStorage.ReportPrereqDirectory = System.IO.Path.Combine(m_WorkingDir, BASE_REPORT_FOLDER_NAME);
+            m_ReportStorage.ReportTemporaryDirectory = System.IO.Path.Combine(m_WorkingDir, TEMP_REPORT_FOLDER_NAME);
         }
 
         /// <summary>

@@ -85,12 +85,13 @@ namespace Keysight.STF.Script
         public Object GetObjectFromFile(bool encrypted, String filename, System.Type type, System.Type[] extratypes)
         {
             Object obj = null;
+            FileStream source = null;
             if (!File.Exists(Path + filename))
                 return null;
 
             try
             {
-                FileStream source = new FileStream(Path + filename, FileMode.Open, FileAccess.Read);
+                source = new FileStream(Path + filename, FileMode.Open, FileAccess.Read);
 
                 if (encrypted)
                 {
@@ -118,6 +119,11 @@ namespace Keysight.STF.Script
             catch (Exception e)
             {
                 throw new STF.Type.ScriptException("Unable to get object from file.", e);
+            }
+            finally
+            {
+                if (source != null)
+                    source.Close();
             }
             return obj;
         }

@@ -103,8 +103,13 @@ namespace Keysight.STF.Script
                             if (test.Header.Filename == null)
                                 test.Header.Filename = filename;
                         }
-                        tests.AddRange(temptests);
-                        loadedFiles.Add(filename, filename);
+                        loadedFiles.Add(filename, temptests);
+                    }
+                    // Only the test matching the tag is taken, once even when several groups list it.
+                    foreach (Test test in (Test[])loadedFiles[filename])
+                    {
+                        if (test.Header.Tag == match.Groups[2].Value && !tests.Contains(test))
+                            tests.Add(test);
                     }
                 }
                 return (Test[])tests.ToArray(typeof(Test));

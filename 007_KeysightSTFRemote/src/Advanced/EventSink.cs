@@ -28,10 +28,10 @@ namespace Keysight.STF.Remote.Advanced
                 if (mRedirectMessagesToClient == value)
                     return;
 
-                mRedirectMessagesToClient = value;
                 try
                 {
                     RedirectMessagesToClientImp = value;
+                    mRedirectMessagesToClient = value;
                 }
                 catch(SocketException)
                 {
