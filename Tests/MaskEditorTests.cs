@@ -59,6 +59,34 @@ namespace Tests
             mask.Points.RemoveAt(2);
             editor.UpdateDisplay();
             Assert.Equal(2, editor.Controls.Find("panelInnerContent", true)[0].Controls.Count);
+
+            editor.Mask = new CagMask();
+            editor.UpdateDisplay();
+            Assert.Empty(editor.Controls.Find("panelInnerContent", true)[0].Controls);
+        }
+
+        [Fact]
+        public void HiddenPointsLeaveNoGapBetweenTheRows()
+        {
+            CagMask mask = new CagMask();
+            mask.Points.Add(new CagMaskPoint(0, 10, false));
+            mask.Points.Add(new CagMaskPoint(100, 5));
+            mask.Points.Add(new CagMaskPoint(400, 0.5));
+            Control[] rows;
+            CagMaskPointsCtl editor = Editor(mask, out rows);
+
+            Assert.Equal(new[] { 0, 24 }, new[] { rows[1].Top, rows[2].Top });
+            Assert.True(rows[2].Bottom <= editor.Controls.Find("panelInnerContent", true)[0].Height);
+        }
+
+        [Fact]
+        public void MaskPointClonesWholeAndShowsMillivolts()
+        {
+            CagMaskPoint clone = (CagMaskPoint)new CagMaskPoint(3, 400, 0.5, false).Clone();
+
+            Assert.Equal(3, clone.Index);
+            Assert.Equal(new object[] { 400.0, 0.5, false }, new object[] { clone.Voltage, clone.Current, clone.Editable });
+            Assert.Equal("2.5 mV", new CagMaskPoint(0.0025, 1).GetVoltageAsString());
         }
     }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -60,6 +61,19 @@ namespace Tests
             string[] lines = File.ReadAllLines(path);
             Assert.Equal("Time,Volt", lines[0]);
             Assert.Equal(new[] { "0,5", "1,6" }, new[] { lines[1], lines[2] });
+
+            // a comma decimal separator must not add columns
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.True(WaveformFile.SaveWaveformCSV(path, false, "Time", "Volt", new[] { 0.5 }, new[] { 6.25 }));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+            Assert.Equal("0.5,6.25", File.ReadAllLines(path)[1]);
         }
 
         [Fact]
@@ -72,6 +86,35 @@ namespace Tests
             Assert.True(MaskFile.LoadMask(path, ref points));
 
             Assert.Equal(new[] { new PointF(0, 10), new PointF(400, 0.5f) }, points);
+
+            // the file reads the same where the decimal separator is a comma
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.True(MaskFile.LoadMask(path, ref points));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+            Assert.Equal(new PointF(400, 0.5f), points[1]);
+        }
+
+        [Fact]
+        public void ConvertersKeepSmallValuesAndReadTheirOwnText()
+        {
+            Converter converter = new Converter();
+            Assert.Equal("2.5 mV", converter.ConvertDoubleToVoltageString(0.0025));
+            Assert.Equal("12.3 mV", converter.ConvertDoubleToVoltageString(0.0123));
+            Assert.Equal("1.5 uV", converter.ConvertDoubleToVoltageString(1.5e-6));
+
+            Assert.Equal(0.005, Formatter.ConvertFormatted("5m"), 12);
+            Assert.Equal(0, Formatter.ConvertFormatted(""));
+
+            Assert.Equal(18, PrecisionEngineeringFormatter.GetExponent('E'));
+            Assert.Equal(24, PrecisionEngineeringFormatter.GetExponent('Y'));
+            Assert.Equal("1.2345 k", string.Format(PrecisionEngineeringFormatter.Default, "{0:P-1}", 1234.5));
         }
 
         [Theory]

@@ -88,7 +88,7 @@ namespace PowerAppGUI
             return;
          if( agMask.Points == null )
             return;
-         if( agMask.Points.Count == 0 )
+         if( agMask.Points.Count == 0 && agPointControls.Count == 0 )
             return;
 
          // set this flag to avoid processing value changes since we will obviously 
@@ -131,10 +131,12 @@ namespace PowerAppGUI
             CagMaskPointCtl agControlToRemove = agPointControls[0];
             agPointControls.Remove(agControlToRemove);
             panelInnerContent.Controls.Remove(agControlToRemove);
+            agControlToRemove.Dispose();
          }  // while...
 
-         // initialize the index...
+         // initialize the index, and the row count that places the visible rows...
          nIndex = 0;
+         ushort nRow = 0;
 
          // update the control values and visibility...
          foreach( CagMaskPoint agPoint in agMask.Points )
@@ -149,7 +151,9 @@ namespace PowerAppGUI
             agControl.Current = agPoint.Current;
             agControl.ID = (ushort)(nIndex + 1);
             agControl.Left = 0;
-            agControl.Top = nControlHeight * nIndex;
+            agControl.Top = nControlHeight * nRow;
+            if( agPoint.Editable )
+               nRow++;
             // Detaching and then reattaching leaves each handler subscribed exactly once, however
             // many times UpdateDisplay runs on the same control.
             agControl.ChangedValue -= new ChangedValueHandler(agMaskPointCtl_ChangedValue);

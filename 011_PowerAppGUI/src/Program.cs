@@ -65,11 +65,9 @@ namespace PowerAppGUI
 		//////////////////////////////////////////////////////////////////
 		public string ConvertDoubleToVoltageString(double nVoltage)
 		{
-			// round out the values smaller than .01 assuming it's floating point error
-			nVoltage = System.Math.Round(nVoltage,2);
+			// round out the values smaller than a picovolt assuming it's floating point error
+			nVoltage = System.Math.Round(nVoltage,12);
 
-			// After rounding to two places any non-zero value is at least 0.01, so only the V and
-			// mV branches below can be reached; 0.004 rounds to 0 and prints "0 V".
 			if (System.Math.Abs(nVoltage) < 1e-012)
 				return "0 V";
 			else if (System.Math.Abs(nVoltage) >= 1.0)
@@ -346,9 +344,8 @@ namespace PowerAppGUI
 
 		public object Clone()
 		{
-			// The clone keeps voltage, current and the editable flag, but not Index, which resets
-			// to 0.
-			CagMaskPoint myClonedMaskPoint = new CagMaskPoint(nVoltage,nCurrent,bEditable);
+			// The clone keeps the index, voltage, current and the editable flag.
+			CagMaskPoint myClonedMaskPoint = new CagMaskPoint(nIndex,nVoltage,nCurrent,bEditable);
 			return myClonedMaskPoint;
 		}
 
@@ -361,7 +358,7 @@ namespace PowerAppGUI
 		}
 
 		/// <summary>
-		/// Display is rounded to 10 mV steps, so 0.004 V shows as "0 V".
+		/// Display keeps millivolts and smaller, so 0.004 V shows as "4 mV".
 		/// </summary>
 		public string GetVoltageAsString()
 		{

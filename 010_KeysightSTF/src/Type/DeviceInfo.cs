@@ -53,8 +53,8 @@ namespace Keysight.STF.Type
                     case INTERFACE_USB:
                         m_InterfaceType = INTERFACE_USB;
                         break;
-                    // "SERIAL" itself is not listed here, so it falls to UNKNOWN.
                     case "ASRL":
+                    case INTERFACE_ASRL:
                         m_InterfaceType = INTERFACE_ASRL;
                         break;
                     default:

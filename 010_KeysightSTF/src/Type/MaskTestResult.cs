@@ -102,13 +102,13 @@ namespace Keysight.STF.Type
 			int length = 0;
 			bool duplicated = false;
 
-			for ( int i = 0; i < pointsList.Count / 2; i++ )
+			for ( int i = 0; i < pointsList.Count; i += 2 )
 			{
 				xpoint = pointsList[i];
 				ypoint = pointsList[i + 1];
 				// length is reset on each outer pass from the current count, so removals made
 				// earlier are taken into account.
-				length = pointsList.Count / 2;
+				length = pointsList.Count;
 				duplicated = false;
 
 				for ( int j = 0; j < length; j += 2 )

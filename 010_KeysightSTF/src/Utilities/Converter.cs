@@ -47,7 +47,7 @@ namespace Keysight.STF.Utilities
 		// Formatting functions
         public string ConvertDoubleToVoltageString(double nVoltage)
 		{
-            nVoltage = System.Math.Round(nVoltage, 2);
+            nVoltage = System.Math.Round(nVoltage, 12);
             if (Math.Abs(nVoltage) < (Math.Pow(10, -12)))
 			{	// 0
 				return "0 V";

@@ -232,7 +232,7 @@ namespace Keysight.STF.Utilities
 
             if(retString.IndexOf("E0") != -1)//The index is started from 0. So, must compare with -1
             {
-                retString.Remove(retString.Length-3,2);
+                retString = retString.Remove(retString.Length-2,2);
             }
 
             return retString;
@@ -298,7 +298,7 @@ namespace Keysight.STF.Utilities
             if(!convert)//Physical Unit notation.
             {
                 // Last attempt: a single trailing unit letter is removed before parsing.
-                if (char.IsLetter(value[value.Trim().Length - 1]))
+                if (value.Trim().Length > 0 && char.IsLetter(value[value.Trim().Length - 1]))
                 {
                     try
                     {

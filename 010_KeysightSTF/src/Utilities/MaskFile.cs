@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 
@@ -39,9 +40,9 @@ namespace Keysight.STF.Utilities
                     if (string.IsNullOrEmpty(line) == false && line.IndexOf(',') != -1)
                     {
                         string[] values = line.Split(new char[] { ',' });
-                        // float.Parse uses the current culture and throws on bad text; the
-                        // exception escapes, so the method never returns false.
-                        PointF point = new PointF(float.Parse((values[0]).Trim()), float.Parse((values[1]).Trim()));
+                        // float.Parse reads dot decimals whatever the culture and throws on bad
+                        // text; the exception escapes, so the method never returns false.
+                        PointF point = new PointF(float.Parse((values[0]).Trim(), CultureInfo.InvariantCulture), float.Parse((values[1]).Trim(), CultureInfo.InvariantCulture));
                         mask.Add(point);
                     }
                 }

@@ -19,8 +19,13 @@ namespace Keysight.STF.Utilities
         public PrecisionEngineeringFormatter()
         {
 
-            // mSiPrefixes is static, so every new instance clears and refills the shared table;
-            // 'µ' and 'u' both map to -6.
+            // mSiPrefixes is static: the first instance (sStaticFormatter, made when the class is
+            // first used) fills the shared table and later ones leave it as it is; 'µ' and 'u'
+            // both map to -6.
+            if (mSiPrefixes.Count > 0)
+            {
+                return;
+            }
             mSiPrefixes.Clear();
             mSiPrefixes.Add('y', new SiPrefix('y', -24));
             mSiPrefixes.Add('z', new SiPrefix('z', -21));
@@ -32,9 +37,9 @@ namespace Keysight.STF.Utilities
             mSiPrefixes.Add('u', new SiPrefix('u', -6));
             mSiPrefixes.Add('m', new SiPrefix('m', -3));
             // Each letter is stored with its own exponent.
-            mSiPrefixes.Add('E', new SiPrefix('E', 24));
+            mSiPrefixes.Add('E', new SiPrefix('E', 18));
             mSiPrefixes.Add('Z', new SiPrefix('Z', 21));
-            mSiPrefixes.Add('Y', new SiPrefix('Y', 18));
+            mSiPrefixes.Add('Y', new SiPrefix('Y', 24));
             mSiPrefixes.Add('P', new SiPrefix('P', 15));
             mSiPrefixes.Add('T', new SiPrefix('T', 12));
             mSiPrefixes.Add('G', new SiPrefix('G', 9));
@@ -391,6 +396,7 @@ namespace Keysight.STF.Utilities
                 case "S":
                 case "At":
                 case "St":
+                case "P":
                 case "Pt":
                     isValidFormat = true;
                     break;

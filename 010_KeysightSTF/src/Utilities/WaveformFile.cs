@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using Keysight.STF.Type;
 
@@ -90,51 +91,57 @@ namespace Keysight.STF.Utilities
             double[] waveform = null;
             byte[] buffer = null;
 
-            // Open the file
-            fs = new FileStream(path, FileMode.Open, FileAccess.Read);
-            BinaryReader r = new BinaryReader(fs);
-
-            // ignore file type
-            buffer = r.ReadBytes(8);
-            // read nPoints or sizePoints
-            int numSizePoints = r.ReadInt32();
-            // Only single-waveform files are accepted here; any other count throws, so use
-            // LoadWaveforms for those.
-            if (numSizePoints == 1)
+            BinaryReader r = null;
+            try
             {
-                buffer = r.ReadBytes(12); //reserved
-                // The point count in the header sets the array length; samples follow after 16 + 8
-                // + 8 + 104 more bytes.
-                waveform = new double[r.ReadInt32()]; //num of points numPoints
-                //skip over reserved header block
-                buffer = r.ReadBytes(16);
-                // read frequency related waveform information
-                double deltaF = r.ReadDouble();
-                double startF = r.ReadDouble();
-                // skip reserved fields
-                buffer = r.ReadBytes(104);
-                // read data points
-                buffer = r.ReadBytes(waveform.Length * 4);
-                int offset = 0;
-                while (offset < buffer.Length)
-                {
-                    waveform[offset / 4] = BitConverter.ToSingle(buffer, offset);
-                    offset += 4;
-                }
+                // Open the file
+                fs = new FileStream(path, FileMode.Open, FileAccess.Read);
+                r = new BinaryReader(fs);
 
-                // configure the frequency samples (complex waveform)
-                double[] timeWaveform = new double[waveform.Length];
-                for (int j = 0; j < timeWaveform.Length; j++)
+                // ignore file type
+                buffer = r.ReadBytes(8);
+                // read nPoints or sizePoints
+                int numSizePoints = r.ReadInt32();
+                // Only single-waveform files are accepted here; any other count throws, so use
+                // LoadWaveforms for those.
+                if (numSizePoints == 1)
                 {
-                    timeWaveform[j] = startF + deltaF * j;
-                }
+                    buffer = r.ReadBytes(12); //reserved
+                    // The point count in the header sets the array length; samples follow after 16 + 8
+                    // + 8 + 104 more bytes.
+                    waveform = new double[r.ReadInt32()]; //num of points numPoints
+                    //skip over reserved header block
+                    buffer = r.ReadBytes(16);
+                    // read frequency related waveform information
+                    double deltaF = r.ReadDouble();
+                    double startF = r.ReadDouble();
+                    // skip reserved fields
+                    buffer = r.ReadBytes(104);
+                    // read data points
+                    buffer = r.ReadBytes(waveform.Length * 4);
+                    int offset = 0;
+                    while (offset < buffer.Length)
+                    {
+                        waveform[offset / 4] = BitConverter.ToSingle(buffer, offset);
+                        offset += 4;
+                    }
 
+                    // configure the frequency samples (complex waveform)
+                    double[] timeWaveform = new double[waveform.Length];
+                    for (int j = 0; j < timeWaveform.Length; j++)
+                    {
+                        timeWaveform[j] = startF + deltaF * j;
+                    }
+
+                    return MergerWaveformPoints(waveform, timeWaveform);
+                }
+                else throw new STFException("Invalid number of waveform");
+            }
+            finally
+            {
                 if (r != null) r.Close();
                 if (fs != null) fs.Close();
-
-                return MergerWaveformPoints(waveform, timeWaveform);
             }
-            else throw new STFException("Invalid number of waveform");
         }
 
         /// <summary>
@@ -154,50 +161,56 @@ namespace Keysight.STF.Utilities
             double[] waveform = null;
             byte[] buffer = null;
             List<double[]> waveformList = new List<double[]>();
-            // Open the file
-            fs = new FileStream(path, FileMode.Open, FileAccess.Read);
-            BinaryReader r = new BinaryReader(fs);
-
-            // ignore file type
-            buffer = r.ReadBytes(8);
-            // read nPoints or sizePoints
-            int numSizePoints = r.ReadInt32();
-
-            // Each waveform is read as its own header block followed by its samples, repeated
-            // numSizePoints times.
-            while (waveformList.Count < numSizePoints)
+            BinaryReader r = null;
+            try
             {
-                buffer = r.ReadBytes(12); //reserved
-                waveform = new double[r.ReadInt32()]; //num of points numPoints
-                //skip over reserved header block
-                buffer = r.ReadBytes(16);
-                // read frequency related waveform information
-                double deltaF = r.ReadDouble();
-                double startF = r.ReadDouble();
-                // skip reserved fields
-                buffer = r.ReadBytes(104);
-                // read data points
-                buffer = r.ReadBytes(waveform.Length * 4);
-                
-                int offset = 0;
-                while (offset < buffer.Length)
-                {
-                    waveform[offset / 4] = BitConverter.ToSingle(buffer, offset);
-                    offset += 4;
-                }
+                // Open the file
+                fs = new FileStream(path, FileMode.Open, FileAccess.Read);
+                r = new BinaryReader(fs);
 
-                // configure the frequency samples (complex waveform)
-                double[] timeWaveform = new double[waveform.Length];
-                for (int j = 0; j < timeWaveform.Length; j++)
-                {
-                    timeWaveform[j] = startF + deltaF * j;
-                }
+                // ignore file type
+                buffer = r.ReadBytes(8);
+                // read nPoints or sizePoints
+                int numSizePoints = r.ReadInt32();
 
-                waveformList.Add(MergerWaveformPoints(waveform, timeWaveform));
+                // Each waveform is read as its own header block followed by its samples, repeated
+                // numSizePoints times.
+                while (waveformList.Count < numSizePoints)
+                {
+                    buffer = r.ReadBytes(12); //reserved
+                    waveform = new double[r.ReadInt32()]; //num of points numPoints
+                    //skip over reserved header block
+                    buffer = r.ReadBytes(16);
+                    // read frequency related waveform information
+                    double deltaF = r.ReadDouble();
+                    double startF = r.ReadDouble();
+                    // skip reserved fields
+                    buffer = r.ReadBytes(104);
+                    // read data points
+                    buffer = r.ReadBytes(waveform.Length * 4);
+
+                    int offset = 0;
+                    while (offset < buffer.Length)
+                    {
+                        waveform[offset / 4] = BitConverter.ToSingle(buffer, offset);
+                        offset += 4;
+                    }
+
+                    // configure the frequency samples (complex waveform)
+                    double[] timeWaveform = new double[waveform.Length];
+                    for (int j = 0; j < timeWaveform.Length; j++)
+                    {
+                        timeWaveform[j] = startF + deltaF * j;
+                    }
+
+                    waveformList.Add(MergerWaveformPoints(waveform, timeWaveform));
+                }
             }
-
-            if (r != null) r.Close();
-            if (fs != null) fs.Close();
+            finally
+            {
+                if (r != null) r.Close();
+                if (fs != null) fs.Close();
+            }
 
             return waveformList;
         }
@@ -216,17 +229,24 @@ namespace Keysight.STF.Utilities
             // file.
             FileStream fs = null;
             byte[] buffer = null;
-            // Open the file
-            fs = new FileStream(path, FileMode.Open, FileAccess.Read);
-            BinaryReader r = new BinaryReader(fs);
+            BinaryReader r = null;
+            try
+            {
+                // Open the file
+                fs = new FileStream(path, FileMode.Open, FileAccess.Read);
+                r = new BinaryReader(fs);
 
-            // ignore file type
-            buffer = r.ReadBytes(8);
-            // read nPoints or sizePoints
-            int nSizePoints = r.ReadInt32();
-            if (r != null) r.Close();
-            if (fs != null) fs.Close();
-            return nSizePoints;
+                // ignore file type
+                buffer = r.ReadBytes(8);
+                // read nPoints or sizePoints
+                int nSizePoints = r.ReadInt32();
+                return nSizePoints;
+            }
+            finally
+            {
+                if (r != null) r.Close();
+                if (fs != null) fs.Close();
+            }
         }
         #endregion
 
@@ -277,9 +297,9 @@ namespace Keysight.STF.Utilities
                 //Start write the value:
                 for (int i = 0; i < numberOfPoints; i++)
                 {
-                    // Numbers are written with the current culture, so a comma decimal separator
-                    // would break the columns.
-                    sw.WriteLine(firstColumnPoints[i] + "," + secondColumnPoints[i]);
+                    // Numbers are written with a dot decimal point whatever the culture, so a comma
+                    // only separates the columns.
+                    sw.WriteLine(firstColumnPoints[i].ToString(CultureInfo.InvariantCulture) + "," + secondColumnPoints[i].ToString(CultureInfo.InvariantCulture));
                 }
 
                 returnValue = true;
