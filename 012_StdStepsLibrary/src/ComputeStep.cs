@@ -13,9 +13,11 @@ namespace StdStepsLibrary
     {
         /// <summary>
         /// Greedy patterns match the last min( or max( on the line; only min and margin are handled
-        /// in DoMinMax.
+        /// in DoMinMax. An argument of min or margin has balanced parentheses and no comma outside
+        /// them, so the call matched is the innermost one.
         /// </summary>
-        static Regex m_MinRegex = new Regex(@"^(.*)min\((.*),(.*)\)(.*)$",RegexOptions.Compiled);
+        const string ARG = @"((?:[^(),]|\((?<o>)|\)(?<-o>)|(?(o),|(?!)))*(?(o)(?!)))";
+        static Regex m_MinRegex = new Regex(@"^(.*)min\(" + ARG + "," + ARG + @"\)(.*)$",RegexOptions.Compiled);
         static Regex m_MaxRegex = new Regex(@"^(.*)max\((.*),(.*)\)(.*)$", RegexOptions.Compiled);
         static Regex m_AssignRegex = new Regex(@"^\s*%(.*):([^%]*)%\s*=\s*(.*)$",RegexOptions.Compiled);
 
@@ -81,7 +83,7 @@ namespace StdStepsLibrary
             }
 
             // Check for margin function
-            Regex m_MarginRegex = new Regex(@"^(.*)margin\((.*),(.*),(.*)\)(.*)$");
+            Regex m_MarginRegex = new Regex(@"^(.*)margin\(" + ARG + "," + ARG + "," + ARG + @"\)(.*)$");
             match = m_MarginRegex.Match(input);
             if (match.Success)
             {

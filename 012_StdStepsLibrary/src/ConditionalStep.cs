@@ -7,13 +7,13 @@ using System.Collections;
 namespace StdStepsLibrary
 {
     /// <summary>
-    /// Runs Steps when Condition evaluates to exactly 1.0, otherwise ElseSteps; both lists must be
-    /// set or the foreach throws.
+    /// Runs Steps when Condition evaluates to exactly 1.0, otherwise ElseSteps; a list never set is
+    /// empty.
     /// </summary>
     public class ConditionalStep : Step
     {
-        private ArrayList m_IfSteps;
-        private ArrayList m_ElseSteps;
+        private ArrayList m_IfSteps = new ArrayList();
+        private ArrayList m_ElseSteps = new ArrayList();
         private String m_Condition;
 
         [XmlArray("Steps"), XmlArrayItem("Step", typeof(Step))]

@@ -41,8 +41,11 @@ namespace StdStepsLibrary
             string app_location = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
             DirectoryInfo dinfo = new DirectoryInfo(app_location);
             // Location is joined to the parent of the assembly folder; a missing file or an
-            // assembly at a drive root throws, and the previous image is not disposed.
+            // assembly at a drive root throws. The previous image is disposed once replaced.
+            Image previous = m_PictureBox.Image;
             m_PictureBox.Image = Image.FromFile(dinfo.Parent.FullName + "/" + m_location);
+            if (previous != null)
+                previous.Dispose();
         }
     }
 

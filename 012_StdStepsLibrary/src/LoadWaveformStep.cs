@@ -88,6 +88,7 @@ namespace StdStepsLibrary
                 // pick the waveform, e.g. "trace.csv,2" loads the second waveform.
                 sFileName = DataAPI.GetVar(Action, typeof(string)).ToString();
                 int iWaveformNum;
+                int waveformNo = WaveformNo;
 
                 if (sFileName == "" || sFileName == null)
                 {
@@ -100,19 +101,19 @@ namespace StdStepsLibrary
                 {
                     string[] argumentsFile = sFileName.Split(new char[] { ',' });
                     sFileName = argumentsFile[0];
-                    // A non-numeric index leaves WaveformNo unchanged; the new value persists on
-                    // the step for later runs.
+                    // A non-numeric index keeps the configured WaveformNo; a number given here
+                    // holds for this run only.
                     if (int.TryParse(argumentsFile[1], out iWaveformNum))
-                        WaveformNo = iWaveformNum;
+                        waveformNo = iWaveformNum;
                 }
 
                 // In a file, so load them.
                 if (System.IO.File.Exists(sFileName))
                 {
                     List<double[]> points = Keysight.STF.Utilities.WaveformFile.LoadWaveforms(sFileName);
-                    // WaveformNo is one-based, so a count of 3 accepts 1 to 3; zero or a negative
+                    // The number is one-based, so a count of 3 accepts 1 to 3; zero or a negative
                     // value throws an index exception, which the catch below rewraps.
-                    if (points.Count >= WaveformNo && points[WaveformNo - 1] != null)
+                    if (points.Count >= waveformNo && points[waveformNo - 1] != null)
                     {
                         // match aasigned variable
                         Match match = m_AssignRegex.Match(Waveform);
@@ -123,7 +124,7 @@ namespace StdStepsLibrary
                         string varName = match.Groups[2].Value;
 
                         // Export
-                        DataAPI.SetVar(varName, points[WaveformNo - 1]);
+                        DataAPI.SetVar(varName, points[waveformNo - 1]);
                     }
                     else
                     {

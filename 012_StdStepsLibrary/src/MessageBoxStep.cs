@@ -114,7 +114,7 @@ namespace StdStepsLibrary
                         // ensure that we have a default button
                         if (subsDefaultButton == "")
                         {
-                            subsDefaultButton = "Button1";
+                            subsDefaultButton = "Button3";
                         }
                     }
                     break;

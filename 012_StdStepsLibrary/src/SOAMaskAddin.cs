@@ -64,10 +64,10 @@ namespace StdStepsLibrary
                 pointArray[i].Y -= HEIGHTOFFSET;
             }
 
-            Brush NewBrush = new HatchBrush(HatchStyle.Percent40, Color.Gray, Color.Transparent);
-            // Nothing is filled before a mask is loaded.
-            if (pointArray.Length > 0)
-                g.FillPolygon(NewBrush, pointArray);
+            using (Brush NewBrush = new HatchBrush(HatchStyle.Percent40, Color.Gray, Color.Transparent))
+                // Nothing is filled before a mask is loaded.
+                if (pointArray.Length > 0)
+                    g.FillPolygon(NewBrush, pointArray);
 
         }
 
@@ -118,11 +118,11 @@ namespace StdStepsLibrary
             {
                 // Y is flipped about the grid's mid-height so larger currents plot higher; e.g.
                 // height 200 and scaled Y 150 gives an offset of 100 and a final Y of 76.
-                int Yoffset = (Convert.ToInt32(valuePoint.Y * give_heigth) 
+                int Yoffset = (Convert.ToInt32((valuePoint.Y - YMin) * give_heigth) 
                                - m_TraceEngine.CGrid.GridRectangle.Height/2) * 2;
 
-                m_PolygonPoints.Add(new Point((int)(valuePoint.X * give_width),
-                                    (int)(valuePoint.Y * give_heigth) - Yoffset +26));
+                m_PolygonPoints.Add(new Point((int)((valuePoint.X - XMin) * give_width),
+                                    (int)((valuePoint.Y - YMin) * give_heigth) - Yoffset +26));
             }
             //Refresh the traceEngines
             m_TraceEngine.Refresh(RefreshType.Full);

@@ -2,6 +2,7 @@ using System;
 using Keysight.STF.Type;
 using System.Xml.Serialization;
 using System.Text.RegularExpressions;
+using System.Globalization;
 
 namespace StdStepsLibrary
 {
@@ -55,9 +56,9 @@ namespace StdStepsLibrary
                 // change type if we are told to
                 if (Type == "NUM" )
                 {
-                    // Parses with the current culture; a non-numeric value throws a
-                    // FormatException out of the step.
-                    double newValue = double.Parse(varValue);
+                    // The script's numbers have dot decimals whatever the culture; a non-numeric
+                    // value throws a FormatException out of the step.
+                    double newValue = double.Parse(varValue, CultureInfo.InvariantCulture);
                     DataAPI.SetVar(varName, newValue);
                 } 
                 else

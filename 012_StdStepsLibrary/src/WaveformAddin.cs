@@ -27,7 +27,7 @@ namespace StdStepsLibrary
             {
                 string location = values[0].ToString();
 
-                // Without a ",n" part, args[1] below throws IndexOutOfRangeException.
+                // Without a ",n" part the first waveform is shown.
                 string[] args = location.Split(new char[] { ',' });
 
                 if (File.Exists(args[0]))
@@ -38,20 +38,22 @@ namespace StdStepsLibrary
                     {
                         double[] x = null;
                         double[] y = null;
-                        int waveformNo = int.Parse(args[1])-1;
+                        int waveformNo = (args.Length > 1 ? int.Parse(args[1]) : 1)-1;
 
-                        // Index zero or lower is not rejected and throws; an index past the end
-                        // leaves the old trace on screen.
-                        if (waveformNo < points.Count)
+                        // A number outside the file's waveforms clears the trace.
+                        if (waveformNo >= 0 && waveformNo < points.Count)
                         {
                             Keysight.STF.Utilities.WaveformFile.SplitWaveformPoints(points[waveformNo], ref x, ref y);
 
-                            // Spacing and start come from the y array while x is plotted, so the
-                            // two halves from SplitWaveformPoints are used the other way round;
+                            // x holds the values and y the times from SplitWaveformPoints;
                             // one point throws at y[1].
                             m_TraceEngine.CData[0].XDelta = y[1] - y[0];
                             m_TraceEngine.CData[0].XFirst = y[0];
                             m_TraceEngine.CData[0].DataSet(x, false, false, x.Length, 0);
+                        }
+                        else
+                        {
+                            m_TraceEngine.CData[0].Clear();
                         }
                     }
                     else
