@@ -80,13 +80,14 @@ namespace Tests
         }
 
         [Fact]
-        public void MaskPointClonesWholeAndShowsMillivolts()
+        public void MaskPointClonesWholeAndShowsMillivoltsAndMicroamps()
         {
             CagMaskPoint clone = (CagMaskPoint)new CagMaskPoint(3, 400, 0.5, false).Clone();
 
             Assert.Equal(3, clone.Index);
             Assert.Equal(new object[] { 400.0, 0.5, false }, new object[] { clone.Voltage, clone.Current, clone.Editable });
             Assert.Equal("2.5 mV", new CagMaskPoint(0.0025, 1).GetVoltageAsString());
+            Assert.Equal("500 uA", new CagMaskPoint(1, 0.0005).GetCurrentAsString());
         }
     }
 

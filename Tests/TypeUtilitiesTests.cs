@@ -108,6 +108,7 @@ namespace Tests
             Assert.Equal("2.5 mV", converter.ConvertDoubleToVoltageString(0.0025));
             Assert.Equal("12.3 mV", converter.ConvertDoubleToVoltageString(0.0123));
             Assert.Equal("1.5 uV", converter.ConvertDoubleToVoltageString(1.5e-6));
+            Assert.Equal("2.5 mA", converter.ConvertDoubleToCurrentString(0.0025));
 
             Assert.Equal(0.005, Formatter.ConvertFormatted("5m"), 12);
             Assert.Equal(0, Formatter.ConvertFormatted(""));

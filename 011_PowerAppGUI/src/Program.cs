@@ -86,11 +86,9 @@ namespace PowerAppGUI
 			
 		public string ConvertDoubleToCurrentString(double nCurrent)
 		{
-			// round out the values smaller than .001 assuming it's floating point error
-			nCurrent = System.Math.Round(nCurrent,3);
+			// round out the values smaller than a picoamp assuming it's floating point error
+			nCurrent = System.Math.Round(nCurrent,12);
 
-			// After rounding to three places any non-zero value is at least 0.001, so only A and
-			// mA are reached; 0.0004 A prints "0 A".
 			if (System.Math.Abs(nCurrent) < 1e-012)
 				return "0 A";
 			if (System.Math.Abs(nCurrent) >= 1)
@@ -350,7 +348,7 @@ namespace PowerAppGUI
 		}
 
 		/// <summary>
-		/// Display is rounded to whole milliamps, so 1.0004 A shows as "1 A".
+		/// Display keeps milliamps and smaller, so 0.0005 A shows as "500 uA".
 		/// </summary>
 		public string GetCurrentAsString()
 		{

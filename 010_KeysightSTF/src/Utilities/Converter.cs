@@ -76,13 +76,9 @@ namespace Keysight.STF.Utilities
             return "0 V";
 		}
 
-        /// <summary>
-        /// The value is rounded to 3 decimals first, so values below half a milliamp are reported
-        /// as "0 A".
-        /// </summary>
         public string ConvertDoubleToCurrentString(double nCurrent)
 		{
-            nCurrent = System.Math.Round(nCurrent, 3);
+            nCurrent = System.Math.Round(nCurrent, 12);
             if (Math.Abs(nCurrent) < (Math.Pow(10, -12)))
 			{	// 0
 				return "0 A";
