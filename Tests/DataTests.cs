@@ -1,7 +1,10 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
+using System.Runtime.Serialization;
+using System.Threading;
 using Keysight.STF.Data;
 using Keysight.STF.Type;
 using Xunit;
@@ -79,24 +82,58 @@ namespace Tests
             string report = Path.Combine(m_Dir, "htmlreport");
             Directory.CreateDirectory(report);
             File.WriteAllText(Path.Combine(report, "report.html"), "<html/>");
-            m_Data.SetNumVar("Vin", 230, true);
+            m_Data.SetNumVar("Vin", 230.5, true);
             m_Data.AddAttributeResult("t.xml#A", new AttributeResult("Vrms", AttributeResult.AttributeResultTable.Primary, "1 V"));
+            m_Data.AddWaveformResult("t.xml#A", new WaveformResult("Wave", "wave.png"));
+            m_Data.AddMaskTestResult("t.xml#A", new MaskTestResult(new double[] { 1, 1 }, new double[0], new double[] { 0, 0, 2, 2 }, 0, 2, 0, 2, "V", "A", 0, "Linear"));
+            m_Data.AddPassFailResult("t.xml#A", new PassFailResult("< 2 V", "1 V", 50, PassFailResult.PassFailState.Pass));
+            m_Data.AddBarGraphResult("t.xml#A", new BarGraphResult("Bars", new double[] { 2 }, new double[] { 1 }));
 
-            Assert.True(m_Data.SaveProject(m_Dir, "P1", report, Header("PowerApp")));
+            // saved on a PC with comma decimals, loaded on one with dots
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.True(m_Data.SaveProject(m_Dir, "P1", report, Header("PowerApp")));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
             string project = Path.Combine(m_Dir, "P1");
             Assert.True(File.Exists(Path.Combine(project, "P1.prj")));
             Assert.True(File.Exists(Path.Combine(project, "results.dat")));
             Assert.True(File.Exists(Path.Combine(project, "htmlreport", "report.html")));
+            // a save over it that fails (its report folder is gone) keeps the project saved before
+            m_Data.SetNumVar("Vin", 100, true);
+            Assert.False(m_Data.SaveProject(m_Dir, "P1", Path.Combine(m_Dir, "gone"), Header("PowerApp")));
 
             DataManager other = new DataManager("unused");
             other.SetNumVar("Vin", 100, true);
             ProjectFileHeader header = Header("PowerApp");
             Assert.True(other.LoadProject(project, "P1", report, ref header));
 
-            Assert.Equal(230, other.GetNumVar("Vin"));
+            Assert.Equal(230.5, other.GetNumVar("Vin"));
+            Assert.True(File.Exists(Path.Combine(project, "htmlreport", "report.html")));
             Assert.Equal("1 V", Assert.Single(other.GetAttributeResult("t.xml#A")).Value);
+            Assert.Equal("Wave", Assert.Single(other.GetWaveformResult("t.xml#A")).Name);
+            Assert.Equal("A", other.GetMaskTestResult("t.xml#A").YUnit);
+            Assert.Equal(PassFailResult.PassFailState.Pass, Assert.Single(other.GetPassFailResult("t.xml#A")).PassFail);
+            Assert.Equal(new double[] { 1 }, other.GetBarGraphResult("t.xml#A").Actual);
             Assert.Equal(m_Dir, other.GetLastLoadedProjectDirectory());
             Assert.Equal("P1", other.GetLastLoadedProjectName());
+        }
+
+        [Fact]
+        public void ProjectResultsHoldingATypeTheTablesDoNotStoreAreRefused()
+        {
+            object table = typeof(DataManager).GetField("m_AttrResult", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(m_Data);
+            Hashtable results = (Hashtable)typeof(AttributeResultTable).GetField("m_ResultTable", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(table);
+            results["t.xml#A"] = new Version(1, 0);
+            Assert.True(m_Data.SaveProject(m_Dir, "P1", null, Header("PowerApp")));
+            ProjectFileHeader header = Header("PowerApp");
+
+            Assert.Throws<SerializationException>(() => new DataManager("unused").LoadProject(Path.Combine(m_Dir, "P1"), "P1", null, ref header));
         }
 
         [Fact]
@@ -128,13 +165,25 @@ namespace Tests
         [Fact]
         public void SpecialVariablesGetTheirDefaultsAndABadTypeIsRefused()
         {
-            m_Data.SetSpecialVariables(new[]
+            // the script's defaults have dot decimals, whatever the PC's culture
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
             {
-                new SpecialVarActions { VarName = "Count", DefaultValue = "3", TableType = "num" },
-                new SpecialVarActions { VarName = "Label", DefaultValue = "x", TableType = "STR" },
-            });
+                m_Data.SetSpecialVariables(new[]
+                {
+                    new SpecialVarActions { VarName = "Count", DefaultValue = "3", TableType = "num" },
+                    new SpecialVarActions { VarName = "Label", DefaultValue = "x", TableType = "STR" },
+                    new SpecialVarActions { VarName = "Ratio", DefaultValue = "0.5", TableType = "NUM" },
+                });
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
 
             Assert.Equal(3, m_Data.GetNumVar("Count"));
+            Assert.Equal(0.5, m_Data.GetNumVar("Ratio"));
             Assert.Equal("x", m_Data.GetStrVar("Label"));
             Assert.Throws<STFException>(() => m_Data.SetSpecialVariables(new[] { new SpecialVarActions { VarName = "N", DefaultValue = "x", TableType = "NUM" } }));
             Assert.Throws<STFException>(() => m_Data.SetSpecialVariables(new[] { new SpecialVarActions { VarName = "N", DefaultValue = "1", TableType = "WAV" } }));

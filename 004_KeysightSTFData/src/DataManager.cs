@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
@@ -724,7 +725,7 @@ namespace Keysight.STF.Data
                         // the variable name, and earlier variables stay set.
                         try
                         {
-                            m_TableMgr.SetNumeric(variables[i].VarName, double.Parse(variables[i].DefaultValue), false);
+                            m_TableMgr.SetNumeric(variables[i].VarName, double.Parse(variables[i].DefaultValue, CultureInfo.InvariantCulture), false);
                         }
                         catch (Exception)
                         {

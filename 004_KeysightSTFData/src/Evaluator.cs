@@ -154,6 +154,7 @@ namespace Keysight.STF.Data
                 string second = EvaluateSubsitution(matchStringEqual.Groups[4].Value).ToString();
                 //Compare the evaluated string
                 string result = StringEqual(first, second);
+                success = true;
                 //Recursion to evaluate left and right string in the main form
                 return EvaluateSubsitution(EvaluateSubsitution(matchStringEqual.Groups[1].Value).ToString() + EvaluateSubsitution(result) + EvaluateSubsitution(matchStringEqual.Groups[5].Value));
             }

@@ -1,4 +1,7 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Runtime.Serialization;
 using System.Security;
 using System.Security.Permissions;
 using System.Xml.Serialization;
@@ -44,6 +47,31 @@ namespace Keysight.STF.Data
             /// constructor
             /// </summary>
             public Tables() { }
+        }
+
+        /// <summary>
+        /// Binder that lets a results file bind only the types the tables store
+        /// </summary>
+        private sealed class TablesBinder : SerializationBinder
+        {
+            private static readonly System.Type[] s_Types = { typeof(Tables), typeof(Hashtable),
+                typeof(PassFailResultTable), typeof(AttributeResultTable), typeof(WaveformResultTable), typeof(MaskTestResultTable), typeof(BarGraphResultTable),
+                typeof(PassFailResultTable).GetNestedType("TestPassFailResult", BindingFlags.NonPublic),
+                typeof(AttributeResultTable).GetNestedType("TestAttributeResult", BindingFlags.NonPublic),
+                typeof(WaveformResultTable).GetNestedType("TestWaveformResult", BindingFlags.NonPublic),
+                typeof(MaskTestResultTable).GetNestedType("TestMaskResultStruct", BindingFlags.NonPublic),
+                typeof(BarGraphResultTable).GetNestedType("TestBarGraphResult", BindingFlags.NonPublic),
+                typeof(List<PassFailResult>), typeof(List<AttributeResult>), typeof(List<WaveformResult>),
+                typeof(PassFailResult), typeof(AttributeResult), typeof(WaveformResult), typeof(MaskTestResult), typeof(BarGraphResult),
+                typeof(PassFailResult.PassFailState), typeof(AttributeResult.AttributeResultTable), typeof(WaveformTypeColor) };
+
+            public override System.Type BindToType(string assemblyName, string typeName)
+            {
+                System.Type type = System.Type.GetType(typeName + ", " + assemblyName);
+                if (type == null || Array.IndexOf(s_Types, type) < 0)
+                    throw new SerializationException("A results file cannot hold " + typeName);
+                return type;
+            }
         }
 
         /// <summary>
@@ -274,18 +302,14 @@ namespace Keysight.STF.Data
         {
             bool success = false;
             String srcPath = saveDirectory + "\\" + projectName;
+            String oldPath = null;
             FileIOPermission permission = new FileIOPermission(FileIOPermissionAccess.AllAccess, srcPath);
             try
             {
                 if (Directory.Exists(srcPath))
                 {
-                    string[] files = Directory.GetFiles(srcPath, "*.*",SearchOption.AllDirectories);
-                    foreach (string file in files)
-                    {
-                        File.SetAttributes(file, FileAttributes.Normal);
-                        File.Delete(file);
-                    }
-                    Directory.Delete(srcPath, true);
+                    Directory.Move(srcPath, srcPath + ".old");
+                    oldPath = srcPath + ".old";
                 }
                 Directory.CreateDirectory(srcPath);
 
@@ -339,9 +363,25 @@ namespace Keysight.STF.Data
                     }
                 }
                 success = true;
+                if (oldPath != null)
+                {
+                    string[] files = Directory.GetFiles(oldPath, "*.*",SearchOption.AllDirectories);
+                    foreach (string file in files)
+                    {
+                        File.SetAttributes(file, FileAttributes.Normal);
+                        File.Delete(file);
+                    }
+                    Directory.Delete(oldPath, true);
+                }
             }
             catch
             {
+                if (!success && oldPath != null)
+                {
+                    if (Directory.Exists(srcPath))
+                        Directory.Delete(srcPath, true);
+                    Directory.Move(oldPath, srcPath);
+                }
                 success = false;
             }
             return success;
@@ -426,6 +466,7 @@ namespace Keysight.STF.Data
                 {
                     fs = new FileStream(loadDirectory + "\\" + TABLE_FILENAME, FileMode.Open, FileAccess.Read);
                     BinaryFormatter bfx = new BinaryFormatter();
+                    bfx.Binder = new TablesBinder();
                     Tables tables = (Tables)bfx.Deserialize(fs);
                     if (tables != null)
                     {

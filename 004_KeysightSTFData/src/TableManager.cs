@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using Keysight.STF.Type;
 
 namespace Keysight.STF.Data
@@ -115,9 +116,8 @@ namespace Keysight.STF.Data
                     // Create a ProjectFileConfigs                   
                     ProjectFileConfigs projectConfigs = new ProjectFileConfigs();
                     projectConfigs.Name = obj.ToString();
-                    // The number is written with the current culture's ToString, so it must be
-                    // read back under the same culture for Double.Parse to succeed.
-                    projectConfigs.Value = m_NumTable.GetValue(obj.ToString()).ToString();
+                    // The number is written in full in the invariant culture, as it is read back.
+                    projectConfigs.Value = m_NumTable.GetValue(obj.ToString()).ToString("R", CultureInfo.InvariantCulture);
                     // The table tags "NUM" and "STR" must match the strings that SetConfigSettings
                     // checks.
                     projectConfigs.TableType = "NUM";
@@ -163,7 +163,7 @@ namespace Keysight.STF.Data
                             {
                                 // A value that cannot be parsed throws here and stops any settings
                                 // that come after it.
-                                m_NumTable.UpdateValue(eachSetting.Name, Double.Parse(eachSetting.Value));
+                                m_NumTable.UpdateValue(eachSetting.Name, Double.Parse(eachSetting.Value, CultureInfo.InvariantCulture));
                             }
                         }
                         else if (eachSetting.TableType == "STR")
