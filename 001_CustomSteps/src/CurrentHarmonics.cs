@@ -131,14 +131,14 @@ namespace CustomSteps
                 double voltageOffset = (accVoltageRange[0] as MWNumericArray).ToScalarDouble();
                 double voltageMin = (accVoltageRange[1] as MWNumericArray).ToScalarDouble();
                 double voltageMax = (accVoltageRange[2] as MWNumericArray).ToScalarDouble();
-                double voltageRange = (voltageMax - voltageMin) / 2;
+                double voltageRange = (voltageMax + voltageMin) / 2;
 
                 // Obtain y-axis scaling factors for current
                 MWArray[] accCurrentRange = pm.XYRef(3, "Y", Waveform.m_arCurrWaveform);
                 double currentOffset = (accCurrentRange[0] as MWNumericArray).ToScalarDouble();
                 double currentMin = (accCurrentRange[1] as MWNumericArray).ToScalarDouble();
                 double currentMax = (accCurrentRange[2] as MWNumericArray).ToScalarDouble();
-                double currentRange = (currentMax - currentMin) / 2;
+                double currentRange = (currentMax + currentMin) / 2;
 
                 // Obtain x-axis scaling factors for FFT
                 MWArray[] accFrequencyScaling = pm.XYRef(3, "X", fftFrequency);
@@ -150,7 +150,7 @@ namespace CustomSteps
                 MWArray[] accFFTRange = pm.XYRef(3, "Y", maxHarmonic);
                 double fftMin = (accFFTRange[1] as MWNumericArray).ToScalarDouble();
                 double fftMax = (accFFTRange[2] as MWNumericArray).ToScalarDouble();
-                double fftRange = (fftMax - fftMin) / 2;
+                double fftRange = (fftMax + fftMin) / 2;
 
                 // Voltage Waveform
                 ReportAPI.AddWaveformResult("Voltage", Waveform.m_strVoltChan, Waveform.m_arVoltWaveform, xEnd, xMax, 0, xStart, voltageMin, voltageMax, voltageRange, 0, "V", 10000);
@@ -229,11 +229,16 @@ namespace CustomSteps
                 if (strView == "FFT")
                 {
                     // Only the odd indexes hold magnitudes; each is scaled by the square root of
-                    // 2, e.g. 1.0 becomes about 1.414.
+                    // 2, e.g. 1.0 becomes about 1.414, or raised by 3.01 dB in a dB unit, and so is
+                    // the axis range.
+                    bool bDecibel = strUnitIEC61000.StartsWith("dB");
                     for (int i = 1; i < arResult.Length; i = i + 2)
                     {
-                        arResult[i] = arResult[i] * Math.Sqrt(2);
+                        arResult[i] = bDecibel ? arResult[i] + 10 * Math.Log10(2) : arResult[i] * Math.Sqrt(2);
                     }
+                    fftMin = bDecibel ? fftMin + 10 * Math.Log10(2) : fftMin * Math.Sqrt(2);
+                    fftMax = bDecibel ? fftMax + 10 * Math.Log10(2) : fftMax * Math.Sqrt(2);
+                    fftRange = (fftMax + fftMin) / 2;
                     ReportAPI.AddWaveformResult("FFT", "Math", arResult, fftFrequencyStart, fftFrequencyEnd, 0, fftMin, fftMax, fftRange, "Hz", strUnitIEC61000);
                 }
                 else

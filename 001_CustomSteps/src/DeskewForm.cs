@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Collections.Generic;
 using System.Windows.Forms;
@@ -93,8 +94,8 @@ namespace CustomSteps
         }
         
         /// <summary>
-        /// Call before the form loads so that ReadConfigValues can show the value. A space is
-        /// inserted before its last character there.
+        /// Call before the form loads so that ReadConfigValues can show the value. Its last
+        /// character selects the channel there.
         /// </summary>
         public void SetVoltageChannel(string strChannel_p)
         {
@@ -214,11 +215,11 @@ namespace CustomSteps
 
         private bool ReadConfigValues()
         {
-            // Reverses the cut made in the SelectedIndexChanged handlers by putting a space back
-            // before the last character. The selection only takes effect when the result equals a
-            // list entry exactly.
-            cbVoltageChan.SelectedItem = strVoltChan.Insert(strVoltChan.Length - 1, " ");
-            cbCurrentChan.SelectedItem = strCurrChan.Insert(strCurrChan.Length - 1, " ");
+            // Selects the list entry of the channel's number, the name's last character, whether
+            // the name came as CHAN1, CHANNEL1 or Channel1. The attenuations only take effect when
+            // they equal a list entry exactly.
+            cbVoltageChan.SelectedItem = "Channel " + strVoltChan.Substring(strVoltChan.Length - 1);
+            cbCurrentChan.SelectedItem = "Channel " + strCurrChan.Substring(strCurrChan.Length - 1);
             cbVoltAtten.SelectedItem = strVoltAtten;
             cbCurrAtten.SelectedItem = strCurrAtten;
           
@@ -244,8 +245,8 @@ namespace CustomSteps
             {
                 // The skews are read back from the scope rather than reused from dTimeDiff, so the
                 // label shows the values the instrument holds.
-                dVoltChanSkew = Convert.ToDouble(m_DeviceAPI.QueryDevice(":" + strVoltChan + ":PROBE:SKEW?"));
-                dCurrChanSkew = Convert.ToDouble(m_DeviceAPI.QueryDevice(":" + strCurrChan + ":PROBE:SKEW?"));
+                dVoltChanSkew = Convert.ToDouble(m_DeviceAPI.QueryDevice(":" + strVoltChan + ":PROBE:SKEW?"), CultureInfo.InvariantCulture);
+                dCurrChanSkew = Convert.ToDouble(m_DeviceAPI.QueryDevice(":" + strCurrChan + ":PROBE:SKEW?"), CultureInfo.InvariantCulture);
 
                 lblStatus.Text = "Saving deskew values";
                 Update();
@@ -284,8 +285,8 @@ namespace CustomSteps
                     // Both skews are zeroed before measuring, so the measured offset is the raw
                     // one and the new skew replaces the old one rather than adding to it.
                     m_DeviceAPI.SendCommandToDevice(":" + strCurrChan + ":PROBE:SKEW 0.0");
-                    m_DeviceAPI.SendCommandToDevice(":" + strVoltChan + ":PROBE " + dVoltAtt);
-                    m_DeviceAPI.SendCommandToDevice(":" + strCurrChan + ":PROBE " + dCurrAtt);
+                    m_DeviceAPI.SendCommandToDevice(":" + strVoltChan + ":PROBE " + dVoltAtt.ToString(CultureInfo.InvariantCulture));
+                    m_DeviceAPI.SendCommandToDevice(":" + strCurrChan + ":PROBE " + dCurrAtt.ToString(CultureInfo.InvariantCulture));
                     m_DeviceAPI.SendCommandToDevice(":" + strCurrChan + ":UNITS AMP");
 
                     objedr = new EnhanceDynamicRange();
@@ -329,10 +330,10 @@ namespace CustomSteps
                     m_DeviceAPI.SendCommandToDevice(":ACQ:TYPE AVER");
 
                     //Determine crossing points of common mode signal
-                    dVmax = Convert.ToDouble(m_DeviceAPI.QueryDevice(":MEAS:VTOP? " + strVoltChan));
-                    dVmin = Convert.ToDouble(m_DeviceAPI.QueryDevice(":MEAS:VBASE? " + strVoltChan));
-                    dImax = Convert.ToDouble(m_DeviceAPI.QueryDevice(":MEAS:VTOP? " + strCurrChan));
-                    dImin = Convert.ToDouble(m_DeviceAPI.QueryDevice(":MEAS:VBASE? " + strCurrChan));
+                    dVmax = Convert.ToDouble(m_DeviceAPI.QueryDevice(":MEAS:VTOP? " + strVoltChan), CultureInfo.InvariantCulture);
+                    dVmin = Convert.ToDouble(m_DeviceAPI.QueryDevice(":MEAS:VBASE? " + strVoltChan), CultureInfo.InvariantCulture);
+                    dImax = Convert.ToDouble(m_DeviceAPI.QueryDevice(":MEAS:VTOP? " + strCurrChan), CultureInfo.InvariantCulture);
+                    dImin = Convert.ToDouble(m_DeviceAPI.QueryDevice(":MEAS:VBASE? " + strCurrChan), CultureInfo.InvariantCulture);
 
                     //Query the measurements every time because calls to measurements will update them
                     dVoltMean = (dVmax - dVmin) / 2.0f + dVmin;
@@ -349,10 +350,10 @@ namespace CustomSteps
                     m_DeviceAPI.SendCommandToDevice(":TRIG:SWEEP NORMAL");
                     m_DeviceAPI.SendCommandToDevice(":TRIG:EDGE:SLOPE POS");
                     // Triggers on the rising edge at the 20% level.
-                    m_DeviceAPI.SendCommandToDevice(":TRIG:EDGE:LEVEL " + dVoltHalf);
+                    m_DeviceAPI.SendCommandToDevice(":TRIG:EDGE:LEVEL " + dVoltHalf.ToString(CultureInfo.InvariantCulture));
                     // Half a period keeps a single edge on screen. Example: a 10 µs period gives a
                     // 5 µs range.
-                    m_DeviceAPI.SendCommandToDevice(":TIM:RANG " + dPeriod / 2);
+                    m_DeviceAPI.SendCommandToDevice(":TIM:RANG " + (dPeriod / 2).ToString(CultureInfo.InvariantCulture));
                     m_DeviceAPI.SendCommandToDevice(":TIM:POS 0.0");
                     System.Threading.Thread.Sleep(1000);
                     // Clears status so that :TER? reports only a trigger that occurs after this
@@ -375,9 +376,9 @@ namespace CustomSteps
                         }
                     }
 
-                    dVoltHalfTime = Convert.ToDouble(m_DeviceAPI.QueryDevice(":MEAS:TValue? " + dVoltHalf + ",+1," + strVoltChan));
-                    dVoltPos20Time = Convert.ToDouble(m_DeviceAPI.QueryDevice(":MEAS:TValue? " + dVoltPos20 + ",+1," + strVoltChan));
-                    dCurrNeg80Time = Convert.ToDouble(m_DeviceAPI.QueryDevice(":MEAS:TValue? " + dCurrNeg80 + ",+1," + strCurrChan));
+                    dVoltHalfTime = Convert.ToDouble(m_DeviceAPI.QueryDevice(":MEAS:TValue? " + dVoltHalf.ToString(CultureInfo.InvariantCulture) + ",+1," + strVoltChan), CultureInfo.InvariantCulture);
+                    dVoltPos20Time = Convert.ToDouble(m_DeviceAPI.QueryDevice(":MEAS:TValue? " + dVoltPos20.ToString(CultureInfo.InvariantCulture) + ",+1," + strVoltChan), CultureInfo.InvariantCulture);
+                    dCurrNeg80Time = Convert.ToDouble(m_DeviceAPI.QueryDevice(":MEAS:TValue? " + dCurrNeg80.ToString(CultureInfo.InvariantCulture) + ",+1," + strCurrChan), CultureInfo.InvariantCulture);
 
 
                     if (dVoltHalfTime > 99999.0f || dVoltPos20Time > 99999.0f || dCurrNeg80Time > 99999.0f)
@@ -406,20 +407,20 @@ namespace CustomSteps
                     {
                         deltaX = t / 10.0f;
                     }
-                    m_DeviceAPI.SendCommandToDevice(":TIM:POS " + deltaX);
-                    m_DeviceAPI.SendCommandToDevice(":TIM:RANG " + t);
+                    m_DeviceAPI.SendCommandToDevice(":TIM:POS " + deltaX.ToString(CultureInfo.InvariantCulture));
+                    m_DeviceAPI.SendCommandToDevice(":TIM:RANG " + t.ToString(CultureInfo.InvariantCulture));
 
                     //Find first +ve common mode crossing
-                    dVoltHalfTime = Convert.ToDouble(m_DeviceAPI.QueryDevice(":MEAS:TValue? " + dVoltMean + ",+1," + strVoltChan));
+                    dVoltHalfTime = Convert.ToDouble(m_DeviceAPI.QueryDevice(":MEAS:TValue? " + dVoltMean.ToString(CultureInfo.InvariantCulture) + ",+1," + strVoltChan), CultureInfo.InvariantCulture);
 
                     //Find first -ve common mode crossing
-                    dCurrPosHalfTime = Convert.ToDouble(m_DeviceAPI.QueryDevice(":MEAS:TValue? " + dCurrMean + ",-1," + strCurrChan));
+                    dCurrPosHalfTime = Convert.ToDouble(m_DeviceAPI.QueryDevice(":MEAS:TValue? " + dCurrMean.ToString(CultureInfo.InvariantCulture) + ",-1," + strCurrChan), CultureInfo.InvariantCulture);
 
                     if (dCurrPosHalfTime > 99999.0f)
                     {
                         // If there is no falling crossing at the current mean, this tries the
                         // rising crossing instead. Either result must pass the bound check below.
-                        dCurrPosHalfTime = Convert.ToDouble(m_DeviceAPI.QueryDevice(":MEAS:TValue? " + dCurrMean + ",+1," + strCurrChan)); //try again
+                        dCurrPosHalfTime = Convert.ToDouble(m_DeviceAPI.QueryDevice(":MEAS:TValue? " + dCurrMean.ToString(CultureInfo.InvariantCulture) + ",+1," + strCurrChan), CultureInfo.InvariantCulture); //try again
                     }
 
                     if (dCurrPosHalfTime < 99999.0f && dVoltHalfTime < 99999.0f)
@@ -434,11 +435,11 @@ namespace CustomSteps
                         {
                             // dTimeDiff is an absolute value, so prefixing "-" always yields
                             // exactly one minus sign.
-                            m_DeviceAPI.SendCommandToDevice(":" + strCurrChan + ":PROBE:SKEW -" + dTimeDiff);
+                            m_DeviceAPI.SendCommandToDevice(":" + strCurrChan + ":PROBE:SKEW -" + dTimeDiff.ToString(CultureInfo.InvariantCulture));
                         }
                         else
                         {
-                            m_DeviceAPI.SendCommandToDevice(":" + strCurrChan + ":PROBE:SKEW " + dTimeDiff);
+                            m_DeviceAPI.SendCommandToDevice(":" + strCurrChan + ":PROBE:SKEW " + dTimeDiff.ToString(CultureInfo.InvariantCulture));
                         }
                         // Call waveform infrastructure here to do waveform eye comparision
                         m_DeviceAPI.SendCommandToDevice(":DIG");
@@ -484,7 +485,7 @@ namespace CustomSteps
 
                 m_DeviceAPI.SendCommandToDevice(":TRIGGER:SWEEP TRIGGERED"); // Required for infiniium to find the trigger level we want
                 m_DeviceAPI.SendCommandToDevice(":TRIG:EDGE:SOURCE " + strVoltChan);
-                m_DeviceAPI.SendCommandToDevice(":TRIG:LEVEL " + strVoltChan + "," + dVoltMean);
+                m_DeviceAPI.SendCommandToDevice(":TRIG:LEVEL " + strVoltChan + "," + dVoltMean.ToString(CultureInfo.InvariantCulture));
                 // Find Current mid point
                 objedr.FindDynamicRange(strCurrChan, m_DeviceAPI, dCurrAtt, false);
                 dImax = objedr.m_dMax;
@@ -514,10 +515,10 @@ namespace CustomSteps
                 m_DeviceAPI.SendCommandToDevice(":ACQ:AVER:COUNT 16");
 
                 //Determine crossing points of common mode signal
-                dVmax = Convert.ToDouble(m_DeviceAPI.QueryDevice(":MEAS:VTOP? " + strVoltChan));
-                dVmin = Convert.ToDouble(m_DeviceAPI.QueryDevice(":MEAS:VBASE? " + strVoltChan));
-                dImax = Convert.ToDouble(m_DeviceAPI.QueryDevice(":MEAS:VTOP? " + strCurrChan));
-                dImin = Convert.ToDouble(m_DeviceAPI.QueryDevice(":MEAS:VBASE? " + strCurrChan));
+                dVmax = Convert.ToDouble(m_DeviceAPI.QueryDevice(":MEAS:VTOP? " + strVoltChan), CultureInfo.InvariantCulture);
+                dVmin = Convert.ToDouble(m_DeviceAPI.QueryDevice(":MEAS:VBASE? " + strVoltChan), CultureInfo.InvariantCulture);
+                dImax = Convert.ToDouble(m_DeviceAPI.QueryDevice(":MEAS:VTOP? " + strCurrChan), CultureInfo.InvariantCulture);
+                dImin = Convert.ToDouble(m_DeviceAPI.QueryDevice(":MEAS:VBASE? " + strCurrChan), CultureInfo.InvariantCulture);
 
                 //Query the measurements every time because calls to measurements will update them
                 dVoltMean = (dVmax - dVmin) / 2.0f + dVmin;
@@ -528,7 +529,7 @@ namespace CustomSteps
 
                 //Find first +ve common mode crossing;
                 m_DeviceAPI.SendCommandToDevice(":TRIGGER:SWEEP TRIGGERED");
-                m_DeviceAPI.SendCommandToDevice(":TRIGGER:LEVEL " + strVoltChan + "," + dVoltMean);
+                m_DeviceAPI.SendCommandToDevice(":TRIGGER:LEVEL " + strVoltChan + "," + dVoltMean.ToString(CultureInfo.InvariantCulture));
                 m_DeviceAPI.SendCommandToDevice(":TRIGGER:HOLDOFF 1.0E-06");
                 m_DeviceAPI.SendCommandToDevice(":TRIGGER:SWEEP TRIG");
                 m_DeviceAPI.SendCommandToDevice(":TRIGGER:MODE ADV");
@@ -538,7 +539,7 @@ namespace CustomSteps
                 m_DeviceAPI.SendCommandToDevice(":TRIGGER:ADV:VIOL:PWID:WIDT 100.0E-9");
                 m_DeviceAPI.SendCommandToDevice(":TRIGGER:ADV:VIOL:PWID:POL NEG");
                 m_DeviceAPI.SendCommandToDevice(":TRIGGER:ADV:VIOL:PWID:SOUR " + strVoltChan);
-                m_DeviceAPI.SendCommandToDevice(":TIM:RANG " + dPeriod / 2);
+                m_DeviceAPI.SendCommandToDevice(":TIM:RANG " + (dPeriod / 2).ToString(CultureInfo.InvariantCulture));
                 m_DeviceAPI.SendCommandToDevice(":TIM:POS 0.0");
                 System.Threading.Thread.Sleep(1000);
                 m_DeviceAPI.SendCommandToDevice("*CLS");
@@ -558,9 +559,9 @@ namespace CustomSteps
                 }
                 // This branch uses :MEAS:TVolt?, where the Panther branch uses :MEAS:TValue?.
                 // Results above 99999 are treated as not found.
-                dVoltHalfTime = Convert.ToDouble(m_DeviceAPI.QueryDevice(":MEAS:TVolt? " + dVoltHalf + ",+1," + strVoltChan));
-                dVoltPos20Time = Convert.ToDouble(m_DeviceAPI.QueryDevice(":MEAS:TVolt? " + dVoltPos20 + ",+1," + strVoltChan));
-                dCurrNeg80Time = Convert.ToDouble(m_DeviceAPI.QueryDevice(":MEAS:TVolt? " + dCurrNeg80 + ",+1," + strCurrChan));
+                dVoltHalfTime = Convert.ToDouble(m_DeviceAPI.QueryDevice(":MEAS:TVolt? " + dVoltHalf.ToString(CultureInfo.InvariantCulture) + ",+1," + strVoltChan), CultureInfo.InvariantCulture);
+                dVoltPos20Time = Convert.ToDouble(m_DeviceAPI.QueryDevice(":MEAS:TVolt? " + dVoltPos20.ToString(CultureInfo.InvariantCulture) + ",+1," + strVoltChan), CultureInfo.InvariantCulture);
+                dCurrNeg80Time = Convert.ToDouble(m_DeviceAPI.QueryDevice(":MEAS:TVolt? " + dCurrNeg80.ToString(CultureInfo.InvariantCulture) + ",+1," + strCurrChan), CultureInfo.InvariantCulture);
                 if (dVoltHalfTime > 99999.0f || dVoltPos20Time > 99999.0f || dCurrNeg80Time > 99999.0f)
                 {
                     lblStatus.ForeColor = Color.Red;
@@ -574,26 +575,26 @@ namespace CustomSteps
                 t = (Math.Abs(dVoltPos20Time - dVoltHalfTime) + Math.Abs(dVoltHalfTime - dCurrNeg80Time)) * 3.0f;
 
                 // Only the range changes here. Unlike the Panther branch, the position stays at 0.
-                m_DeviceAPI.SendCommandToDevice(":TIM:RANG " + t);
+                m_DeviceAPI.SendCommandToDevice(":TIM:RANG " + t.ToString(CultureInfo.InvariantCulture));
 
                 //Find first +ve common mode crossing
                 m_DeviceAPI.SendCommandToDevice(":ACQ:SRATE 2E+9");
-                srate = Convert.ToDouble(m_DeviceAPI.QueryDevice(":ACQ:SRATE?"));
+                srate = Convert.ToDouble(m_DeviceAPI.QueryDevice(":ACQ:SRATE?"), CultureInfo.InvariantCulture);
 
                 // Example: t = 450 ns at 2e9 Sa/s gives 900 points.
                 dSamps = Math.Round(t * srate);
-                m_DeviceAPI.SendCommandToDevice(":ACQ:POINTS " + dSamps);
+                m_DeviceAPI.SendCommandToDevice(":ACQ:POINTS " + dSamps.ToString(CultureInfo.InvariantCulture));
 
                 // Execute acquisition and measurement
                 m_DeviceAPI.SendCommandToDevice(":RUN");
                 System.Threading.Thread.Sleep(1000);
 
-                dVoltHalfTime = Convert.ToDouble(m_DeviceAPI.QueryDevice(":MEAS:TVolt? " + dVoltMean + ",+1," + strVoltChan));
+                dVoltHalfTime = Convert.ToDouble(m_DeviceAPI.QueryDevice(":MEAS:TVolt? " + dVoltMean.ToString(CultureInfo.InvariantCulture) + ",+1," + strVoltChan), CultureInfo.InvariantCulture);
                 //Find first -ve common mode crossing
-                dCurrPosHalfTime = Convert.ToDouble(m_DeviceAPI.QueryDevice(":MEAS:TVolt? " + dCurrMean + ",-1," + strCurrChan));
+                dCurrPosHalfTime = Convert.ToDouble(m_DeviceAPI.QueryDevice(":MEAS:TVolt? " + dCurrMean.ToString(CultureInfo.InvariantCulture) + ",-1," + strCurrChan), CultureInfo.InvariantCulture);
                 if (dCurrPosHalfTime > 99999.0f)
                 {
-                    dCurrPosHalfTime = Convert.ToDouble(m_DeviceAPI.QueryDevice(":MEAS:TVolt? " + dCurrMean + ",+1," + strCurrChan));
+                    dCurrPosHalfTime = Convert.ToDouble(m_DeviceAPI.QueryDevice(":MEAS:TVolt? " + dCurrMean.ToString(CultureInfo.InvariantCulture) + ",+1," + strCurrChan), CultureInfo.InvariantCulture);
                 }
                 if (dCurrPosHalfTime < 99999.0f && dVoltHalfTime < 99999.0f)
                 {
@@ -602,11 +603,11 @@ namespace CustomSteps
 
                     if (dVoltHalfTime > dCurrPosHalfTime)
                     {
-                        m_DeviceAPI.SendCommandToDevice(":" + strCurrChan + ":PROBE:SKEW -" + dTimeDiff);
+                        m_DeviceAPI.SendCommandToDevice(":" + strCurrChan + ":PROBE:SKEW -" + dTimeDiff.ToString(CultureInfo.InvariantCulture));
                     }
                     else
                     {
-                        m_DeviceAPI.SendCommandToDevice(":" + strCurrChan + ":PROBE:SKEW " + dTimeDiff);
+                        m_DeviceAPI.SendCommandToDevice(":" + strCurrChan + ":PROBE:SKEW " + dTimeDiff.ToString(CultureInfo.InvariantCulture));
                     }
                     // Call waveform infrastructure here to do waveform eye comparision
                     m_DeviceAPI.SendCommandToDevice(":DIG");

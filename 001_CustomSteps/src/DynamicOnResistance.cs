@@ -86,15 +86,14 @@ namespace CustomSteps
                 double volt_gnd = (volt[0] as MWNumericArray).ToScalarDouble();
                 double volt_low = (volt[1] as MWNumericArray).ToScalarDouble();
                 double volt_high = (volt[2] as MWNumericArray).ToScalarDouble();
-                // This is half the peak-to-peak span, not an arithmetic mean: low 2 V and high 12
-                // V give 5.
-                double volt_mean = (volt_high - volt_low) / 2;
+                // The middle of the span: low 2 V and high 12 V give 7.
+                double volt_mean = (volt_high + volt_low) / 2;
 
                 object[] curr = pm.XYRef(3, "Y", (MWNumericArray)Waveform.m_arCurrWaveform);
                 double current_gnd = (curr[0] as MWNumericArray).ToScalarDouble();
                 double current_low = (curr[1] as MWNumericArray).ToScalarDouble();
                 double current_high = (curr[2] as MWNumericArray).ToScalarDouble();
-                double current_mean = (current_high - current_low) / 2;
+                double current_mean = (current_high + current_low) / 2;
 
                 // The reference levels for the math waveforms are taken from the downsampled data,
                 // so they match what is reported.
@@ -102,13 +101,13 @@ namespace CustomSteps
                 double resistance_gnd = (resistance[0] as MWNumericArray).ToScalarDouble();
                 double resistance_low = (resistance[1] as MWNumericArray).ToScalarDouble();
                 double resistance_high = (resistance[2] as MWNumericArray).ToScalarDouble();
-                double resistance_mean = (resistance_high - resistance_low) / 2;
+                double resistance_mean = (resistance_high + resistance_low) / 2;
 
                 object[] conduction = pm.XYRef(3, "Y", (MWNumericArray)PowerLossWaveform_display);
                 double conduction_gnd = (conduction[0] as MWNumericArray).ToScalarDouble();
                 double conduction_low = (conduction[1] as MWNumericArray).ToScalarDouble();
                 double conduction_high = (conduction[2] as MWNumericArray).ToScalarDouble();
-                double conduction_mean = (conduction_high - conduction_low) / 2;
+                double conduction_mean = (conduction_high + conduction_low) / 2;
 
                 // All four waveforms are reported against the raw capture's time range and
                 // interval, even though the math waveforms are downsampled.

@@ -182,9 +182,9 @@ namespace CustomSteps
                         double trigLevel = dVMin + ((dVMax - dVMin) * 0.30);
                         DeviceAPI.SendCommandToDevice(":TRIG:EDGE:LEVEL " + trigLevel);
 
-                        // NumOfCycle is sent directly as the full timebase range in seconds, with
-                        // time zero at the left edge.
-                        double dTimeRange = dCycle;
+                        // The timebase spans NumOfCycle periods of the input voltage, with time
+                        // zero at the left edge.
+                        double dTimeRange = dCycle * dVPeriod;
 
                         DeviceAPI.SendCommandToDevice(":TIM:REF LEFT");
                         DeviceAPI.SendCommandToDevice(":TIM:RANG " + dTimeRange);
@@ -347,7 +347,7 @@ namespace CustomSteps
                         double trigLevel = dVMin + ((dVMax - dVMin) * 0.30);
                         DeviceAPI.SendCommandToDevice(":TRIG:LEVEL " + strVolt + "," + trigLevel);
 
-                        double dTimeRange = dCycle;
+                        double dTimeRange = dCycle * dVPeriod;
 
                         DeviceAPI.SendCommandToDevice(":TIM:REF LEFT");
                         DeviceAPI.SendCommandToDevice(":TIM:RANG " + dTimeRange);

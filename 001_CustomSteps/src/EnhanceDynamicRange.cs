@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Keysight.STF.Type;
 
 namespace CustomSteps
@@ -29,23 +30,23 @@ namespace CustomSteps
                 DeviceAPI.SendCommandToDevice(":" + strChannel_p + ":DISP ON");
                 string strUnitConversion = DeviceAPI.QueryDevice(":" + strChannel_p + ":PROBE?");
                 string[] findUnitConv = strUnitConversion.Split(',');
-                double dUnitConv = Convert.ToDouble(findUnitConv[0]);
+                double dUnitConv = Convert.ToDouble(findUnitConv[0], CultureInfo.InvariantCulture);
 
                 double dScale = 0;
                 // Probe reply's first field is the ratio; only when it is 1 is the read scale
                 // multiplied by the attenuation.
                 if (dUnitConv != 1)
                 {
-                    dScale = Convert.ToDouble(DeviceAPI.QueryDevice(":" + strChannel_p + ":SCALE?"));
+                    dScale = Convert.ToDouble(DeviceAPI.QueryDevice(":" + strChannel_p + ":SCALE?"), CultureInfo.InvariantCulture);
                 }
                 else
                 {
-                    dScale = dAttenFactor_p * Convert.ToDouble(DeviceAPI.QueryDevice(":" + strChannel_p + ":SCALE?"));
+                    dScale = dAttenFactor_p * Convert.ToDouble(DeviceAPI.QueryDevice(":" + strChannel_p + ":SCALE?"), CultureInfo.InvariantCulture);
 
                 }
 
-                DeviceAPI.SendCommandToDevice(":" + strChannel_p + ":PROBE " + dAttenFactor_p + ",RAT");
-                DeviceAPI.SendCommandToDevice(":" + strChannel_p + ":SCALE " + dScale);
+                DeviceAPI.SendCommandToDevice(":" + strChannel_p + ":PROBE " + dAttenFactor_p.ToString(CultureInfo.InvariantCulture) + ",RAT");
+                DeviceAPI.SendCommandToDevice(":" + strChannel_p + ":SCALE " + dScale.ToString(CultureInfo.InvariantCulture));
                 if (bAutoscale == true)
                 {
                     DeviceAPI.SendCommandToDevice(":AUTOSCALE");
@@ -56,10 +57,10 @@ namespace CustomSteps
                 // reading.
                 for (int i = 0; i < 2; i++)
                 {
-                    m_dMax = Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:VMAX? " + strChannel_p));
+                    m_dMax = Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:VMAX? " + strChannel_p), CultureInfo.InvariantCulture);
 
 
-                    m_dMin = Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:VMIN? " + strChannel_p));
+                    m_dMin = Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:VMIN? " + strChannel_p), CultureInfo.InvariantCulture);
                     // Six divisions span max to min, offset is the midpoint, e.g. max 10, min -2
                     // gives scale 2, offset 4.
                     m_dScale = (m_dMax - m_dMin) / 6;
@@ -67,15 +68,15 @@ namespace CustomSteps
 
                     if (m_dMax < 99999 && m_dMin < 99999)
                     {
-                        DeviceAPI.SendCommandToDevice(":" + strChannel_p + ":SCALE " + m_dScale.ToString());
-                        DeviceAPI.SendCommandToDevice(":" + strChannel_p + ":OFFSET " + m_dOffset.ToString());
+                        DeviceAPI.SendCommandToDevice(":" + strChannel_p + ":SCALE " + m_dScale.ToString(CultureInfo.InvariantCulture));
+                        DeviceAPI.SendCommandToDevice(":" + strChannel_p + ":OFFSET " + m_dOffset.ToString(CultureInfo.InvariantCulture));
                         System.Threading.Thread.Sleep(500);
                         break;
                     }
 
                 }
-                m_dMax = Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:VTOP? " + strChannel_p));
-                m_dMin = Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:VBASE? " + strChannel_p));
+                m_dMax = Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:VTOP? " + strChannel_p), CultureInfo.InvariantCulture);
+                m_dMin = Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:VBASE? " + strChannel_p), CultureInfo.InvariantCulture);
 
             }
             catch (STFException ex)
@@ -98,31 +99,31 @@ namespace CustomSteps
                 //Find Difference between V or A wtih time = 0 and average V or A; help to optimize dynamic range
                 if (DeviceAPI.GetDeviceModelSeries().ToString() == "Panther")
                 {
-                    dOffset = Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:VAV? " + strChannel_p));
+                    dOffset = Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:VAV? " + strChannel_p), CultureInfo.InvariantCulture);
                 }
                 else
                 {
-                    dOffset = Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:VAV? DISPLAY," + strChannel_p));
+                    dOffset = Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:VAV? DISPLAY," + strChannel_p), CultureInfo.InvariantCulture);
                 }
-                DeviceAPI.SendCommandToDevice(":" + strChannel_p + ":OFFSET " + dOffset);
+                DeviceAPI.SendCommandToDevice(":" + strChannel_p + ":OFFSET " + dOffset.ToString(CultureInfo.InvariantCulture));
                 System.Threading.Thread.Sleep(1000);
 
                 for (int i = 0; i < 2; i++)
                 {
-                    m_dMax = Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:VMAX? " + strChannel_p));
+                    m_dMax = Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:VMAX? " + strChannel_p), CultureInfo.InvariantCulture);
 
 
-                    m_dMin = Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:VMIN? " + strChannel_p));
+                    m_dMin = Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:VMIN? " + strChannel_p), CultureInfo.InvariantCulture);
                     m_dScale = (m_dMax - m_dMin) / 6;
                     m_dOffset = ((m_dMax - m_dMin) / 2) + m_dMin;
-                    DeviceAPI.SendCommandToDevice(":" + strChannel_p + ":SCALE " + m_dScale.ToString());
-                    DeviceAPI.SendCommandToDevice(":" + strChannel_p + ":OFFSET " + m_dOffset.ToString());
+                    DeviceAPI.SendCommandToDevice(":" + strChannel_p + ":SCALE " + m_dScale.ToString(CultureInfo.InvariantCulture));
+                    DeviceAPI.SendCommandToDevice(":" + strChannel_p + ":OFFSET " + m_dOffset.ToString(CultureInfo.InvariantCulture));
                     System.Threading.Thread.Sleep(1000);
 
 
                 }
-                m_dMax = Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:VMAX? " + strChannel_p));
-                m_dMin = Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:VMIN? " + strChannel_p));
+                m_dMax = Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:VMAX? " + strChannel_p), CultureInfo.InvariantCulture);
+                m_dMin = Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:VMIN? " + strChannel_p), CultureInfo.InvariantCulture);
 
             }
             catch (STFException ex)
@@ -133,8 +134,7 @@ namespace CustomSteps
         }
 
         /// <summary>
-        /// m_dPeriod is added to, not set, so any earlier value on this instance adds into the
-        /// first reading.
+        /// m_dPeriod is set from the channel's period reading.
         /// </summary>
         public void Autoscale(string strChannel_p, IFrameworkDeviceAPI DeviceAPI, double dTimeRange)
         {
@@ -143,21 +143,21 @@ namespace CustomSteps
 
 
 
-            m_dPeriod += Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:PERIOD? " + strChannel_p));
+            m_dPeriod = Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:PERIOD? " + strChannel_p), CultureInfo.InvariantCulture);
 
-            double dMax = Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:VTOP? " + strChannel_p));
-            double dMin = Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:VBASE? " + strChannel_p));
+            double dMax = Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:VTOP? " + strChannel_p), CultureInfo.InvariantCulture);
+            double dMin = Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:VBASE? " + strChannel_p), CultureInfo.InvariantCulture);
 
 
             double dOffset = 0;
  
             if (DeviceAPI.GetDeviceModelSeries().ToString() == "Panther")
             {
-                dOffset = Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:VAV? " + strChannel_p));
+                dOffset = Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:VAV? " + strChannel_p), CultureInfo.InvariantCulture);
             }
             else
             {
-                dOffset = Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:VAV? DISPLAY," + strChannel_p));
+                dOffset = Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:VAV? DISPLAY," + strChannel_p), CultureInfo.InvariantCulture);
             }
 
             double dnew_TimeRange = dTimeRange;
@@ -171,12 +171,12 @@ namespace CustomSteps
                 dnew_TimeRange = dnew_TimeRange / 20;
                 if (m_dPeriod > 9999 || dMax > 9999 || dMin > 9999)
                 {
-                    DeviceAPI.SendCommandToDevice(":TIM:RANG " + dnew_TimeRange);
+                    DeviceAPI.SendCommandToDevice(":TIM:RANG " + dnew_TimeRange.ToString(CultureInfo.InvariantCulture));
                     System.Threading.Thread.Sleep(500);
-                    DeviceAPI.SendCommandToDevice(":" + strChannel_p + ":OFFSET " + dOffset);
-                    m_dPeriod = Convert.ToDouble(DeviceAPI.QueryDevice("MEAS:PERIOD? " + strChannel_p));
-                    dMax = Convert.ToDouble(DeviceAPI.QueryDevice("MEAS:VTOP? " + strChannel_p));
-                    dMin = Convert.ToDouble(DeviceAPI.QueryDevice("MEAS:VBASE? " + strChannel_p));
+                    DeviceAPI.SendCommandToDevice(":" + strChannel_p + ":OFFSET " + dOffset.ToString(CultureInfo.InvariantCulture));
+                    m_dPeriod = Convert.ToDouble(DeviceAPI.QueryDevice("MEAS:PERIOD? " + strChannel_p), CultureInfo.InvariantCulture);
+                    dMax = Convert.ToDouble(DeviceAPI.QueryDevice("MEAS:VTOP? " + strChannel_p), CultureInfo.InvariantCulture);
+                    dMin = Convert.ToDouble(DeviceAPI.QueryDevice("MEAS:VBASE? " + strChannel_p), CultureInfo.InvariantCulture);
 
 
                     
@@ -188,12 +188,12 @@ namespace CustomSteps
             // 20-period window is skipped.
             if (m_dPeriod > 9999)
             {
-                DeviceAPI.SendCommandToDevice(":TIM:RANG " + dTimeRange);
+                DeviceAPI.SendCommandToDevice(":TIM:RANG " + dTimeRange.ToString(CultureInfo.InvariantCulture));
                 return;
             }
             double dNew_period = m_dPeriod * 20;
             
-            DeviceAPI.SendCommandToDevice(":TIM:RANG " + dNew_period.ToString());
+            DeviceAPI.SendCommandToDevice(":TIM:RANG " + dNew_period.ToString(CultureInfo.InvariantCulture));
 
 
 

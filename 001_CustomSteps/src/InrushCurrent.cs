@@ -67,29 +67,29 @@ namespace CustomSteps
             double voltageOffset = (accVoltageRange[0] as MWNumericArray).ToScalarDouble();
             double voltageMin = (accVoltageRange[1] as MWNumericArray).ToScalarDouble();
             double voltageMax = (accVoltageRange[2] as MWNumericArray).ToScalarDouble();
-            // Half the span, e.g. min -10 and max 30 give a range of 20.
-            double voltageRange = (voltageMax - voltageMin) / 2;
+            // The middle of the span, e.g. min -10 and max 30 give 10.
+            double voltageRange = (voltageMax + voltageMin) / 2;
 
             // Obtain y-axis scaling factors for current
             MWArray[] accCurrentRange = pm.XYRef(3, "Y", Waveform.m_arCurrWaveform);
             double currentOffset = (accCurrentRange[0] as MWNumericArray).ToScalarDouble();
             double currentMin = (accCurrentRange[1] as MWNumericArray).ToScalarDouble();
             double currentMax = (accCurrentRange[2] as MWNumericArray).ToScalarDouble();
-            double currentRange = (currentMax - currentMin) / 2;
+            double currentRange = (currentMax + currentMin) / 2;
 
             // Obtain y-axis scaling factors for instantaneous power
             MWArray[] accInstPowerRange = pm.XYRef(3, "Y", instPower);
             double instPowerOffset = (accInstPowerRange[0] as MWNumericArray).ToScalarDouble();
             double instPowerMin = (accInstPowerRange[1] as MWNumericArray).ToScalarDouble();
             double instPowerMax = (accInstPowerRange[2] as MWNumericArray).ToScalarDouble();
-            double instPowerRange = (instPowerMax - instPowerMin) / 2;
+            double instPowerRange = (instPowerMax + instPowerMin) / 2;
 
             // Obtain y-axis scaling factors for accummulative energy
             MWArray[] accAccEnergyRange = pm.XYRef(3, "Y", accEnergy);
             double accEnergyOffset = (accAccEnergyRange[0] as MWNumericArray).ToScalarDouble();
             double accEnergyMin = (accAccEnergyRange[1] as MWNumericArray).ToScalarDouble();
             double accEnergyMax = (accAccEnergyRange[2] as MWNumericArray).ToScalarDouble();
-            double accEnergyRange = (accEnergyMax - accEnergyMin) / 2;
+            double accEnergyRange = (accEnergyMax + accEnergyMin) / 2;
 
             // Voltage Waveform
             ReportAPI.AddWaveformResult("Voltage", Waveform.m_strVoltChan, Waveform.m_arVoltWaveform, xEnd, xMax, 0, xStart, voltageMin, voltageMax, voltageRange, 0, "V", 50000);

@@ -64,8 +64,8 @@ namespace CustomSteps
 		double YResol = ((MWNumericArray)YRangeArray[0]).ToScalarDouble();
                 double YMin = ((MWNumericArray)YRangeArray[1]).ToScalarDouble();
                 double YMax = ((MWNumericArray)YRangeArray[2]).ToScalarDouble();
-                // Half of the max-to-min span, not the full span: YMax 5 and YMin -1 give 3.
-                double Ypp = (YMax - YMin) / 2;
+                // The middle of the max-to-min span: YMax 5 and YMin -1 give 2.
+                double Ypp = (YMax + YMin) / 2;
 
                 // Every trend result below reuses XMin, XMax and XResol from the raw time axis, so
                 // the trend plots share the voltage plot's time span.
@@ -92,7 +92,7 @@ namespace CustomSteps
 		            double YPeriodResol = ((MWNumericArray)YPeriodRange[0]).ToScalarDouble();
 		            double YPeriodMin = ((MWNumericArray)YPeriodRange[1]).ToScalarDouble();
                     double YPeriodMax = ((MWNumericArray)YPeriodRange[2]).ToScalarDouble();
-                    double YPeriodPP = (YPeriodMax - YPeriodMin) / 2;
+                    double YPeriodPP = (YPeriodMax + YPeriodMin) / 2;
 
                     ReportAPI.AddWaveformResult("Period", "Math", DownSampleArr, XMin, XMax, 0, XResol, YPeriodMin, YPeriodMax, YPeriodPP, 0, "s", mindepth);
 
@@ -139,7 +139,7 @@ namespace CustomSteps
 		    double YFreqResol = ((MWNumericArray)YFreqRange[0]).ToScalarDouble();
 		    double YFreqMin = ((MWNumericArray)YFreqRange[1]).ToScalarDouble();
                     double YFreqMax = ((MWNumericArray)YFreqRange[2]).ToScalarDouble();
-                    double YFreqPP = (YFreqMax - YFreqMin) / 2;
+                    double YFreqPP = (YFreqMax + YFreqMin) / 2;
 
                     ReportAPI.AddWaveformResult("Frequency", "Math", DownSampleArr, XMin, XMax, 0, XResol, YFreqMin, YFreqMax, YFreqPP, 0, "Hz", mindepth);
 
@@ -185,7 +185,7 @@ namespace CustomSteps
 		     double YDutyCycleResol = ((MWNumericArray)YDutyCycleRange[0]).ToScalarDouble();
 		     double YDutyCycleMin = ((MWNumericArray)YDutyCycleRange[1]).ToScalarDouble();
                     double YDutyCycleMax = ((MWNumericArray)YDutyCycleRange[2]).ToScalarDouble();
-                    double YDutyCyclePP = (YDutyCycleMax - YDutyCycleMin) / 2;
+                    double YDutyCyclePP = (YDutyCycleMax + YDutyCycleMin) / 2;
 
                     ReportAPI.AddWaveformResult("Duty Cycle", "Math", DownSampleArr, XMin, XMax, 0, XResol, YDutyCycleMin, YDutyCycleMax, YDutyCyclePP, 0, "%", mindepth);
 		    
@@ -226,7 +226,7 @@ namespace CustomSteps
 		    double YPosWidthResol = ((MWNumericArray)YPosWidthRange[0]).ToScalarDouble();
 		    double YPosWidthMin = ((MWNumericArray)YPosWidthRange[1]).ToScalarDouble();
                     double YPosWidthMax = ((MWNumericArray)YPosWidthRange[2]).ToScalarDouble();
-                    double YPosWidthPP = (YPosWidthMax - YPosWidthMin) / 2;
+                    double YPosWidthPP = (YPosWidthMax + YPosWidthMin) / 2;
 
                     ReportAPI.AddWaveformResult("Positive Pulse Width", "Math", DownSampleArr, XMin, XMax, 0, XResol, YPosWidthMin, YPosWidthMax, YPosWidthPP, 0, "s", mindepth);
 		    

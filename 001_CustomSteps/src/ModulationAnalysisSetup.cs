@@ -370,7 +370,7 @@ namespace CustomSteps
 
                     double sTriggerLevel = sAmpMin + (sAmpMax - sAmpMin) * 0.3;
 
-                    DeviceAPI.SendCommandToDevice(":TRIG:LEVEL " + TriggerChan + "," + sTriggerLevel);
+                    DeviceAPI.SendCommandToDevice(":TRIG:LEVEL " + VoltageChan + "," + sTriggerLevel);
                     DeviceAPI.SendCommandToDevice(":TIM:RANG " + Duration);
                     DeviceAPI.SendCommandToDevice(":TIM:POS 0.0");
                     DeviceAPI.SendCommandToDevice(":TIM:REF LEFT");

@@ -115,12 +115,12 @@ namespace CustomSteps
                 double yIncr = (rawdata2[0] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
                 double yMin = (rawdata2[1] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
                 double yMax = (rawdata2[2] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
-                double yOrg = (yMax - yMin) / 2;
+                double yOrg = (yMax + yMin) / 2;
                 MathWorks.MATLAB.NET.Arrays.MWArray[] rawdata3 = pm.XYRef(3, "Y", clientBuffer_Math);
                 double yIncr_M = (rawdata3[0] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
                 double yMin_M = (rawdata3[1] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
                 double yMax_M = (rawdata3[2] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
-                double yOrg_M = (yMax_M - yMin_M) / 2;
+                double yOrg_M = (yMax_M + yMin_M) / 2;
 
                 // The FFT axes come from the frequency and magnitude arrays themselves, not from
                 // the time base.
@@ -132,7 +132,7 @@ namespace CustomSteps
                 double yIncr_FFT = (rawdata5[0] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
                 double yMin_FFT = (rawdata5[1] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
                 double yMax_FFT = (rawdata5[2] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
-                double yOrg_FFT = (yMax_FFT - yMin_FFT) / 2;
+                double yOrg_FFT = (yMax_FFT + yMin_FFT) / 2;
 
                 base.ReportAPI.AddWaveformResult("VOut", Waveform.m_strOutputVoltChan, Waveform.m_arOutVoltWaveform, xOrg, xRef, 0, xIncr, yMin, yMax, yOrg, 0, "V", 10000);
                 base.ReportAPI.AddWaveformResult("VOut Filtered", "Math", clientBuffer_Math, xOrg, xRef, 0, xIncr, yMin_M, yMax_M, yOrg_M, 0, "V", 10000);

@@ -133,15 +133,15 @@ namespace CustomSteps
                 double dyminRefVolt = (outputRefVY[1] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
                 double dymaxRefVolt = (outputRefVY[2] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
                 double dyrefRefVolt = (outputRefVY[0] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
-                // The scale is half the span, e.g. a minimum of 0 V and a maximum of 400 V give
-                // 200 V.
-                double dyscaleRefVolt = (dymaxRefVolt - dyminRefVolt) / 2;
+                // The middle of the span, e.g. a minimum of 10 V and a maximum of 400 V give
+                // 205 V.
+                double dyscaleRefVolt = (dymaxRefVolt + dyminRefVolt) / 2;
 
                 var outputRefIY = pm.XYRef(3, "Y", m_arCurrWaveform);
                 double dyminRefCurr = (outputRefIY[1] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
                 double dymaxRefCurr = (outputRefIY[2] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
                 double dyrefRefCurr = (outputRefIY[0] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
-                double dyscaleRefCurr = (dymaxRefCurr - dyminRefCurr) / 2;
+                double dyscaleRefCurr = (dymaxRefCurr + dyminRefCurr) / 2;
 
                 /* Customer Addition Start: Input Freq/Phase Measurement */
 
@@ -149,13 +149,13 @@ namespace CustomSteps
                 double dyminRefRPow = (outputRefRPowY[1] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
                 double dymaxRefRPow = (outputRefRPowY[2] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
                 double dyrefRefRPow = (outputRefRPowY[0] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
-                double dyscaleRefRPow = (dymaxRefRPow - dyminRefRPow) / 2;
+                double dyscaleRefRPow = (dymaxRefRPow + dyminRefRPow) / 2;
 
                 var outputRefAPowY = pm.XYRef(3, "Y", tmpApparent);
                 double dyrefRefAPow = (outputRefAPowY[0] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
                 double dyminRefAPow = (outputRefAPowY[1] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
                 double dymaxRefAPow = (outputRefAPowY[2] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
-                double dyscaleRefAPow = (dymaxRefAPow - dyminRefAPow) / 2;
+                double dyscaleRefAPow = (dymaxRefAPow + dyminRefAPow) / 2;
 
                 // Requests four outputs: phase, cosine of phase, voltage frequency and current
                 // frequency, in that order.
@@ -233,13 +233,13 @@ namespace CustomSteps
                 double dyminRefVolt2 = (outputRefVY2[1] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
                 double dymaxRefVolt2 = (outputRefVY2[2] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
                 double dyrefRefVolt2 = (outputRefVY2[0] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
-                double dyscaleRefVolt2 = (dymaxRefVolt2 - dyminRefVolt2) / 2;
+                double dyscaleRefVolt2 = (dymaxRefVolt2 + dyminRefVolt2) / 2;
 
                 var outputRefIY2 = pm.XYRef(3, "Y", m_arLoadCurrWaveform);
                 double dyminRefCurr2 = (outputRefIY2[1] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
                 double dymaxRefCurr2 = (outputRefIY2[2] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
                 double dyrefRefCurr2 = (outputRefIY2[0] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
-                double dyscaleRefCurr2 = (dymaxRefCurr2 - dyminRefCurr2) / 2;
+                double dyscaleRefCurr2 = (dymaxRefCurr2 + dyminRefCurr2) / 2;
 
                 /* Customer Edit End */
 
@@ -250,13 +250,13 @@ namespace CustomSteps
                 double dyminRefRPow2 = (outputRefRPowY2[1] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
                 double dymaxRefRPow2 = (outputRefRPowY2[2] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
                 double dyrefRefRPow2 = (outputRefRPowY2[0] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
-                double dyscaleRefRPow2 = (dymaxRefRPow2 - dyminRefRPow2) / 2;
+                double dyscaleRefRPow2 = (dymaxRefRPow2 + dyminRefRPow2) / 2;
 
                 var outputRefAPowY2 = pm.XYRef(3, "Y", tmpApparent2);
                 double dyrefRefAPow2 = (outputRefAPowY2[0] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
                 double dyminRefAPow2 = (outputRefAPowY2[1] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
                 double dymaxRefAPow2 = (outputRefAPowY2[2] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
-                double dyscaleRefAPow2 = (dymaxRefAPow2 - dyminRefAPow2) / 2;
+                double dyscaleRefAPow2 = (dymaxRefAPow2 + dyminRefAPow2) / 2;
 
                 // Phase and frequency of the output pair use the same 9999 rule as the input pair.
                 var outputPhaseData2 = pm.PhaseMeasurement(4, m_arOutVoltWaveform, m_arLoadCurrWaveform, m_arWaveformTime);

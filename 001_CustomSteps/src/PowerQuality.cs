@@ -75,15 +75,14 @@ namespace CustomSteps
                 double dyminRefVolt = (outputRefVY[1] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
                 double dymaxRefVolt = (outputRefVY[2] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
                 double dyrefRefVolt = (outputRefVY[0] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
-                // The plot scale is half the span, e.g. min -10 V and max 30 V give a scale of 20
-                // V.
-                double dyscaleRefVolt = (dymaxRefVolt - dyminRefVolt) / 2;
+                // The middle of the span, e.g. min -10 V and max 30 V give 10 V.
+                double dyscaleRefVolt = (dymaxRefVolt + dyminRefVolt) / 2;
 
                 var outputRefIY = pm.XYRef(3, "Y", Waveform.m_arCurrWaveform);
                 double dyminRefCurr = (outputRefIY[1] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
                 double dymaxRefCurr = (outputRefIY[2] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
                 double dyrefRefCurr = (outputRefIY[0] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
-                double dyscaleRefCurr = (dymaxRefCurr - dyminRefCurr) / 2;
+                double dyscaleRefCurr = (dymaxRefCurr + dyminRefCurr) / 2;
 
                 // Both plots share the time axis taken from the capture's time array.
                 ReportAPI.AddWaveformResult("Voltage", Waveform.m_strVoltChan, Waveform.m_arVoltWaveform, dxpointsRef, dxstepRef, 0.0, dxminRef, dyminRefVolt, dymaxRefVolt, dyscaleRefVolt, 0, "V", 10000);

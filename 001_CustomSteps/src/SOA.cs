@@ -75,14 +75,14 @@ namespace CustomSteps
                 ((MathWorks.MATLAB.NET.Arrays.MWNumericArray)ref_y_voltage[0]).ToScalarDouble();
                 double voltage_YOffSet = Convert.ToDouble(((MathWorks.MATLAB.NET.Arrays.MWNumericArray)ref_y_voltage[1]).ToScalarDouble());
                 double voltage_ymax = Convert.ToDouble(((MathWorks.MATLAB.NET.Arrays.MWNumericArray)ref_y_voltage[2]).ToScalarDouble());
-                // Y scale is half the span from offset to max.
-                double voltage_YScale = (voltage_ymax - voltage_YOffSet) / 2;
+                // The middle of the span from offset (the minimum) to max.
+                double voltage_YScale = (voltage_ymax + voltage_YOffSet) / 2;
                 MathWorks.MATLAB.NET.Arrays.MWArray[] ref_y_current = pm.XYRef(3, "Y", Waveform.m_arCurrWaveform);
                 ((MathWorks.MATLAB.NET.Arrays.MWNumericArray)ref_y_current[0]).ToScalarDouble();
                 double current_YOffSet = Convert.ToDouble(((MathWorks.MATLAB.NET.Arrays.MWNumericArray)ref_y_current[1]).ToScalarDouble());
                 double current_ymax = Convert.ToDouble(((MathWorks.MATLAB.NET.Arrays.MWNumericArray)ref_y_current[2]).ToScalarDouble());
 
-                double current_YScale = (current_ymax - current_YOffSet) / 2;
+                double current_YScale = (current_ymax + current_YOffSet) / 2;
                 ReportAPI.AddWaveformResult("Voltage", Waveform.m_strVoltChan, Waveform.m_arVoltWaveform, XOffset, XReference, 0, XScale, voltage_YOffSet, voltage_ymax, voltage_YScale, 0, "V", 10000);
                 ReportAPI.AddWaveformResult("Current", Waveform.m_strCurrentChan, Waveform.m_arCurrWaveform, XOffset, XReference, 0, XScale, current_YOffSet, current_ymax, current_YScale, 0, "A", 10000);
                 double totalPoint = Convert.ToDouble(((MathWorks.MATLAB.NET.Arrays.MWNumericArray)result[0]).ToScalarDouble());

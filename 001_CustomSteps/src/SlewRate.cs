@@ -194,17 +194,15 @@ namespace CustomSteps
                     double yIncr = (rawdata2[0] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
                     double yMin = (rawdata2[1] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
                     double yMax = (rawdata2[2] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
-                    // The Y origin is set to half of the span (yMax - yMin), not to the midpoint.
-                    // For example, yMin 0 and yMax 10 give 5, but yMin 2 and yMax 10 give 4, not
-                    // 6.
-                    double yOrg = (yMax - yMin) / 2;
+                    // The Y origin is the middle of the span: yMin 2 and yMax 10 give 6.
+                    double yOrg = (yMax + yMin) / 2;
                     // The axis range of the math trace is computed from the downsampled buffer, so
                     // it matches the data that is actually plotted.
                     MathWorks.MATLAB.NET.Arrays.MWArray[] rawdata3 = pm.XYRef(3, "Y", clientBuffer_Math);
                     double yIncr_M = (rawdata3[0] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
                     double yMin_M = (rawdata3[1] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
                     double yMax_M = (rawdata3[2] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
-                    double yOrg_M = (yMax_M - yMin_M) / 2;
+                    double yOrg_M = (yMax_M + yMin_M) / 2;
                     base.ReportAPI.AddWaveformResult("Voltage", Waveform.m_strVoltChan, Waveform.m_arVoltWaveform, xOrg, xRef, 0, xIncr, yMin, yMax, yOrg, 0, "V", 10000);
                     // The derivative trace is labelled dV/dt with unit V/s, regardless of the SR
                     // unit prefixes.
@@ -222,12 +220,12 @@ namespace CustomSteps
                     double yIncr = (rawdata2[0] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
                     double yMin = (rawdata2[1] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
                     double yMax = (rawdata2[2] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
-                    double yOrg = (yMax - yMin) / 2;
+                    double yOrg = (yMax + yMin) / 2;
                     MathWorks.MATLAB.NET.Arrays.MWArray[] rawdata3 = pm.XYRef(3, "Y", clientBuffer_Math);
                     double yIncr_M = (rawdata3[0] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
                     double yMin_M = (rawdata3[1] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
                     double yMax_M = (rawdata3[2] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
-                    double yOrg_M = (yMax_M - yMin_M) / 2;
+                    double yOrg_M = (yMax_M + yMin_M) / 2;
                     base.ReportAPI.AddWaveformResult("Current", Waveform.m_strCurrentChan, Waveform.m_arCurrWaveform, xOrg, xRef, 0, xIncr, yMin, yMax, yOrg, 0, "A", 10000);
                     base.ReportAPI.AddWaveformResult(method, "Math", clientBuffer_Math, xOrg, xRef, 0, xIncr, yMin_M, yMax_M, yOrg_M, 0, "A/s", 10000);
                 }

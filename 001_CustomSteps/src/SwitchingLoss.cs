@@ -230,16 +230,15 @@ namespace CustomSteps
                 double YVoltmax = (YVoltValues[1] as MWNumericArray).ToScalarDouble();
                 double YVoltmin = (YVoltValues[2] as MWNumericArray).ToScalarDouble();
 
-                // The reference is half of min minus max. For example, min -2 and max 8 give (-2 -
-                // 8) / 2 = -5.
-                double YVoltRef = (YVoltmin - YVoltmax) / 2;
+                // The reference is the middle of the span. For example, min -2 and max 8 give 3.
+                double YVoltRef = (YVoltmin + YVoltmax) / 2;
                 MWArray[] YCurrentValues = { };
                 YCurrentValues = pm.XYRef(3,"Y",Waveform.m_arCurrWaveform);
 
                 (YCurrentValues[0] as MWNumericArray).ToScalarDouble();
                 double YCurrentmax = (YCurrentValues[1] as MWNumericArray).ToScalarDouble();
                 double YCurrentmin = (YCurrentValues[2] as MWNumericArray).ToScalarDouble();
-                double YCurrentRef = (YCurrentmin - YCurrentmax) / 2;
+                double YCurrentRef = (YCurrentmin + YCurrentmax) / 2;
                 
                 MWArray[] YInstPowerValues = { };
                 YInstPowerValues = pm.XYRef(3,"Y",arrArrayInstPower);
@@ -247,7 +246,7 @@ namespace CustomSteps
                 (YInstPowerValues[0] as MWNumericArray).ToScalarDouble();
                 double YInstPowermax = (YInstPowerValues[1] as MWNumericArray).ToScalarDouble();
                 double YInstPowermin = (YInstPowerValues[2] as MWNumericArray).ToScalarDouble();
-                double YInstPowerRef = (YInstPowermin - YInstPowermax) / 2;
+                double YInstPowerRef = (YInstPowermin + YInstPowermax) / 2;
                
                 MWArray[] YEnergyValues = { };
                 YEnergyValues = pm.XYRef(3,"Y",arraccmEnergy);
@@ -255,7 +254,7 @@ namespace CustomSteps
                 (YEnergyValues[0] as MWNumericArray).ToScalarDouble();
                 double YEnergymax = (YEnergyValues[1] as MWNumericArray).ToScalarDouble();
                 double YEnergymin = (YEnergyValues[2] as MWNumericArray).ToScalarDouble();
-                double YEnergyRef = (YEnergymin - YEnergymax) / 2;
+                double YEnergyRef = (YEnergymin + YEnergymax) / 2;
 
                 // Each of the four waveforms is added with the shared X limits and its own Y
                 // limits and reference.

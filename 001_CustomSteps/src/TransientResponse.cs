@@ -108,13 +108,13 @@ namespace CustomSteps
                 double XInter = ((MWNumericArray)q[0]).ToScalarDouble();
                 double YMin = ((MWNumericArray)q[1]).ToScalarDouble();
                 double YMax = ((MWNumericArray)q[2]).ToScalarDouble();
-                double OffsetVout = (YMax - YMin) / 2;
+                double OffsetVout = (YMax + YMin) / 2;
 
                 MWArray[] r = pm.XYRef(3, "Y", (MWNumericArray)Waveform.m_arCurrWaveform);
                 double YInter2 = ((MWNumericArray)r[0]).ToScalarDouble();
                 double YMin2 = ((MWNumericArray)r[1]).ToScalarDouble();
                 double YMax2 = ((MWNumericArray)r[2]).ToScalarDouble();
-                double OffsetCurr = (YMax2 - YMin2) / 2;
+                double OffsetCurr = (YMax2 + YMin2) / 2;
 
                 // The Y range for the filtered trace is taken from the downsampled data, so it
                 // matches what is plotted.
@@ -122,7 +122,7 @@ namespace CustomSteps
                 double YInter3 = ((MWNumericArray)s[0]).ToScalarDouble();
                 double YMin3 = ((MWNumericArray)s[1]).ToScalarDouble();
                 double YMax3 = ((MWNumericArray)s[2]).ToScalarDouble();
-                double OffsetFilter = (YMax3 - YMin3) / 2;
+                double OffsetFilter = (YMax3 + YMin3) / 2;
 
                 // VOut and VOut Filtered pass 100000 here while Current passes 10000; the report
                 // receives each value as given.

@@ -64,13 +64,13 @@ namespace CustomSteps
             double XInter = ((MWNumericArray)q[0]).ToScalarDouble();
             double InYMin = ((MWNumericArray)q[1]).ToScalarDouble();
             double InYMax = ((MWNumericArray)q[2]).ToScalarDouble();
-            // Offset is half the span, e.g. a 0 to 12 V input gives 6 V.
-            double OffsetVIn = (InYMax - InYMin) / 2;
+            // Offset is the middle of the span, e.g. a 2 to 12 V input gives 7 V.
+            double OffsetVIn = (InYMax + InYMin) / 2;
             MWArray[] r = pm.XYRef(3, "Y", (MWNumericArray)Waveform.m_arOutVoltWaveform);
             double YInter = ((MWNumericArray)r[0]).ToScalarDouble();
             double YMin = ((MWNumericArray)r[1]).ToScalarDouble();
             double YMax = ((MWNumericArray)r[2]).ToScalarDouble();
-            double OffsetVOut = (YMax - YMin) / 2;
+            double OffsetVOut = (YMax + YMin) / 2;
 
             // The trailing 10000 is passed to the report unchanged with each waveform; its meaning
             // is not visible here.

@@ -70,14 +70,14 @@ namespace CustomSteps
 			double inYResol = ((MWNumericArray)inYRangeArray[0]).ToScalarDouble();
 			double inYMin = ((MWNumericArray)inYRangeArray[1]).ToScalarDouble();
 			double inYMax = ((MWNumericArray)inYRangeArray[2]).ToScalarDouble();
-			double inYpp = (inYMax - inYMin)/2;
+			double inYpp = (inYMax + inYMin)/2;
 
 			MWArray[] outYRangeArray = pm.XYRef(3, "Y", (MWNumericArray)Waveform.m_arOutVoltWaveform);
 
 			double outYResol = ((MWNumericArray)outYRangeArray[0]).ToScalarDouble();
 			double outYMin = ((MWNumericArray)outYRangeArray[1]).ToScalarDouble();
 			double outYMax = ((MWNumericArray)outYRangeArray[2]).ToScalarDouble();
-			double outYpp = (outYMax - outYMin)/2;
+			double outYpp = (outYMax + outYMin)/2;
 
 			ReportAPI.AddWaveformResult("VIn_TurnOn", Waveform.m_strVoltChan, Waveform.m_arVoltWaveform, XMin, XMax, 0, 
                                                 XResol, inYMin, inYMax, inYpp, 0, "V", mindepth);
