@@ -76,6 +76,8 @@ namespace Tests
         /// </summary>
         private void StartBehindLicence()
         {
+            // a first start: no settings.ini left by other tests
+            File.Delete(Path.Combine(Path.GetDirectoryName(typeof(Keysight.STF.Data.DataManager).Assembly.Location), "settings.ini"));
             m_Core = new MainCore(new[] { m_App.Root });
             AppState.OnlineMode = false;
             TestManager manager = (TestManager)typeof(MainCore).GetProperty("TestManager", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(m_Core);

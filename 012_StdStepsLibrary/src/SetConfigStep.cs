@@ -2,7 +2,6 @@ using System;
 using Keysight.STF.Type;
 using System.Xml.Serialization;
 using System.Text.RegularExpressions;
-using System.Globalization;
 
 namespace StdStepsLibrary
 {
@@ -56,9 +55,9 @@ namespace StdStepsLibrary
                 // change type if we are told to
                 if (Type == "NUM" )
                 {
-                    // The script's numbers have dot decimals whatever the culture; a non-numeric
-                    // value throws a FormatException out of the step.
-                    double newValue = double.Parse(varValue, CultureInfo.InvariantCulture);
+                    // Parses with the current culture; a non-numeric value throws a
+                    // FormatException out of the step.
+                    double newValue = double.Parse(varValue);
                     DataAPI.SetVar(varName, newValue);
                 } 
                 else
