@@ -232,12 +232,13 @@ namespace CustomSteps
                     // 2, e.g. 1.0 becomes about 1.414, or raised by 3.01 dB in a dB unit, and so is
                     // the axis range.
                     bool bDecibel = strUnitIEC61000.StartsWith("dB");
+                    Func<double, double> toPeak = value => bDecibel ? value + 10 * Math.Log10(2) : value * Math.Sqrt(2);
                     for (int i = 1; i < arResult.Length; i = i + 2)
                     {
-                        arResult[i] = bDecibel ? arResult[i] + 10 * Math.Log10(2) : arResult[i] * Math.Sqrt(2);
+                        arResult[i] = toPeak(arResult[i]);
                     }
-                    fftMin = bDecibel ? fftMin + 10 * Math.Log10(2) : fftMin * Math.Sqrt(2);
-                    fftMax = bDecibel ? fftMax + 10 * Math.Log10(2) : fftMax * Math.Sqrt(2);
+                    fftMin = toPeak(fftMin);
+                    fftMax = toPeak(fftMax);
                     fftRange = (fftMax + fftMin) / 2;
                     ReportAPI.AddWaveformResult("FFT", "Math", arResult, fftFrequencyStart, fftFrequencyEnd, 0, fftMin, fftMax, fftRange, "Hz", strUnitIEC61000);
                 }

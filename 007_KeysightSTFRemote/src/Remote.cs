@@ -381,7 +381,7 @@ namespace Keysight.STF.Remote
         public string CsvResults => m_CsvResults;
 
         [Browsable(false)]
-        public MeasurementResult[] m_WorstResults = new List<MeasurementResult>().ToArray();
+        public MeasurementResult[] m_WorstResults = new MeasurementResult[0];
         [Browsable(false)]
         public string m_XmlResults = string.Empty;
         [Browsable(false)]

@@ -15,7 +15,7 @@ namespace Ivi.Visa.Interop
 {
     public enum AccessMode { NO_LOCK = 0 }
 
-    public enum IEEEBinaryType { BinaryType_UI1 = 1, BinaryType_UI2 = 2 }
+    public enum IEEEBinaryType { BinaryType_UI1 = 1 }
 
     /// <summary>
     /// A message-based session: its I/O timeout in milliseconds (0 fails at once, a negative value
@@ -154,9 +154,9 @@ namespace Ivi.Visa.Interop
 
         /// <summary>
         /// Reads a definite-length block (#&lt;n&gt;&lt;n digits of length&gt;&lt;bytes&gt;) and returns, as VISA
-        /// COM does, its bytes as sent (byte[]) for BinaryType_UI1 and 16-bit words read big-endian
-        /// (short[]) for BinaryType_UI2. seekToBlock skips what comes before the '#'; flushToEND
-        /// reads on through the newline that ends the message.
+        /// COM does for BinaryType_UI1, its bytes as sent (byte[]); the caller puts the words
+        /// together. seekToBlock skips what comes before the '#'; flushToEND reads on through the
+        /// newline that ends the message.
         /// </summary>
         public object ReadIEEEBlock(IEEEBinaryType type, bool seekToBlock, bool flushToEND)
         {
@@ -181,12 +181,7 @@ namespace Ivi.Visa.Interop
                 {
                 }
             }
-            if (type == IEEEBinaryType.BinaryType_UI1)
-                return data;
-            short[] words = new short[length / 2];
-            for (int i = 0; i < words.Length; i++)
-                words[i] = (short)(data[2 * i] << 8 | data[2 * i + 1]);
-            return words;
+            return data;
         }
     }
 
