@@ -1,10 +1,8 @@
 using System;
 using System.Collections;
-using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Runtime.Serialization;
-using System.Threading;
 using Keysight.STF.Data;
 using Keysight.STF.Type;
 using Xunit;
@@ -90,16 +88,7 @@ namespace Tests
             m_Data.AddBarGraphResult("t.xml#A", new BarGraphResult("Bars", new double[] { 2 }, new double[] { 1 }));
 
             // saved on a PC with comma decimals, loaded on one with dots
-            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
-            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
-            try
-            {
-                Assert.True(m_Data.SaveProject(m_Dir, "P1", report, Header("PowerApp")));
-            }
-            finally
-            {
-                Thread.CurrentThread.CurrentCulture = culture;
-            }
+            CommaPC.Run(() => Assert.True(m_Data.SaveProject(m_Dir, "P1", report, Header("PowerApp"))));
             string project = Path.Combine(m_Dir, "P1");
             Assert.True(File.Exists(Path.Combine(project, "P1.prj")));
             Assert.True(File.Exists(Path.Combine(project, "results.dat")));
@@ -166,21 +155,12 @@ namespace Tests
         public void SpecialVariablesGetTheirDefaultsAndABadTypeIsRefused()
         {
             // the script's defaults have dot decimals, whatever the PC's culture
-            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
-            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
-            try
+            CommaPC.Run(() => m_Data.SetSpecialVariables(new[]
             {
-                m_Data.SetSpecialVariables(new[]
-                {
-                    new SpecialVarActions { VarName = "Count", DefaultValue = "3", TableType = "num" },
-                    new SpecialVarActions { VarName = "Label", DefaultValue = "x", TableType = "STR" },
-                    new SpecialVarActions { VarName = "Ratio", DefaultValue = "0.5", TableType = "NUM" },
-                });
-            }
-            finally
-            {
-                Thread.CurrentThread.CurrentCulture = culture;
-            }
+                new SpecialVarActions { VarName = "Count", DefaultValue = "3", TableType = "num" },
+                new SpecialVarActions { VarName = "Label", DefaultValue = "x", TableType = "STR" },
+                new SpecialVarActions { VarName = "Ratio", DefaultValue = "0.5", TableType = "NUM" },
+            }));
 
             Assert.Equal(3, m_Data.GetNumVar("Count"));
             Assert.Equal(0.5, m_Data.GetNumVar("Ratio"));

@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -63,16 +62,7 @@ namespace Tests
             Assert.Equal(new[] { "0,5", "1,6" }, new[] { lines[1], lines[2] });
 
             // a comma decimal separator must not add columns
-            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
-            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
-            try
-            {
-                Assert.True(WaveformFile.SaveWaveformCSV(path, false, "Time", "Volt", new[] { 0.5 }, new[] { 6.25 }));
-            }
-            finally
-            {
-                Thread.CurrentThread.CurrentCulture = culture;
-            }
+            CommaPC.Run(() => Assert.True(WaveformFile.SaveWaveformCSV(path, false, "Time", "Volt", new[] { 0.5 }, new[] { 6.25 })));
             Assert.Equal("0.5,6.25", File.ReadAllLines(path)[1]);
         }
 
@@ -88,16 +78,7 @@ namespace Tests
             Assert.Equal(new[] { new PointF(0, 10), new PointF(400, 0.5f) }, points);
 
             // the file reads the same where the decimal separator is a comma
-            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
-            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
-            try
-            {
-                Assert.True(MaskFile.LoadMask(path, ref points));
-            }
-            finally
-            {
-                Thread.CurrentThread.CurrentCulture = culture;
-            }
+            CommaPC.Run(() => Assert.True(MaskFile.LoadMask(path, ref points)));
             Assert.Equal(new PointF(400, 0.5f), points[1]);
         }
 
