@@ -52,23 +52,23 @@ namespace CustomSteps
                     return true;
                 }
 
-                MWArray[] dResValue = { };
+                MWArray[] PeriodResult = { };
 
-                // Five outputs are requested, so only indices 0 to 4 of dResValue exist. Index 3
+                // Five outputs are requested, so only indices 0 to 4 of PeriodResult exist. Index 3
                 // feeds the cut-off frequency and index 4 feeds the array that PowerLoss takes.
-                dResValue = pm.Period(5, Waveform.m_arVoltWaveform, Waveform.m_arWaveformTime, 15, "EITHER");
+                PeriodResult = pm.Period(5, Waveform.m_arVoltWaveform, Waveform.m_arWaveformTime, 15, "EITHER");
 
-                double dCutOffFreq = (dResValue[3] as MWNumericArray).ToScalarDouble();
+                double dCutOffFreq = (PeriodResult[3] as MWNumericArray).ToScalarDouble();
 
-                System.Array array1 = (dResValue[4] as MWNumericArray).ToArray(MWArrayComponent.Real) as System.Array;
+                System.Array arrCycleIndex = (PeriodResult[4] as MWNumericArray).ToArray(MWArrayComponent.Real);
 
                 MWArray[] ResValue = { };
 
                 // The first argument is the number of outputs requested from the MATLAB routine,
                 // so every ResValue index read below must stay under 22. The cut-off frequency and
-                // array1 come from the Period call, so that call must run first.
+                // arrCycleIndex come from the Period call, so that call must run first.
                 ResValue = pm.PowerLoss(22,
-                    Waveform.m_arVoltWaveform, Waveform.m_arCurrWaveform, Waveform.m_arWaveformTime, dVthres, dIthres, dCutOffFreq, array1, strIgnoreNegPw);
+                    Waveform.m_arVoltWaveform, Waveform.m_arCurrWaveform, Waveform.m_arWaveformTime, dVthres, dIthres, dCutOffFreq, arrCycleIndex, strIgnoreNegPw);
 
                 double MaxSwichPwrL = (ResValue[1] as MWNumericArray).ToScalarDouble();
                 double MinSwichPwrL = (ResValue[2] as MWNumericArray).ToScalarDouble();
@@ -116,74 +116,74 @@ namespace CustomSteps
                     ReportAPI.AddAttributeResult("Average Total Energy Loss", AttributeResult.AttributeResultTable.Primary, "N/A");
                 };
 
-                System.Array array2 = (ResValue[16] as MWNumericArray).ToArray(MWArrayComponent.Real) as System.Array;
+                System.Array arrInstPowerColumn = (ResValue[16] as MWNumericArray).ToArray(MWArrayComponent.Real);
                 // The instantaneous power trace is downsampled before it is scaled and plotted, so
                 // its Y limits come from the reduced data.
-                double[] arrArrayInstPower = wav.downsampleWaveform(array2);
+                double[] arrArrayInstPower = wav.downsampleWaveform(arrInstPowerColumn);
 
-                System.Array array3 = (ResValue[17] as MWNumericArray).ToArray(MWArrayComponent.Real) as System.Array;
+                System.Array arrAccmEnergyColumn = (ResValue[17] as MWNumericArray).ToArray(MWArrayComponent.Real);
                 // The accumulated energy trace is downsampled the same way as the power trace.
-                double[] arraccmEnergy = wav.downsampleWaveform(array3);
+                double[] arraccmEnergy = wav.downsampleWaveform(arrAccmEnergyColumn);
 
-                System.Array array = (ResValue[6] as MWNumericArray).ToArray(MWArrayComponent.Real) as System.Array;
-                System.Array array4 = (ResValue[7] as MWNumericArray).ToArray(MWArrayComponent.Real) as System.Array;
+                System.Array arrEdgeStart = (ResValue[6] as MWNumericArray).ToArray(MWArrayComponent.Real);
+                System.Array arrEdgeEnd = (ResValue[7] as MWNumericArray).ToArray(MWArrayComponent.Real);
 
-                System.Array array5 = (ResValue[14] as MWNumericArray).ToArray(MWArrayComponent.Real) as System.Array;
-                System.Array array6 = (ResValue[15] as MWNumericArray).ToArray(MWArrayComponent.Real) as System.Array;
+                System.Array arrCycleStart = (ResValue[14] as MWNumericArray).ToArray(MWArrayComponent.Real);
+                System.Array arrCycleEnd = (ResValue[15] as MWNumericArray).ToArray(MWArrayComponent.Real);
 
-                System.Array array7 = (ResValue[0] as MWNumericArray).ToArray(MWArrayComponent.Real) as System.Array;
+                System.Array arrSwitchPwrLoss = (ResValue[0] as MWNumericArray).ToArray(MWArrayComponent.Real);
                 // The first element of each per-edge or per-cycle array is checked for 9999. When
                 // it matches, one N/A row is written in place of the whole series.
-                if (Convert.ToDouble(array7.GetValue(0, 0)) != 9999)
+                if (Convert.ToDouble(arrSwitchPwrLoss.GetValue(0, 0)) != 9999)
                 {
-                    for (int i = 0; i < array7.Length; i++)
+                    for (int i = 0; i < arrSwitchPwrLoss.Length; i++)
                     {
-                        // array and array4 are read at the same index as array7, so they must hold
-                        // at least as many rows as there are edges. GetValue(i, 0) expects a
-                        // two-dimensional column array from ToArray.
-                        ReportAPI.AddAttributeResult("Switching Pwr Loss, Edge" + (i + 1).ToString(), AttributeResult.AttributeResultTable.Primary, Convert.ToDouble(array7.GetValue(i, 0)), "W", Convert.ToString(array.GetValue(i, 0)), Convert.ToString(array4.GetValue(i, 0)), new String[] { "Voltage", "Current", "Instantaneous Power" });
+                        // arrEdgeStart and arrEdgeEnd are read at the same index as
+                        // arrSwitchPwrLoss, so they must hold at least as many rows as there are
+                        // edges. GetValue(i, 0) expects a two-dimensional column array from ToArray.
+                        ReportAPI.AddAttributeResult("Switching Pwr Loss, Edge" + (i + 1).ToString(), AttributeResult.AttributeResultTable.Primary, Convert.ToDouble(arrSwitchPwrLoss.GetValue(i, 0)), "W", Convert.ToString(arrEdgeStart.GetValue(i, 0)), Convert.ToString(arrEdgeEnd.GetValue(i, 0)), new String[] { "Voltage", "Current", "Instantaneous Power" });
                     }
                 }
                 else
                 {
                     ReportAPI.AddAttributeResult("Switching Pwr Loss", AttributeResult.AttributeResultTable.Primary, "N/A");
                 }
-                System.Array array8 = (ResValue[3] as MWNumericArray).ToArray(MWArrayComponent.Real) as System.Array;
-                if (Convert.ToDouble(array8.GetValue(0, 0)) != 9999)
+                System.Array arrSwitchEngLoss = (ResValue[3] as MWNumericArray).ToArray(MWArrayComponent.Real);
+                if (Convert.ToDouble(arrSwitchEngLoss.GetValue(0, 0)) != 9999)
                 {
-                    for (int i = 0; i < array8.Length; i++)
+                    for (int i = 0; i < arrSwitchEngLoss.Length; i++)
                     {
-                        // Energy rows for each edge reuse the same array and array4 columns as the
-                        // power rows, indexed by edge.
-                        ReportAPI.AddAttributeResult("Switching Eng Loss, Edge #" + (i + 1).ToString(), AttributeResult.AttributeResultTable.Primary, Convert.ToDouble(array8.GetValue(i, 0)), "J", Convert.ToString(array.GetValue(i, 0)), Convert.ToString(array4.GetValue(i, 0)), new String[] { "Voltage", "Current", "Instantaneous Power" });
+                        // Energy rows for each edge reuse the same arrEdgeStart and arrEdgeEnd
+                        // columns as the power rows, indexed by edge.
+                        ReportAPI.AddAttributeResult("Switching Eng Loss, Edge #" + (i + 1).ToString(), AttributeResult.AttributeResultTable.Primary, Convert.ToDouble(arrSwitchEngLoss.GetValue(i, 0)), "J", Convert.ToString(arrEdgeStart.GetValue(i, 0)), Convert.ToString(arrEdgeEnd.GetValue(i, 0)), new String[] { "Voltage", "Current", "Instantaneous Power" });
                     }
                 }
                 else
                 {
                     ReportAPI.AddAttributeResult("Switching Eng Loss", AttributeResult.AttributeResultTable.Primary, "N/A");
                 }
-                System.Array array9 = (ResValue[8] as MWNumericArray).ToArray(MWArrayComponent.Real) as System.Array;
-                if (Convert.ToDouble(array9.GetValue(0, 0)) != 9999)
+                System.Array arrTotalPwrLoss = (ResValue[8] as MWNumericArray).ToArray(MWArrayComponent.Real);
+                if (Convert.ToDouble(arrTotalPwrLoss.GetValue(0, 0)) != 9999)
                 {
-                    for (int i = 0; i < array9.Length; i++)
+                    for (int i = 0; i < arrTotalPwrLoss.Length; i++)
                     {
-                        // Rows for each cycle take their extra columns from array5 and array6,
-                        // which must match array9 in length.
-                        ReportAPI.AddAttributeResult("Total Pwr Loss, Cycle #" + (i + 1).ToString(), AttributeResult.AttributeResultTable.Primary, Convert.ToDouble(array9.GetValue(i, 0)), "W", Convert.ToString(array5.GetValue(i, 0)), Convert.ToString(array6.GetValue(i, 0)), new String[] { "Voltage", "Current", "Instantaneous Power" });
+                        // Rows for each cycle take their extra columns from arrCycleStart and
+                        // arrCycleEnd, which must match arrTotalPwrLoss in length.
+                        ReportAPI.AddAttributeResult("Total Pwr Loss, Cycle #" + (i + 1).ToString(), AttributeResult.AttributeResultTable.Primary, Convert.ToDouble(arrTotalPwrLoss.GetValue(i, 0)), "W", Convert.ToString(arrCycleStart.GetValue(i, 0)), Convert.ToString(arrCycleEnd.GetValue(i, 0)), new String[] { "Voltage", "Current", "Instantaneous Power" });
                     }
                 }
                 else
                 {
                     ReportAPI.AddAttributeResult("Total Pwr Loss", AttributeResult.AttributeResultTable.Primary, "N/A");
                 }
-                System.Array array10 = (ResValue[11] as MWNumericArray).ToArray(MWArrayComponent.Real) as System.Array;
-                if (Convert.ToDouble(array10.GetValue(0, 0)) != 9999)
+                System.Array arrTotalEngLoss = (ResValue[11] as MWNumericArray).ToArray(MWArrayComponent.Real);
+                if (Convert.ToDouble(arrTotalEngLoss.GetValue(0, 0)) != 9999)
                 {
-                    for (int i = 0; i < array10.Length; i++)
+                    for (int i = 0; i < arrTotalEngLoss.Length; i++)
                     {
-                        // Energy rows for each cycle share array5 and array6 with the power rows
-                        // and are indexed by cycle.
-                        ReportAPI.AddAttributeResult("Total Eng Loss, Cycle #" + (i + 1).ToString(), AttributeResult.AttributeResultTable.Primary, Convert.ToDouble(array10.GetValue(i, 0)), "J", Convert.ToString(array5.GetValue(i, 0)), Convert.ToString(array6.GetValue(i, 0)), new String[] { "Voltage", "Current", "Instantaneous Power" });
+                        // Energy rows for each cycle share arrCycleStart and arrCycleEnd with the
+                        // power rows and are indexed by cycle.
+                        ReportAPI.AddAttributeResult("Total Eng Loss, Cycle #" + (i + 1).ToString(), AttributeResult.AttributeResultTable.Primary, Convert.ToDouble(arrTotalEngLoss.GetValue(i, 0)), "J", Convert.ToString(arrCycleStart.GetValue(i, 0)), Convert.ToString(arrCycleEnd.GetValue(i, 0)), new String[] { "Voltage", "Current", "Instantaneous Power" });
                     }
                 }
                 else
@@ -201,7 +201,7 @@ namespace CustomSteps
                 // Frequency is reported only when the routine returned a value other than 9999 and
                 // more than one total-energy cycle value exists. With a single cycle, all three
                 // frequency fields become N/A.
-                if (MaxFreq != 9999 && array10.Length > 1)
+                if (MaxFreq != 9999 && arrTotalEngLoss.Length > 1)
                 {                    
                     ReportAPI.AddAttributeResult("Maximum Frequency", AttributeResult.AttributeResultTable.Primary, MaxFreq, "Hz");
                     ReportAPI.AddAttributeResult("Minimum Frequency", AttributeResult.AttributeResultTable.Primary, MinFreq, "Hz");
