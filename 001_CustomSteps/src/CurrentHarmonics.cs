@@ -81,34 +81,34 @@ namespace CustomSteps
                 // values passed to the limit check.
                 if (strUnitIEC61000 == "A(rms)")
                 {
-                    maxHarmonic = (results[5] as MWNumericArray).ToArray(MWArrayComponent.Real) as Array;
-                    limitInfo = (results[1] as MWNumericArray).ToArray(MWArrayComponent.Real) as Array;
+                    maxHarmonic = (results[5] as MWNumericArray).ToArray(MWArrayComponent.Real);
+                    limitInfo = (results[1] as MWNumericArray).ToArray(MWArrayComponent.Real);
 
                     UserInterfaceAPI.EnabledUIDisplayConfig("HarmonicsRMS", true);
                 }
                 else if (strUnitIEC61000 == "dBuA")
                 {
-                    maxHarmonic = (results[6] as MWNumericArray).ToArray(MWArrayComponent.Real) as Array;
-                    limitInfo = (results[2] as MWNumericArray).ToArray(MWArrayComponent.Real) as Array;
+                    maxHarmonic = (results[6] as MWNumericArray).ToArray(MWArrayComponent.Real);
+                    limitInfo = (results[2] as MWNumericArray).ToArray(MWArrayComponent.Real);
 
                     UserInterfaceAPI.EnabledUIDisplayConfig("HarmonicsdBuA", true);
                 }
                 else if (strUnitIEC61000 == "dBm")
                 {
-                    maxHarmonic = (results[4] as MWNumericArray).ToArray(MWArrayComponent.Real) as Array;
-                    limitInfo = (results[0] as MWNumericArray).ToArray(MWArrayComponent.Real) as Array;
+                    maxHarmonic = (results[4] as MWNumericArray).ToArray(MWArrayComponent.Real);
+                    limitInfo = (results[0] as MWNumericArray).ToArray(MWArrayComponent.Real);
 
                     UserInterfaceAPI.EnabledUIDisplayConfig("HarmonicsdBm", true);
                 }
                 else // mA/W
                 {
-                    maxHarmonic = (results[9] as MWNumericArray).ToArray(MWArrayComponent.Real) as Array;
-                    limitInfo = (results[10] as MWNumericArray).ToArray(MWArrayComponent.Real) as Array;
+                    maxHarmonic = (results[9] as MWNumericArray).ToArray(MWArrayComponent.Real);
+                    limitInfo = (results[10] as MWNumericArray).ToArray(MWArrayComponent.Real);
 
                     UserInterfaceAPI.EnabledUIDisplayConfig("HarmonicsmAW", true);
                 }
 
-                Array fftFrequency = (results[7] as MWNumericArray).ToArray(MWArrayComponent.Real) as Array;
+                Array fftFrequency = (results[7] as MWNumericArray).ToArray(MWArrayComponent.Real);
 
                 // Interleaved pairs, frequency then magnitude; e.g. 40 harmonics give 80 entries.
                 double[] arResult = new double[maxHarmonic.Length * 2];
@@ -170,19 +170,19 @@ namespace CustomSteps
                     Array changeUnit;
                     if (strUnitIEC61000 == "A(rms)")
                     {
-                        changeUnit = (harmonicResults[1] as MWNumericArray).ToArray(MWArrayComponent.Real) as Array;
+                        changeUnit = (harmonicResults[1] as MWNumericArray).ToArray(MWArrayComponent.Real);
 
                         UserInterfaceAPI.EnabledUIDisplayConfig("HarmonicsRMS", true);
                     }
                     else if (strUnitIEC61000 == "dBuA")
                     {
-                        changeUnit = (harmonicResults[2] as MWNumericArray).ToArray(MWArrayComponent.Real) as Array;
+                        changeUnit = (harmonicResults[2] as MWNumericArray).ToArray(MWArrayComponent.Real);
 
                         UserInterfaceAPI.EnabledUIDisplayConfig("HarmonicsdBuA", true);
                     }
                     else
                     {
-                        changeUnit = (harmonicResults[0] as MWNumericArray).ToArray(MWArrayComponent.Real) as Array;
+                        changeUnit = (harmonicResults[0] as MWNumericArray).ToArray(MWArrayComponent.Real);
 
                         UserInterfaceAPI.EnabledUIDisplayConfig("HarmonicsdBm", true);
                     }
@@ -195,7 +195,7 @@ namespace CustomSteps
 
                 // The limits come back as a row, so they are read with index (0, i) while the
                 // measured values are read as a column with (i, 0).
-                Array limitValue = (harmonicResults[0] as MWNumericArray).ToArray(MWArrayComponent.Real) as Array;
+                Array limitValue = (harmonicResults[0] as MWNumericArray).ToArray(MWArrayComponent.Real);
 
                 double compare;
                 double[] dLimit = new double[limitInfo.Length];
@@ -212,7 +212,7 @@ namespace CustomSteps
                     // is left out of the bar graph.
                     if (dLimit[i] == 999) // IEC61000 standards only
                     {
-                        ReportAPI.AddPassFailResult("N/A", Formatter.FormatSci(false, Convert.ToDouble(dMeasured[i]), 4).ToString(), 0, PassFailResult.PassFailState.NA);
+                        ReportAPI.AddPassFailResult("N/A", Formatter.FormatSci(false, dMeasured[i], 4), 0, PassFailResult.PassFailState.NA);
                         dLimit.SetValue(0, i);
                         dMeasured.SetValue(0, i);
                     }
@@ -220,9 +220,9 @@ namespace CustomSteps
                     {
                         // A measured value equal to the limit fails.
                         if (dMeasured[i] < dLimit[i])
-                            ReportAPI.AddPassFailResult(Formatter.FormatSci(false, Convert.ToDouble(dLimit[i]), 4).ToString(), Formatter.FormatSci(false, Convert.ToDouble(dMeasured[i]), 4).ToString(), compare, PassFailResult.PassFailState.Pass);
+                            ReportAPI.AddPassFailResult(Formatter.FormatSci(false, dLimit[i], 4), Formatter.FormatSci(false, dMeasured[i], 4), compare, PassFailResult.PassFailState.Pass);
                         else
-                            ReportAPI.AddPassFailResult(Formatter.FormatSci(false, Convert.ToDouble(dLimit[i]), 4).ToString(), Formatter.FormatSci(false, Convert.ToDouble(dMeasured[i]), 4).ToString(), compare, PassFailResult.PassFailState.Fail);
+                            ReportAPI.AddPassFailResult(Formatter.FormatSci(false, dLimit[i], 4), Formatter.FormatSci(false, dMeasured[i], 4), compare, PassFailResult.PassFailState.Fail);
                     }
                 }
 

@@ -47,11 +47,11 @@ namespace CustomSteps
             ReportAPI.AddAttributeResult("Average Power", AttributeResult.AttributeResultTable.Primary, dAvgPower, "W");
 
             // Output 4 read as a full real array, downsampled for the graph.
-            Array accInstPower = (results[4] as MWNumericArray).ToArray(MWArrayComponent.Real) as Array;
+            Array accInstPower = (results[4] as MWNumericArray).ToArray(MWArrayComponent.Real);
             double[] instPower = waveform.downsampleWaveform(accInstPower);
             // Output 5 is the accumulated energy curve, downsampled the same way so both Math
             // traces share the time axis.
-            Array accAccEnergy = (results[5] as MWNumericArray).ToArray(MWArrayComponent.Real) as Array;
+            Array accAccEnergy = (results[5] as MWNumericArray).ToArray(MWArrayComponent.Real);
             double[] accEnergy = waveform.downsampleWaveform(accAccEnergy);
 
             // Obtain x-axis scaling factors for all waveforms

@@ -90,7 +90,7 @@ namespace CustomSteps
                         // the operator causes is what gets captured.
                         DeviceAPI.SendCommandToDevice(":SINGLE");
                         
-                        UserMsg.Tell("Please change load current.", "Test Instruction", (UserMsg.EMsgType)UserMsg.EMsgType.Info);
+                        UserMsg.Tell("Please change load current.", "Test Instruction", UserMsg.EMsgType.Info);
 
                         double VMax = System.Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:VMAX? " + VoltageChan));
                         // The minimum accepted amplitude depends on the probe. Above 100x
@@ -144,7 +144,7 @@ namespace CustomSteps
                         
                         // The operator powers the supply on while the single acquisition waits for
                         // the trigger.
-                        UserMsg.Tell("Please power on the power supply.", "Test Instruction", (UserMsg.EMsgType)UserMsg.EMsgType.Info);
+                        UserMsg.Tell("Please power on the power supply.", "Test Instruction", UserMsg.EMsgType.Info);
 
                         double VMax = System.Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:VMAX? " + VoltageChan));
                         if (VoltProbeAtt > 100)
@@ -256,7 +256,7 @@ namespace CustomSteps
 
                     DeviceAPI.SendCommandToDevice(":RUN");
                     
-                    UserMsg.Tell("Please change load current.", "Test Instruction", (UserMsg.EMsgType)UserMsg.EMsgType.Info);
+                    UserMsg.Tell("Please change load current.", "Test Instruction", UserMsg.EMsgType.Info);
 
                     double VMax = System.Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:VMAX? " + VoltageChan));
                     if (VoltProbeAtt > 100)
@@ -301,7 +301,7 @@ namespace CustomSteps
 
                     DeviceAPI.SendCommandToDevice(":RUN");
                     
-                    UserMsg.Tell("Please power on the power supply.", "Test Instruction", (UserMsg.EMsgType)UserMsg.EMsgType.Info);
+                    UserMsg.Tell("Please power on the power supply.", "Test Instruction", UserMsg.EMsgType.Info);
 
                     double VMax = System.Convert.ToDouble(DeviceAPI.QueryDevice(":MEAS:VMAX? " + VoltageChan));
                     if (VoltProbeAtt > 100)

@@ -59,38 +59,38 @@ namespace CustomSteps
                 MathWorks.MATLAB.NET.Arrays.MWArray[] result = pm.SOA(10, Waveform.m_arVoltWaveform, Waveform.m_arCurrWaveform, Waveform.m_arWaveformTime, xarray, yarray);
 
 
-                Array arX = (Array)((MathWorks.MATLAB.NET.Arrays.MWNumericArray)result[4]).ToArray(MathWorks.MATLAB.NET.Arrays.MWArrayComponent.Real); //arX
-                Array arY = (Array)((MathWorks.MATLAB.NET.Arrays.MWNumericArray)result[5]).ToArray(MathWorks.MATLAB.NET.Arrays.MWArrayComponent.Real); //arY
-                double MaskMaxX = (double)((MathWorks.MATLAB.NET.Arrays.MWNumericArray)result[6]).ToScalarDouble();
-                double MaskMinX = (double)((MathWorks.MATLAB.NET.Arrays.MWNumericArray)result[7]).ToScalarDouble();
-                double MaskMaxY = (double)((MathWorks.MATLAB.NET.Arrays.MWNumericArray)result[8]).ToScalarDouble();
-                double MaskMinY = (double)((MathWorks.MATLAB.NET.Arrays.MWNumericArray)result[9]).ToScalarDouble();
+                Array arX = ((MathWorks.MATLAB.NET.Arrays.MWNumericArray)result[4]).ToArray(MathWorks.MATLAB.NET.Arrays.MWArrayComponent.Real); //arX
+                Array arY = ((MathWorks.MATLAB.NET.Arrays.MWNumericArray)result[5]).ToArray(MathWorks.MATLAB.NET.Arrays.MWArrayComponent.Real); //arY
+                double MaskMaxX = ((MathWorks.MATLAB.NET.Arrays.MWNumericArray)result[6]).ToScalarDouble();
+                double MaskMinX = ((MathWorks.MATLAB.NET.Arrays.MWNumericArray)result[7]).ToScalarDouble();
+                double MaskMaxY = ((MathWorks.MATLAB.NET.Arrays.MWNumericArray)result[8]).ToScalarDouble();
+                double MaskMinY = ((MathWorks.MATLAB.NET.Arrays.MWNumericArray)result[9]).ToScalarDouble();
 
 
                 MathWorks.MATLAB.NET.Arrays.MWArray[] ref_x = pm.XYRef(3, "X", Waveform.m_arWaveformTime);
-                double XScale = Convert.ToDouble(((MathWorks.MATLAB.NET.Arrays.MWNumericArray)ref_x[0]).ToScalarDouble());
-                double XOffset = Convert.ToDouble(((MathWorks.MATLAB.NET.Arrays.MWNumericArray)ref_x[1]).ToScalarDouble());
-                double XReference = Convert.ToDouble(((MathWorks.MATLAB.NET.Arrays.MWNumericArray)ref_x[2]).ToScalarDouble());
+                double XScale = ((MathWorks.MATLAB.NET.Arrays.MWNumericArray)ref_x[0]).ToScalarDouble();
+                double XOffset = ((MathWorks.MATLAB.NET.Arrays.MWNumericArray)ref_x[1]).ToScalarDouble();
+                double XReference = ((MathWorks.MATLAB.NET.Arrays.MWNumericArray)ref_x[2]).ToScalarDouble();
                 MathWorks.MATLAB.NET.Arrays.MWArray[] ref_y_voltage = pm.XYRef(3, "Y", Waveform.m_arVoltWaveform);
                 ((MathWorks.MATLAB.NET.Arrays.MWNumericArray)ref_y_voltage[0]).ToScalarDouble();
-                double voltage_YOffSet = Convert.ToDouble(((MathWorks.MATLAB.NET.Arrays.MWNumericArray)ref_y_voltage[1]).ToScalarDouble());
-                double voltage_ymax = Convert.ToDouble(((MathWorks.MATLAB.NET.Arrays.MWNumericArray)ref_y_voltage[2]).ToScalarDouble());
+                double voltage_YOffSet = ((MathWorks.MATLAB.NET.Arrays.MWNumericArray)ref_y_voltage[1]).ToScalarDouble();
+                double voltage_ymax = ((MathWorks.MATLAB.NET.Arrays.MWNumericArray)ref_y_voltage[2]).ToScalarDouble();
                 // The middle of the span from offset (the minimum) to max.
                 double voltage_YScale = (voltage_ymax + voltage_YOffSet) / 2;
                 MathWorks.MATLAB.NET.Arrays.MWArray[] ref_y_current = pm.XYRef(3, "Y", Waveform.m_arCurrWaveform);
                 ((MathWorks.MATLAB.NET.Arrays.MWNumericArray)ref_y_current[0]).ToScalarDouble();
-                double current_YOffSet = Convert.ToDouble(((MathWorks.MATLAB.NET.Arrays.MWNumericArray)ref_y_current[1]).ToScalarDouble());
-                double current_ymax = Convert.ToDouble(((MathWorks.MATLAB.NET.Arrays.MWNumericArray)ref_y_current[2]).ToScalarDouble());
+                double current_YOffSet = ((MathWorks.MATLAB.NET.Arrays.MWNumericArray)ref_y_current[1]).ToScalarDouble();
+                double current_ymax = ((MathWorks.MATLAB.NET.Arrays.MWNumericArray)ref_y_current[2]).ToScalarDouble();
 
                 double current_YScale = (current_ymax + current_YOffSet) / 2;
                 ReportAPI.AddWaveformResult("Voltage", Waveform.m_strVoltChan, Waveform.m_arVoltWaveform, XOffset, XReference, 0, XScale, voltage_YOffSet, voltage_ymax, voltage_YScale, 0, "V", 10000);
                 ReportAPI.AddWaveformResult("Current", Waveform.m_strCurrentChan, Waveform.m_arCurrWaveform, XOffset, XReference, 0, XScale, current_YOffSet, current_ymax, current_YScale, 0, "A", 10000);
-                double totalPoint = Convert.ToDouble(((MathWorks.MATLAB.NET.Arrays.MWNumericArray)result[0]).ToScalarDouble());
+                double totalPoint = ((MathWorks.MATLAB.NET.Arrays.MWNumericArray)result[0]).ToScalarDouble();
                 ReportAPI.AddAttributeResult("Total violations", AttributeResult.AttributeResultTable.Primary, totalPoint, "Points");
 
-                Array errorLogX = (Array)((MathWorks.MATLAB.NET.Arrays.MWNumericArray)result[1]).ToArray(MathWorks.MATLAB.NET.Arrays.MWArrayComponent.Real); //ErrorLogX
-                Array errorLogY = (Array)((MathWorks.MATLAB.NET.Arrays.MWNumericArray)result[2]).ToArray(MathWorks.MATLAB.NET.Arrays.MWArrayComponent.Real); //ErrorLogY
-                Array errorLogPercentage = (Array)((MathWorks.MATLAB.NET.Arrays.MWNumericArray)result[3]).ToArray(MathWorks.MATLAB.NET.Arrays.MWArrayComponent.Real); //ErrorLogPercentage
+                Array errorLogX = ((MathWorks.MATLAB.NET.Arrays.MWNumericArray)result[1]).ToArray(MathWorks.MATLAB.NET.Arrays.MWArrayComponent.Real); //ErrorLogX
+                Array errorLogY = ((MathWorks.MATLAB.NET.Arrays.MWNumericArray)result[2]).ToArray(MathWorks.MATLAB.NET.Arrays.MWArrayComponent.Real); //ErrorLogY
+                Array errorLogPercentage = ((MathWorks.MATLAB.NET.Arrays.MWNumericArray)result[3]).ToArray(MathWorks.MATLAB.NET.Arrays.MWArrayComponent.Real); //ErrorLogPercentage
 
                 // Step keeps the plot near 50000 pairs, e.g. 120000 samples gives step 3 and 40000
                 // pairs.
