@@ -66,14 +66,11 @@ namespace CustomSteps
 
 
                 Array ResistanceWaveform = (offStateResults[0] as MWNumericArray).ToArray(MWArrayComponent.Real);
-                // The preallocated array is replaced by downsampleWaveform's result; its length is
-                // whatever that method returns.
-                double[] ResistanceWaveform_display = new double[10000];
-                ResistanceWaveform_display = w.downsampleWaveform(ResistanceWaveform);
+                // The length of the displayed array is whatever downsampleWaveform returns.
+                double[] ResistanceWaveform_display = w.downsampleWaveform(ResistanceWaveform);
 
                 Array PowerLossWaveform = (offStateResults[4] as MWNumericArray).ToArray(MWArrayComponent.Real);
-                double[] PowerLossWaveform_display = new double[10000];
-                PowerLossWaveform_display = w.downsampleWaveform(PowerLossWaveform);
+                double[] PowerLossWaveform_display = w.downsampleWaveform(PowerLossWaveform);
 
                 // XYRef with "X" gives interval, min and max of the time axis, in that order; the
                 // "Y" calls below give ground, low and high.

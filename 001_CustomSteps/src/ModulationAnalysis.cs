@@ -81,10 +81,7 @@ namespace CustomSteps
                     // minimum and mean.
                     MWArray[] arrPeriod = pm.Period(4, (MWNumericArray)Waveform.m_arVoltWaveform, (MWNumericArray)Waveform.m_arWaveformTime, reference, slope);
                     Array PeriodArray = ((MWNumericArray)arrPeriod[0]).ToArray(MWArrayComponent.Real);
-		    // This array is replaced by the result of downsampleWaveform on the next line, so its
-		    // 10000 length has no effect.
-		    double[] DownSampleArr = new double[10000];
-                	DownSampleArr = wav.downsampleWaveform(PeriodArray);
+                    double[] DownSampleArr = wav.downsampleWaveform(PeriodArray);
 
                     // The Y range here comes from the downsampled series that gets plotted.
                     MWArray[] YPeriodRange = pm.XYRef(3, "Y", (MWNumericArray)DownSampleArr);
@@ -129,8 +126,7 @@ namespace CustomSteps
                     // frequency.
                     MWArray[] arrFreq = pm.Frequency(5, (MWNumericArray)Waveform.m_arVoltWaveform, (MWNumericArray)Waveform.m_arWaveformTime, reference, slope, 0.0, "True");
                     Array freqArr = ((MWNumericArray)arrFreq[0]).ToArray(MWArrayComponent.Real);
-		    double[] DownSampleArr = new double[10000];
-                	DownSampleArr = wav.downsampleWaveform(freqArr);
+                    double[] DownSampleArr = wav.downsampleWaveform(freqArr);
 
                     // Unlike the other branches, the Y range here is taken from the full frequency
                     // series rather than the downsampled one that is plotted.
@@ -177,8 +173,7 @@ namespace CustomSteps
                     // percent.
                     MWArray[] arrDutyCycle = pm.DutyCycle(4, (MWNumericArray)Waveform.m_arVoltWaveform, (MWNumericArray)Waveform.m_arWaveformTime, reference, slope);
                     Array dutyCycleArr = ((MWNumericArray)arrDutyCycle[0]).ToArray(MWArrayComponent.Real);
-		    double[] DownSampleArr = new double[10000];
-                	DownSampleArr = wav.downsampleWaveform(dutyCycleArr);
+                    double[] DownSampleArr = wav.downsampleWaveform(dutyCycleArr);
 
                     MWArray[] YDutyCycleRange = pm.XYRef(3, "Y", (MWNumericArray)DownSampleArr);
 
@@ -218,8 +213,7 @@ namespace CustomSteps
                     // Period.
                     MWArray[] arrPosWidth = pm.PosWidth(4, (MWNumericArray)Waveform.m_arVoltWaveform, (MWNumericArray)Waveform.m_arWaveformTime, reference, slope);
                     Array posWidthArr = ((MWNumericArray)arrPosWidth[0]).ToArray(MWArrayComponent.Real);
-		    double[] DownSampleArr = new double[10000];
-                	DownSampleArr = wav.downsampleWaveform(posWidthArr);
+                    double[] DownSampleArr = wav.downsampleWaveform(posWidthArr);
 
                     MWArray[] YPosWidthRange = pm.XYRef(3, "Y", (MWNumericArray)DownSampleArr);
 

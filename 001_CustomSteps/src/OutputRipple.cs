@@ -104,8 +104,7 @@ namespace CustomSteps
                 }
                 //Create math waveforms
                 Array raw_Waveform = (results[1] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToArray(MathWorks.MATLAB.NET.Arrays.MWArrayComponent.Real);
-                double[] clientBuffer_Math = new double[10000];
-                clientBuffer_Math = wfm.downsampleWaveform(raw_Waveform);
+                double[] clientBuffer_Math = wfm.downsampleWaveform(raw_Waveform);
 
                 MathWorks.MATLAB.NET.Arrays.MWArray[] rawdata1 = pm.XYRef(3, "X", Waveform.m_arWaveformTime);
                 double xIncr = (rawdata1[0] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();

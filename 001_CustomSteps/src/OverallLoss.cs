@@ -64,22 +64,17 @@ namespace CustomSteps
 
 
                 //Downsample Time-Domain Waveforms
-                double[] m_arVoltWaveform = new double[downsampleSize];
-                m_arVoltWaveform = WaveManip.downsampleWaveform(Waveform.m_arVoltWaveform, downsampleSize); //Input/Voltage
+                double[] m_arVoltWaveform = WaveManip.downsampleWaveform(Waveform.m_arVoltWaveform, downsampleSize); //Input/Voltage
 
-                double[] m_arCurrWaveform = new double[downsampleSize];
-                m_arCurrWaveform = WaveManip.downsampleWaveform(Waveform.m_arCurrWaveform, downsampleSize);   //Input/Current
+                double[] m_arCurrWaveform = WaveManip.downsampleWaveform(Waveform.m_arCurrWaveform, downsampleSize);   //Input/Current
 
-                double[] m_arOutVoltWaveform = new double[downsampleSize];
-                m_arOutVoltWaveform = WaveManip.downsampleWaveform(Waveform.m_arOutVoltWaveform, downsampleSize); //Output/Voltage
+                double[] m_arOutVoltWaveform = WaveManip.downsampleWaveform(Waveform.m_arOutVoltWaveform, downsampleSize); //Output/Voltage
 
-                double[] m_arLoadCurrWaveform = new double[downsampleSize];
-                m_arLoadCurrWaveform = WaveManip.downsampleWaveform(Waveform.m_arLoadCurrWaveform, downsampleSize);   //Output/Current
+                double[] m_arLoadCurrWaveform = WaveManip.downsampleWaveform(Waveform.m_arLoadCurrWaveform, downsampleSize);   //Output/Current
                 
-                double[] m_arWaveformTime = new double[downsampleSize];
                 // The time array is reduced to the same size as the channels, so sample i of every
                 // waveform still lines up with time i.
-                m_arWaveformTime = WaveManip.downsampleWaveform(Waveform.m_arWaveformTime, downsampleSize);   //Time-Domain Voltage/Current Waveform Time
+                double[] m_arWaveformTime = WaveManip.downsampleWaveform(Waveform.m_arWaveformTime, downsampleSize);   //Time-Domain Voltage/Current Waveform Time
 
 
                 //perform Power Loss Analysis, each voltage, current waveform is matched with the related downsampled array   

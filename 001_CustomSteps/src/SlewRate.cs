@@ -176,12 +176,9 @@ namespace CustomSteps
                 }
                 //Create math waveforms                
                 Array raw_Waveform = (results[6] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToArray(MathWorks.MATLAB.NET.Arrays.MWArrayComponent.Real);
-                // This 10000-element allocation is replaced by the return value of
-                // downsampleWaveform on the next line.
-                double[] clientBuffer_Math = new double[10000];
                 // Element 6 of the SR results is the derivative trace, which is downsampled before
                 // it is plotted as a math waveform.
-                clientBuffer_Math = wfm.downsampleWaveform(raw_Waveform);
+                double[] clientBuffer_Math = wfm.downsampleWaveform(raw_Waveform);
                 if (InputType_Expr == "Voltage")
                 {
                     // XYRef with "X" on the time array gives the increment, origin and reference;

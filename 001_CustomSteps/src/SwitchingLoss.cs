@@ -52,22 +52,18 @@ namespace CustomSteps
                     return true;
                 }
 
-                MWArray[] PeriodResult = { };
-
                 // Five outputs are requested, so only indices 0 to 4 of PeriodResult exist. Index 3
                 // feeds the cut-off frequency and index 4 feeds the array that PowerLoss takes.
-                PeriodResult = pm.Period(5, Waveform.m_arVoltWaveform, Waveform.m_arWaveformTime, 15, "EITHER");
+                MWArray[] PeriodResult = pm.Period(5, Waveform.m_arVoltWaveform, Waveform.m_arWaveformTime, 15, "EITHER");
 
                 double dCutOffFreq = (PeriodResult[3] as MWNumericArray).ToScalarDouble();
 
                 System.Array arrCycleIndex = (PeriodResult[4] as MWNumericArray).ToArray(MWArrayComponent.Real);
 
-                MWArray[] ResValue = { };
-
                 // The first argument is the number of outputs requested from the MATLAB routine,
                 // so every ResValue index read below must stay under 22. The cut-off frequency and
                 // arrCycleIndex come from the Period call, so that call must run first.
-                ResValue = pm.PowerLoss(22,
+                MWArray[] ResValue = pm.PowerLoss(22,
                     Waveform.m_arVoltWaveform, Waveform.m_arCurrWaveform, Waveform.m_arWaveformTime, dVthres, dIthres, dCutOffFreq, arrCycleIndex, strIgnoreNegPw);
 
                 double MaxSwichPwrL = (ResValue[1] as MWNumericArray).ToScalarDouble();
@@ -191,10 +187,8 @@ namespace CustomSteps
                     ReportAPI.AddAttributeResult("Total Eng Loss", AttributeResult.AttributeResultTable.Primary, "N/A");
                 }
 
-                MWArray[] Freqresult = { };
-
                 // Five outputs are requested, and only indices 1 to 3 are read.
-                Freqresult = pm.Frequency(5, Waveform.m_arVoltWaveform, Waveform.m_arWaveformTime, 20, "RISING", 0.0, "True");
+                MWArray[] Freqresult = pm.Frequency(5, Waveform.m_arVoltWaveform, Waveform.m_arWaveformTime, 20, "RISING", 0.0, "True");
                 double MaxFreq = (Freqresult[1] as MWNumericArray).ToScalarDouble();
                 double MinFreq = (Freqresult[2] as MWNumericArray).ToScalarDouble();
                 double AvgFreq = (Freqresult[3] as MWNumericArray).ToScalarDouble();
@@ -214,17 +208,14 @@ namespace CustomSteps
                     ReportAPI.AddAttributeResult("Mean Frequency", AttributeResult.AttributeResultTable.Primary, "N/A");
                 }
 
-                MWArray[] XValues = { };
-              
                 // The X scale from the time array is shared by all four plots, including the
                 // downsampled power and energy arrays.
-                XValues = pm.XYRef(3, "X", Waveform.m_arWaveformTime);
+                MWArray[] XValues = pm.XYRef(3, "X", Waveform.m_arWaveformTime);
                 double XRef = (XValues[0] as MWNumericArray).ToScalarDouble();
                 double Xmax = (XValues[1] as MWNumericArray).ToScalarDouble();
                 double Xmin = (XValues[2] as MWNumericArray).ToScalarDouble();
 
-                MWArray[] YVoltValues = { };
-                YVoltValues = pm.XYRef(3, "Y",Waveform.m_arVoltWaveform);
+                MWArray[] YVoltValues = pm.XYRef(3, "Y",Waveform.m_arVoltWaveform);
 
                 (YVoltValues[0] as MWNumericArray).ToScalarDouble();
                 double YVoltmax = (YVoltValues[1] as MWNumericArray).ToScalarDouble();
@@ -232,24 +223,21 @@ namespace CustomSteps
 
                 // The reference is the middle of the span. For example, min -2 and max 8 give 3.
                 double YVoltRef = (YVoltmin + YVoltmax) / 2;
-                MWArray[] YCurrentValues = { };
-                YCurrentValues = pm.XYRef(3,"Y",Waveform.m_arCurrWaveform);
+                MWArray[] YCurrentValues = pm.XYRef(3,"Y",Waveform.m_arCurrWaveform);
 
                 (YCurrentValues[0] as MWNumericArray).ToScalarDouble();
                 double YCurrentmax = (YCurrentValues[1] as MWNumericArray).ToScalarDouble();
                 double YCurrentmin = (YCurrentValues[2] as MWNumericArray).ToScalarDouble();
                 double YCurrentRef = (YCurrentmin + YCurrentmax) / 2;
                 
-                MWArray[] YInstPowerValues = { };
-                YInstPowerValues = pm.XYRef(3,"Y",arrArrayInstPower);
+                MWArray[] YInstPowerValues = pm.XYRef(3,"Y",arrArrayInstPower);
 
                 (YInstPowerValues[0] as MWNumericArray).ToScalarDouble();
                 double YInstPowermax = (YInstPowerValues[1] as MWNumericArray).ToScalarDouble();
                 double YInstPowermin = (YInstPowerValues[2] as MWNumericArray).ToScalarDouble();
                 double YInstPowerRef = (YInstPowermin + YInstPowermax) / 2;
                
-                MWArray[] YEnergyValues = { };
-                YEnergyValues = pm.XYRef(3,"Y",arraccmEnergy);
+                MWArray[] YEnergyValues = pm.XYRef(3,"Y",arraccmEnergy);
 
                 (YEnergyValues[0] as MWNumericArray).ToScalarDouble();
                 double YEnergymax = (YEnergyValues[1] as MWNumericArray).ToScalarDouble();

@@ -95,10 +95,9 @@ namespace CustomSteps
 
                 System.Array NewMathWaveform = ((MWNumericArray)rt[8]).ToArray(MWArrayComponent.Real);
 
-                double[] NewMathWave = new double[10000];
                 // The filtered waveform is downsampled before it is reported; its X axis below
                 // reuses the scale of the original time array.
-                NewMathWave = TransData.downsampleWaveform(NewMathWaveform);
+                double[] NewMathWave = TransData.downsampleWaveform(NewMathWaveform);
 
                 MWArray[] p = pm.XYRef(3, "X", (MWNumericArray)Waveform.m_arWaveformTime);
                 double XStep = ((MWNumericArray)p[0]).ToScalarDouble();

@@ -34,10 +34,9 @@ namespace CustomSteps
                 return true;
             }
 
-            MWArray[] TotalOutput = { null, null, null };
             // The first argument asks PowerMeas for three outputs, matching the three indices read
             // below.
-            TotalOutput = pm.TurnOff(3, (MWNumericArray)Waveform.m_arVoltWaveform, (MWNumericArray)Waveform.m_arOutVoltWaveform, (MWNumericArray)Waveform.m_arWaveformTime);
+            MWArray[] TotalOutput = pm.TurnOff(3, (MWNumericArray)Waveform.m_arVoltWaveform, (MWNumericArray)Waveform.m_arOutVoltWaveform, (MWNumericArray)Waveform.m_arWaveformTime);
             Double TurnOffTime = ((MWNumericArray)TotalOutput[0]).ToScalarDouble();
             Double TurnOffMarker1 = ((MWNumericArray)TotalOutput[1]).ToScalarDouble();
             Double TurnOffMarker2 = ((MWNumericArray)TotalOutput[2]).ToScalarDouble();

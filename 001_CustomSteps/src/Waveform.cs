@@ -210,8 +210,7 @@ namespace CustomSteps
         /// </summary>
         public void getCurrentWaveformFromFile(string strFilename_p)
         {
-            MWArray[] mwArr = new MWArray[3];
-            mwArr = pm.LoadData(2, (MWCharArray)strFilename_p);
+            MWArray[] mwArr = pm.LoadData(2, (MWCharArray)strFilename_p);
             System.Array m_arCurrWaveform_temp = ((MWNumericArray)mwArr[0]).ToArray(MWArrayComponent.Real);
             System.Array m_arWaveformTime_temp = ((MWNumericArray)mwArr[1]).ToArray(MWArrayComponent.Real);
             // The Y reference values are read into locals, but the stored samples are copied as
@@ -253,8 +252,7 @@ namespace CustomSteps
         /// </summary>
         public void getVoltageWaveformFromFile(string strFilename_p)
         {
-            MWArray[] mwArr = new MWArray[3];
-            mwArr = pm.LoadData(2, (MWCharArray)strFilename_p);
+            MWArray[] mwArr = pm.LoadData(2, (MWCharArray)strFilename_p);
             System.Array m_arVoltWaveform_temp = ((MWNumericArray)mwArr[0]).ToArray(MWArrayComponent.Real);
             System.Array m_arWaveformTime_temp = ((MWNumericArray)mwArr[1]).ToArray(MWArrayComponent.Real);
             mwArr = pm.XYRef(3, (MWCharArray)"Y", (MWNumericArray)m_arVoltWaveform_temp);
@@ -289,8 +287,7 @@ namespace CustomSteps
         /// </summary>
         public void getOutVoltageWaveformFromFile(string strFilename_p)
         {
-            MWArray[] mwArr = new MWArray[3];
-            mwArr = pm.LoadData(2, (MWCharArray)strFilename_p);
+            MWArray[] mwArr = pm.LoadData(2, (MWCharArray)strFilename_p);
             System.Array m_arOutVoltWaveform_temp = ((MWNumericArray)mwArr[0]).ToArray(MWArrayComponent.Real);
             System.Array m_arWaveformTime_temp = ((MWNumericArray)mwArr[1]).ToArray(MWArrayComponent.Real);
             mwArr = pm.XYRef(3, (MWCharArray)"Y", (MWNumericArray)m_arOutVoltWaveform_temp);
@@ -325,8 +322,7 @@ namespace CustomSteps
         /// </summary>
         public void getLoadCurrentWaveformFromFile(string strFilename_p)
         {
-            MWArray[] mwArr = new MWArray[3];
-            mwArr = pm.LoadData(2, (MWCharArray)strFilename_p);
+            MWArray[] mwArr = pm.LoadData(2, (MWCharArray)strFilename_p);
             System.Array m_arLoadCurrWaveform_temp = ((MWNumericArray)mwArr[0]).ToArray(MWArrayComponent.Real);
             System.Array m_arWaveformTime_temp = ((MWNumericArray)mwArr[1]).ToArray(MWArrayComponent.Real);
             mwArr = pm.XYRef(3, (MWCharArray)"Y", (MWNumericArray)m_arLoadCurrWaveform_temp);
