@@ -32,17 +32,17 @@ namespace CustomSteps
                 Double DCLevel = DataAPI.EvaluateExpression(DCVoltage);
                 // Ten outputs are requested: indices 0-3 are overshoot data, 4-7 undershoot data,
                 // 8 the filtered waveform and 9 the load change time.
-                MWArray[] rt = pm.TransientResponse(10, (MWNumericArray)Waveform.m_arOutVoltWaveform, (MWNumericArray)Waveform.m_arCurrWaveform, (MWNumericArray)Waveform.m_arWaveformTime, SettleTime, DCLevel, EvalLowPassFilter);
+                MWArray[] TransientResults = pm.TransientResponse(10, (MWNumericArray)Waveform.m_arOutVoltWaveform, (MWNumericArray)Waveform.m_arCurrWaveform, (MWNumericArray)Waveform.m_arWaveformTime, SettleTime, DCLevel, EvalLowPassFilter);
                 // Each result array is read as a single row, indexed with (0, i) below.
-                System.Array OSValues = ((MWNumericArray)rt[0]).ToArray(MWArrayComponent.Real);
-                System.Array OSTime1s = ((MWNumericArray)rt[1]).ToArray(MWArrayComponent.Real);
-                System.Array OSTimes = ((MWNumericArray)rt[2]).ToArray(MWArrayComponent.Real);
-                System.Array OSRecovery = ((MWNumericArray)rt[3]).ToArray(MWArrayComponent.Real);
-                System.Array USValues = ((MWNumericArray)rt[4]).ToArray(MWArrayComponent.Real);
-                System.Array USTime1s = ((MWNumericArray)rt[5]).ToArray(MWArrayComponent.Real);
-                System.Array USTimes = ((MWNumericArray)rt[6]).ToArray(MWArrayComponent.Real);
-                System.Array USRecovery = ((MWNumericArray)rt[7]).ToArray(MWArrayComponent.Real);
-                Double LoadChangeTime = ((MWNumericArray)rt[9]).ToScalarDouble();
+                System.Array OSValues = ((MWNumericArray)TransientResults[0]).ToArray(MWArrayComponent.Real);
+                System.Array OSTime1s = ((MWNumericArray)TransientResults[1]).ToArray(MWArrayComponent.Real);
+                System.Array OSTimes = ((MWNumericArray)TransientResults[2]).ToArray(MWArrayComponent.Real);
+                System.Array OSRecovery = ((MWNumericArray)TransientResults[3]).ToArray(MWArrayComponent.Real);
+                System.Array USValues = ((MWNumericArray)TransientResults[4]).ToArray(MWArrayComponent.Real);
+                System.Array USTime1s = ((MWNumericArray)TransientResults[5]).ToArray(MWArrayComponent.Real);
+                System.Array USTimes = ((MWNumericArray)TransientResults[6]).ToArray(MWArrayComponent.Real);
+                System.Array USRecovery = ((MWNumericArray)TransientResults[7]).ToArray(MWArrayComponent.Real);
+                Double LoadChangeTime = ((MWNumericArray)TransientResults[9]).ToScalarDouble();
 
                 // A first value of 9999 means no overshoot was found, so one "N/A" pair is written
                 // instead of numbered rows.
@@ -80,8 +80,8 @@ namespace CustomSteps
 
                 // Load-change frequency is taken from the current waveform on rising edges; only
                 // the fourth of the five outputs is used.
-                MWArray[] rt2 = pm.Frequency(5, (MWNumericArray)Waveform.m_arCurrWaveform, (MWNumericArray)Waveform.m_arWaveformTime, 20.0, "RISING", 5.0, "False");
-                Double FoundFreq = ((MWNumericArray)rt2[3]).ToScalarDouble();
+                MWArray[] FreqResults = pm.Frequency(5, (MWNumericArray)Waveform.m_arCurrWaveform, (MWNumericArray)Waveform.m_arWaveformTime, 20.0, "RISING", 5.0, "False");
+                Double FoundFreq = ((MWNumericArray)FreqResults[3]).ToScalarDouble();
 
                 // 9999 again means no frequency was found.
                 if (FoundFreq != 9999)
@@ -93,34 +93,34 @@ namespace CustomSteps
                     ReportAPI.AddAttributeResult("Frequency of load change", AttributeResultTable.Primary, "N/A");
                 }
 
-                System.Array NewMathWaveform = ((MWNumericArray)rt[8]).ToArray(MWArrayComponent.Real);
+                System.Array NewMathWaveform = ((MWNumericArray)TransientResults[8]).ToArray(MWArrayComponent.Real);
 
                 // The filtered waveform is downsampled before it is reported; its X axis below
                 // reuses the scale of the original time array.
                 double[] NewMathWave = TransData.downsampleWaveform(NewMathWaveform);
 
-                MWArray[] p = pm.XYRef(3, "X", (MWNumericArray)Waveform.m_arWaveformTime);
-                double XStep = ((MWNumericArray)p[0]).ToScalarDouble();
-                double XStart = ((MWNumericArray)p[1]).ToScalarDouble();
-                double XStop = ((MWNumericArray)p[2]).ToScalarDouble();
-                MWArray[] q = pm.XYRef(3, "Y", (MWNumericArray)Waveform.m_arOutVoltWaveform);
-                double XInter = ((MWNumericArray)q[0]).ToScalarDouble();
-                double YMin = ((MWNumericArray)q[1]).ToScalarDouble();
-                double YMax = ((MWNumericArray)q[2]).ToScalarDouble();
+                MWArray[] XRange = pm.XYRef(3, "X", (MWNumericArray)Waveform.m_arWaveformTime);
+                double XStep = ((MWNumericArray)XRange[0]).ToScalarDouble();
+                double XStart = ((MWNumericArray)XRange[1]).ToScalarDouble();
+                double XStop = ((MWNumericArray)XRange[2]).ToScalarDouble();
+                MWArray[] VoutYRange = pm.XYRef(3, "Y", (MWNumericArray)Waveform.m_arOutVoltWaveform);
+                double YInter = ((MWNumericArray)VoutYRange[0]).ToScalarDouble();
+                double YMin = ((MWNumericArray)VoutYRange[1]).ToScalarDouble();
+                double YMax = ((MWNumericArray)VoutYRange[2]).ToScalarDouble();
                 double OffsetVout = (YMax + YMin) / 2;
 
-                MWArray[] r = pm.XYRef(3, "Y", (MWNumericArray)Waveform.m_arCurrWaveform);
-                double YInter2 = ((MWNumericArray)r[0]).ToScalarDouble();
-                double YMin2 = ((MWNumericArray)r[1]).ToScalarDouble();
-                double YMax2 = ((MWNumericArray)r[2]).ToScalarDouble();
+                MWArray[] CurrYRange = pm.XYRef(3, "Y", (MWNumericArray)Waveform.m_arCurrWaveform);
+                double YInter2 = ((MWNumericArray)CurrYRange[0]).ToScalarDouble();
+                double YMin2 = ((MWNumericArray)CurrYRange[1]).ToScalarDouble();
+                double YMax2 = ((MWNumericArray)CurrYRange[2]).ToScalarDouble();
                 double OffsetCurr = (YMax2 + YMin2) / 2;
 
                 // The Y range for the filtered trace is taken from the downsampled data, so it
                 // matches what is plotted.
-                MWArray[] s = pm.XYRef(3, "Y", (MWNumericArray)NewMathWave);
-                double YInter3 = ((MWNumericArray)s[0]).ToScalarDouble();
-                double YMin3 = ((MWNumericArray)s[1]).ToScalarDouble();
-                double YMax3 = ((MWNumericArray)s[2]).ToScalarDouble();
+                MWArray[] FilterYRange = pm.XYRef(3, "Y", (MWNumericArray)NewMathWave);
+                double YInter3 = ((MWNumericArray)FilterYRange[0]).ToScalarDouble();
+                double YMin3 = ((MWNumericArray)FilterYRange[1]).ToScalarDouble();
+                double YMax3 = ((MWNumericArray)FilterYRange[2]).ToScalarDouble();
                 double OffsetFilter = (YMax3 + YMin3) / 2;
 
                 // VOut and VOut Filtered pass 100000 here while Current passes 10000; the report

@@ -55,20 +55,20 @@ namespace CustomSteps
                 ReportAPI.AddAttributeResult("Turn Off Time", AttributeResultTable.Primary, "N/A");
             }
 
-            MWArray[] p = pm.XYRef(3, "X", (MWNumericArray)Waveform.m_arWaveformTime);
-            double XStep = ((MWNumericArray)p[0]).ToScalarDouble();
-            double XStart = ((MWNumericArray)p[1]).ToScalarDouble();
-            double XStop = ((MWNumericArray)p[2]).ToScalarDouble();
-            MWArray[] q = pm.XYRef(3, "Y", (MWNumericArray)Waveform.m_arVoltWaveform);
-            double XInter = ((MWNumericArray)q[0]).ToScalarDouble();
-            double InYMin = ((MWNumericArray)q[1]).ToScalarDouble();
-            double InYMax = ((MWNumericArray)q[2]).ToScalarDouble();
+            MWArray[] XRange = pm.XYRef(3, "X", (MWNumericArray)Waveform.m_arWaveformTime);
+            double XStep = ((MWNumericArray)XRange[0]).ToScalarDouble();
+            double XStart = ((MWNumericArray)XRange[1]).ToScalarDouble();
+            double XStop = ((MWNumericArray)XRange[2]).ToScalarDouble();
+            MWArray[] InYRange = pm.XYRef(3, "Y", (MWNumericArray)Waveform.m_arVoltWaveform);
+            double InYInter = ((MWNumericArray)InYRange[0]).ToScalarDouble();
+            double InYMin = ((MWNumericArray)InYRange[1]).ToScalarDouble();
+            double InYMax = ((MWNumericArray)InYRange[2]).ToScalarDouble();
             // Offset is the middle of the span, e.g. a 2 to 12 V input gives 7 V.
             double OffsetVIn = (InYMax + InYMin) / 2;
-            MWArray[] r = pm.XYRef(3, "Y", (MWNumericArray)Waveform.m_arOutVoltWaveform);
-            double YInter = ((MWNumericArray)r[0]).ToScalarDouble();
-            double YMin = ((MWNumericArray)r[1]).ToScalarDouble();
-            double YMax = ((MWNumericArray)r[2]).ToScalarDouble();
+            MWArray[] OutYRange = pm.XYRef(3, "Y", (MWNumericArray)Waveform.m_arOutVoltWaveform);
+            double YInter = ((MWNumericArray)OutYRange[0]).ToScalarDouble();
+            double YMin = ((MWNumericArray)OutYRange[1]).ToScalarDouble();
+            double YMax = ((MWNumericArray)OutYRange[2]).ToScalarDouble();
             double OffsetVOut = (YMax + YMin) / 2;
 
             // The trailing 10000 is passed to the report unchanged with each waveform; its meaning
