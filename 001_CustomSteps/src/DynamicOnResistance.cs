@@ -23,7 +23,7 @@ namespace CustomSteps
         {
             try
             {
-                Waveform w = new Waveform();
+                Waveform waveform = new Waveform();
 
                 // Missing input cancels the remaining tests but returns true so the step itself
                 // does not register as failed.
@@ -42,9 +42,9 @@ namespace CustomSteps
                 }
 
                 //Compute Rds
-                object[] offStateResults = pm.RDS(5, (MWNumericArray)Waveform.m_arVoltWaveform, (MWNumericArray)Waveform.m_arCurrWaveform, (MWNumericArray)Waveform.m_arWaveformTime);
+                object[] onStateResults = pm.RDS(5, (MWNumericArray)Waveform.m_arVoltWaveform, (MWNumericArray)Waveform.m_arCurrWaveform, (MWNumericArray)Waveform.m_arWaveformTime);
 
-                double onMax = (offStateResults[1] as MWNumericArray).ToScalarDouble();
+                double onMax = (onStateResults[1] as MWNumericArray).ToScalarDouble();
                 // 9999 is the sentinel returned when no value could be computed; it is reported as
                 // "N/A" instead of a number.
                 if (onMax != 9999)
@@ -52,25 +52,25 @@ namespace CustomSteps
                 else
                     ReportAPI.AddAttributeResult("Maximum Rds", AttributeResult.AttributeResultTable.Primary, "N/A");
 
-                double onMin = (offStateResults[2] as MWNumericArray).ToScalarDouble();
+                double onMin = (onStateResults[2] as MWNumericArray).ToScalarDouble();
                 if (onMin != 9999)
                     ReportAPI.AddAttributeResult("Minimum Rds", AttributeResult.AttributeResultTable.Primary, onMin, "\u2126");
                 else
                     ReportAPI.AddAttributeResult("Minimum Rds", AttributeResult.AttributeResultTable.Primary, "N/A"); ;
 
-                double onAvg = (offStateResults[3] as MWNumericArray).ToScalarDouble();
+                double onAvg = (onStateResults[3] as MWNumericArray).ToScalarDouble();
                 if (onAvg != 9999)
                     ReportAPI.AddAttributeResult("Average Rds", AttributeResult.AttributeResultTable.Primary, onAvg, "\u2126");
                 else
                     ReportAPI.AddAttributeResult("Average Rds", AttributeResult.AttributeResultTable.Primary, "N/A");
 
 
-                Array ResistanceWaveform = (offStateResults[0] as MWNumericArray).ToArray(MWArrayComponent.Real);
+                Array ResistanceWaveform = (onStateResults[0] as MWNumericArray).ToArray(MWArrayComponent.Real);
                 // The length of the displayed array is whatever downsampleWaveform returns.
-                double[] ResistanceWaveform_display = w.downsampleWaveform(ResistanceWaveform);
+                double[] ResistanceWaveform_display = waveform.downsampleWaveform(ResistanceWaveform);
 
-                Array PowerLossWaveform = (offStateResults[4] as MWNumericArray).ToArray(MWArrayComponent.Real);
-                double[] PowerLossWaveform_display = w.downsampleWaveform(PowerLossWaveform);
+                Array PowerLossWaveform = (onStateResults[4] as MWNumericArray).ToArray(MWArrayComponent.Real);
+                double[] PowerLossWaveform_display = waveform.downsampleWaveform(PowerLossWaveform);
 
                 // XYRef with "X" gives interval, min and max of the time axis, in that order; the
                 // "Y" calls below give ground, low and high.

@@ -293,12 +293,12 @@ namespace CustomSteps
 
                 /* Customer Addition Start: Power Loss Calculation */
 
-                double p_loss = (ddRPow / dRPow);
-                p_loss = Math.Round(p_loss, 3);
+                double dEfficiency = (ddRPow / dRPow);
+                dEfficiency = Math.Round(dEfficiency, 3);
 
                 // Efficiency is written as a three-place string to Results2, next to the output
                 // figures.
-                ReportAPI.AddAttributeResult("Overall System Efficiency", AttributeResultTable.Secondary, Convert.ToString(p_loss));
+                ReportAPI.AddAttributeResult("Overall System Efficiency", AttributeResultTable.Secondary, Convert.ToString(dEfficiency));
                 /* Customer Addition End: Power Loss Calculation */
 
                 return true;

@@ -30,9 +30,9 @@ namespace CustomSteps
 
                 for (int i = 0; i < arPointList.Length; i++)
                 {
-                    PointF p1 = (PointF)arPointList.GetValue(i);
-                    xarray.SetValue(p1.X, i);
-                    yarray.SetValue(p1.Y, i);
+                    PointF maskPoint = (PointF)arPointList.GetValue(i);
+                    xarray.SetValue(maskPoint.X, i);
+                    yarray.SetValue(maskPoint.Y, i);
                 }
 
                 // Waveforms come from static fields filled by an earlier step; either missing

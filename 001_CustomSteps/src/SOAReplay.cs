@@ -42,12 +42,12 @@ namespace CustomSteps
       double[] vlimit = new double[points.Length];
       double[] ilimit = new double[points.Length];
 
-      PointF temp;
+      PointF maskPoint;
       for (int i = 0; i < points.Length; i++)
       {
-        temp = (PointF)points.GetValue(i);
-        vlimit.SetValue(temp.X, i);
-        ilimit.SetValue(temp.Y, i);
+        maskPoint = (PointF)points.GetValue(i);
+        vlimit.SetValue(maskPoint.X, i);
+        ilimit.SetValue(maskPoint.Y, i);
       }
 
       try
@@ -90,9 +90,9 @@ namespace CustomSteps
           double maskMinX = (soaResult[7] as MWNumericArray).ToScalarDouble();
           double maskMaxY = (soaResult[8] as MWNumericArray).ToScalarDouble();
           double maskMinY = (soaResult[9] as MWNumericArray).ToScalarDouble();
-          double r_width = (soaResult[0] as MWNumericArray).ToScalarDouble();
+          double r_violations = (soaResult[0] as MWNumericArray).ToScalarDouble();
           ReportAPI.AddAttributeResult("Total violations",AttributeResult.AttributeResultTable.Primary
-    , r_width, "Points");
+    , r_violations, "Points");
 
           Array r_status = (soaResult[3] as MWNumericArray).ToArray(MWArrayComponent.Real);
 
@@ -106,11 +106,11 @@ namespace CustomSteps
 
           /* Extract pass and fail flag from the result */
 
-          double[] flag = new double[r_status.Length];
+          double[] dViolatePoints = new double[r_status.Length];
 
           for (int i = 0; i < r_status.Length; i++)
           {
-            flag.SetValue(r_status.GetValue(i, 0), i);
+            dViolatePoints.SetValue(r_status.GetValue(i, 0), i);
           }
 
 
@@ -128,7 +128,7 @@ namespace CustomSteps
           if (System.Convert.ToDouble(r_status.GetValue(0, 0)) != 0)
           {
             /* Plot the graph with the pass/fail flags */
-            ReportAPI.AddMaskResult("I-V", dLi, flag, dLimit, maskMinX, maskMaxX, maskMinY, maskMaxY, "V", "A", metric);
+            ReportAPI.AddMaskResult("I-V", dLi, dViolatePoints, dLimit, maskMinX, maskMaxX, maskMinY, maskMaxY, "V", "A", metric);
 
           }
           else
