@@ -86,51 +86,51 @@ namespace CustomSteps
 
                 // Results 2 and 3 are the FFT magnitude and frequency arrays, read below as
                 // columns with (k, 0).
-                Array raw_Waveform1 = (results[2] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToArray(MathWorks.MATLAB.NET.Arrays.MWArrayComponent.Real);
-                Array raw_Waveform2 = (results[3] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToArray(MathWorks.MATLAB.NET.Arrays.MWArrayComponent.Real);
+                Array fftMagnitude = (results[2] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToArray(MathWorks.MATLAB.NET.Arrays.MWArrayComponent.Real);
+                Array fftFrequency = (results[3] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToArray(MathWorks.MATLAB.NET.Arrays.MWArrayComponent.Real);
                 // The stride is chosen so that at most 50000 points are kept. For example, 120000
                 // points give 2.4, rounded up to 3, and 40000 pairs are kept.
-                double length = raw_Waveform1.Length / 50000.00;
+                double length = fftMagnitude.Length / 50000.00;
                 double rounding_up = Math.Ceiling(length);
                 // The buffer interleaves frequency and magnitude pairs, which is why its size is
                 // doubled.
-                double[] downsample_buffer = new double[(int)Math.Ceiling(raw_Waveform1.Length / rounding_up) * 2];
+                double[] downsample_buffer = new double[(int)Math.Ceiling(fftMagnitude.Length / rounding_up) * 2];
                 for (int i = 0; i < downsample_buffer.Length; i = i + 2)
                 {
                     // Frequency goes to the even slots and magnitude to the odd slots, both taken
                     // from the same strided index.
-                    downsample_buffer.SetValue(raw_Waveform2.GetValue(((i / 2) * (int)rounding_up), 0), i);
-                    downsample_buffer.SetValue(raw_Waveform1.GetValue(((i / 2) * (int)rounding_up), 0), i + 1);
+                    downsample_buffer.SetValue(fftFrequency.GetValue(((i / 2) * (int)rounding_up), 0), i);
+                    downsample_buffer.SetValue(fftMagnitude.GetValue(((i / 2) * (int)rounding_up), 0), i + 1);
                 }
                 //Create math waveforms
                 Array raw_Waveform = (results[1] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToArray(MathWorks.MATLAB.NET.Arrays.MWArrayComponent.Real);
                 double[] clientBuffer_Math = wfm.downsampleWaveform(raw_Waveform);
 
-                MathWorks.MATLAB.NET.Arrays.MWArray[] rawdata1 = pm.XYRef(3, "X", Waveform.m_arWaveformTime);
-                double xIncr = (rawdata1[0] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
-                double xOrg = (rawdata1[1] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
-                double xRef = (rawdata1[2] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
-                MathWorks.MATLAB.NET.Arrays.MWArray[] rawdata2 = pm.XYRef(3, "Y", Waveform.m_arOutVoltWaveform);
-                double yIncr = (rawdata2[0] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
-                double yMin = (rawdata2[1] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
-                double yMax = (rawdata2[2] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
+                MathWorks.MATLAB.NET.Arrays.MWArray[] xScale = pm.XYRef(3, "X", Waveform.m_arWaveformTime);
+                double xIncr = (xScale[0] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
+                double xOrg = (xScale[1] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
+                double xRef = (xScale[2] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
+                MathWorks.MATLAB.NET.Arrays.MWArray[] yScale = pm.XYRef(3, "Y", Waveform.m_arOutVoltWaveform);
+                double yIncr = (yScale[0] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
+                double yMin = (yScale[1] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
+                double yMax = (yScale[2] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
                 double yOrg = (yMax + yMin) / 2;
-                MathWorks.MATLAB.NET.Arrays.MWArray[] rawdata3 = pm.XYRef(3, "Y", clientBuffer_Math);
-                double yIncr_M = (rawdata3[0] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
-                double yMin_M = (rawdata3[1] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
-                double yMax_M = (rawdata3[2] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
+                MathWorks.MATLAB.NET.Arrays.MWArray[] yScale_M = pm.XYRef(3, "Y", clientBuffer_Math);
+                double yIncr_M = (yScale_M[0] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
+                double yMin_M = (yScale_M[1] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
+                double yMax_M = (yScale_M[2] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
                 double yOrg_M = (yMax_M + yMin_M) / 2;
 
                 // The FFT axes come from the frequency and magnitude arrays themselves, not from
                 // the time base.
-                MathWorks.MATLAB.NET.Arrays.MWArray[] rawdata4 = pm.XYRef(3, "X", raw_Waveform2);
-                double xIncr_FFT = (rawdata4[0] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
-                double xOrg_FFT = (rawdata4[1] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
-                double xRef_FFT = (rawdata4[2] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
-                MathWorks.MATLAB.NET.Arrays.MWArray[] rawdata5 = pm.XYRef(3, "Y", raw_Waveform1);
-                double yIncr_FFT = (rawdata5[0] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
-                double yMin_FFT = (rawdata5[1] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
-                double yMax_FFT = (rawdata5[2] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
+                MathWorks.MATLAB.NET.Arrays.MWArray[] xScale_FFT = pm.XYRef(3, "X", fftFrequency);
+                double xIncr_FFT = (xScale_FFT[0] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
+                double xOrg_FFT = (xScale_FFT[1] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
+                double xRef_FFT = (xScale_FFT[2] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
+                MathWorks.MATLAB.NET.Arrays.MWArray[] yScale_FFT = pm.XYRef(3, "Y", fftMagnitude);
+                double yIncr_FFT = (yScale_FFT[0] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
+                double yMin_FFT = (yScale_FFT[1] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
+                double yMax_FFT = (yScale_FFT[2] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
                 double yOrg_FFT = (yMax_FFT + yMin_FFT) / 2;
 
                 base.ReportAPI.AddWaveformResult("VOut", Waveform.m_strOutputVoltChan, Waveform.m_arOutVoltWaveform, xOrg, xRef, 0, xIncr, yMin, yMax, yOrg, 0, "V", 10000);

@@ -125,15 +125,15 @@ namespace CustomSteps
 
                 // Each per-edge array from SR is read as a 1-by-N row, which is why the loops
                 // below index with (0, i).
-                Array risingEdgeLevel_SR_1 = (results[2] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToArray(MathWorks.MATLAB.NET.Arrays.MWArrayComponent.Real);
-                Array risingEdgeLevel_SR_2 = (results[3] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToArray(MathWorks.MATLAB.NET.Arrays.MWArrayComponent.Real);
+                Array risingEdgeStart = (results[2] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToArray(MathWorks.MATLAB.NET.Arrays.MWArrayComponent.Real);
+                Array risingEdgeEnd = (results[3] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToArray(MathWorks.MATLAB.NET.Arrays.MWArrayComponent.Real);
                 Array risingEdgeSRUnit = (results[7] as MathWorks.MATLAB.NET.Arrays.MWCharArray).ToArray();
-                Array fallingEdgeLevel_SR_1 = (results[4] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToArray(MathWorks.MATLAB.NET.Arrays.MWArrayComponent.Real);
-                Array fallingEdgeLevel_SR_2 = (results[5] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToArray(MathWorks.MATLAB.NET.Arrays.MWArrayComponent.Real);
+                Array fallingEdgeStart = (results[4] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToArray(MathWorks.MATLAB.NET.Arrays.MWArrayComponent.Real);
+                Array fallingEdgeEnd = (results[5] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToArray(MathWorks.MATLAB.NET.Arrays.MWArrayComponent.Real);
                 Array fallingEdgeSRUnit = (results[8] as MathWorks.MATLAB.NET.Arrays.MWCharArray).ToArray();
-                // Only the first level entry is tested for 9999; when it holds that value, a
+                // Only the first start time is tested for 9999; when it holds that value, a
                 // single N/A row replaces every per-edge row.
-                if (Convert.ToDouble(risingEdgeLevel_SR_1.GetValue(0, 0)) != 9999)
+                if (Convert.ToDouble(risingEdgeStart.GetValue(0, 0)) != 9999)
                 {
                     Array edge=(results[0] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToArray(MathWorks.MATLAB.NET.Arrays.MWArrayComponent.Real);
                     // edge.Length counts all elements, so the loop covers every column only while
@@ -141,12 +141,12 @@ namespace CustomSteps
                     for (int i=0; i<edge.Length; i++)
                     {
                         // Each edge gets its own numbered row, starting at 1, with its own unit
-                        // prefix, its two level values and the method label.
+                        // prefix, its start and end times and the method label.
                         this.ReportAPI.AddAttributeResult(paramName + "_Rising Slew Rate, Edge #"+ (i+1).ToString(), AttributeResult.AttributeResultTable.Primary,
                         Convert.ToDouble(edge.GetValue(0, i)),
                         slewrateUnit + risingEdgeSRUnit.GetValue(0, i) + "s",
-                        Convert.ToString(risingEdgeLevel_SR_1.GetValue(0, i)),
-                        Convert.ToString(risingEdgeLevel_SR_2.GetValue(0, i)),
+                        Convert.ToString(risingEdgeStart.GetValue(0, i)),
+                        Convert.ToString(risingEdgeEnd.GetValue(0, i)),
                         method);
                     }
                     
@@ -156,7 +156,7 @@ namespace CustomSteps
                     ReportAPI.AddAttributeResult(paramName + "_Rising Slew Rate", AttributeResult.AttributeResultTable.Primary, "N/A");
                 }
                 // The falling edges repeat the rising-edge logic, using results 1, 4, 5 and 8.
-                if (Convert.ToDouble(fallingEdgeLevel_SR_1.GetValue(0, 0)) != 9999)
+                if (Convert.ToDouble(fallingEdgeStart.GetValue(0, 0)) != 9999)
                 {
                     Array edge=(results[1] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToArray(MathWorks.MATLAB.NET.Arrays.MWArrayComponent.Real);
                     for (int i=0; i<edge.Length; i++)
@@ -164,8 +164,8 @@ namespace CustomSteps
                         this.ReportAPI.AddAttributeResult(paramName + "_Falling Slew Rate, Edge #" + (i+1).ToString(), AttributeResult.AttributeResultTable.Primary, 
                         Convert.ToDouble(edge.GetValue(0, i)), 
                         slewrateUnit + fallingEdgeSRUnit.GetValue(0, i) + "s", 
-                        Convert.ToString(fallingEdgeLevel_SR_1.GetValue(0, i)), 
-                        Convert.ToString(fallingEdgeLevel_SR_2.GetValue(0, i)), 
+                        Convert.ToString(fallingEdgeStart.GetValue(0, i)), 
+                        Convert.ToString(fallingEdgeEnd.GetValue(0, i)), 
                         method);
                     }
                     
@@ -183,22 +183,22 @@ namespace CustomSteps
                 {
                     // XYRef with "X" on the time array gives the increment, origin and reference;
                     // the raw and math traces share them, so both plot on the same time axis.
-                    MathWorks.MATLAB.NET.Arrays.MWArray[] rawdata1 = pm.XYRef(3, "X", Waveform.m_arWaveformTime);
-                    double xIncr = (rawdata1[0] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
-                    double xOrg = (rawdata1[1] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
-                    double xRef = (rawdata1[2] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
-                    MathWorks.MATLAB.NET.Arrays.MWArray[] rawdata2 = pm.XYRef(3, "Y", Waveform.m_arVoltWaveform);
-                    double yIncr = (rawdata2[0] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
-                    double yMin = (rawdata2[1] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
-                    double yMax = (rawdata2[2] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
+                    MathWorks.MATLAB.NET.Arrays.MWArray[] xScale = pm.XYRef(3, "X", Waveform.m_arWaveformTime);
+                    double xIncr = (xScale[0] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
+                    double xOrg = (xScale[1] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
+                    double xRef = (xScale[2] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
+                    MathWorks.MATLAB.NET.Arrays.MWArray[] yScale = pm.XYRef(3, "Y", Waveform.m_arVoltWaveform);
+                    double yIncr = (yScale[0] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
+                    double yMin = (yScale[1] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
+                    double yMax = (yScale[2] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
                     // The Y origin is the middle of the span: yMin 2 and yMax 10 give 6.
                     double yOrg = (yMax + yMin) / 2;
                     // The axis range of the math trace is computed from the downsampled buffer, so
                     // it matches the data that is actually plotted.
-                    MathWorks.MATLAB.NET.Arrays.MWArray[] rawdata3 = pm.XYRef(3, "Y", clientBuffer_Math);
-                    double yIncr_M = (rawdata3[0] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
-                    double yMin_M = (rawdata3[1] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
-                    double yMax_M = (rawdata3[2] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
+                    MathWorks.MATLAB.NET.Arrays.MWArray[] yScale_M = pm.XYRef(3, "Y", clientBuffer_Math);
+                    double yIncr_M = (yScale_M[0] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
+                    double yMin_M = (yScale_M[1] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
+                    double yMax_M = (yScale_M[2] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
                     double yOrg_M = (yMax_M + yMin_M) / 2;
                     base.ReportAPI.AddWaveformResult("Voltage", Waveform.m_strVoltChan, Waveform.m_arVoltWaveform, xOrg, xRef, 0, xIncr, yMin, yMax, yOrg, 0, "V", 10000);
                     // The derivative trace is labelled dV/dt with unit V/s, regardless of the SR
@@ -209,19 +209,19 @@ namespace CustomSteps
                 {
                     // The current branch repeats the voltage branch, using the current channel and
                     // the A and A/s units.
-                    MathWorks.MATLAB.NET.Arrays.MWArray[] rawdata1 = pm.XYRef(3, "X", Waveform.m_arWaveformTime);
-                    double xIncr = (rawdata1[0] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
-                    double xOrg = (rawdata1[1] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
-                    double xRef = (rawdata1[2] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
-                    MathWorks.MATLAB.NET.Arrays.MWArray[] rawdata2 = pm.XYRef(3, "Y", Waveform.m_arCurrWaveform);
-                    double yIncr = (rawdata2[0] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
-                    double yMin = (rawdata2[1] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
-                    double yMax = (rawdata2[2] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
+                    MathWorks.MATLAB.NET.Arrays.MWArray[] xScale = pm.XYRef(3, "X", Waveform.m_arWaveformTime);
+                    double xIncr = (xScale[0] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
+                    double xOrg = (xScale[1] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
+                    double xRef = (xScale[2] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
+                    MathWorks.MATLAB.NET.Arrays.MWArray[] yScale = pm.XYRef(3, "Y", Waveform.m_arCurrWaveform);
+                    double yIncr = (yScale[0] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
+                    double yMin = (yScale[1] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
+                    double yMax = (yScale[2] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
                     double yOrg = (yMax + yMin) / 2;
-                    MathWorks.MATLAB.NET.Arrays.MWArray[] rawdata3 = pm.XYRef(3, "Y", clientBuffer_Math);
-                    double yIncr_M = (rawdata3[0] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
-                    double yMin_M = (rawdata3[1] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
-                    double yMax_M = (rawdata3[2] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
+                    MathWorks.MATLAB.NET.Arrays.MWArray[] yScale_M = pm.XYRef(3, "Y", clientBuffer_Math);
+                    double yIncr_M = (yScale_M[0] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
+                    double yMin_M = (yScale_M[1] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
+                    double yMax_M = (yScale_M[2] as MathWorks.MATLAB.NET.Arrays.MWNumericArray).ToScalarDouble();
                     double yOrg_M = (yMax_M + yMin_M) / 2;
                     base.ReportAPI.AddWaveformResult("Current", Waveform.m_strCurrentChan, Waveform.m_arCurrWaveform, xOrg, xRef, 0, xIncr, yMin, yMax, yOrg, 0, "A", 10000);
                     base.ReportAPI.AddWaveformResult(method, "Math", clientBuffer_Math, xOrg, xRef, 0, xIncr, yMin_M, yMax_M, yOrg_M, 0, "A/s", 10000);
