@@ -211,7 +211,7 @@ namespace CustomSteps
             System.Threading.Thread.Sleep(5000); //2010-06-15 added because MAXINPUT is sometimes acquired before ":AUTOSCALE" finished execution.
 
 
-            double[] arrMaxInput = new double[3];
+            double[] arrPeriod = new double[3];
             double dAverage = 0;
             double dFreqDiff = 0;
             int nFreqCounter;
@@ -234,8 +234,8 @@ namespace CustomSteps
 
             for (nFreqCounter = 0; nFreqCounter < 3; nFreqCounter++)
             {
-                arrMaxInput[nFreqCounter] = Convert.ToDouble(DeviceAPI.QueryDevice("MEAS:PERIOD? " + strChannelA_p));
-                dAverage += arrMaxInput[nFreqCounter];
+                arrPeriod[nFreqCounter] = Convert.ToDouble(DeviceAPI.QueryDevice("MEAS:PERIOD? " + strChannelA_p));
+                dAverage += arrPeriod[nFreqCounter];
             }
 
             dAverage = dAverage / 3;

@@ -12,8 +12,7 @@ namespace CustomSteps
         public string Data = "";
          public override bool PerformStep()
         {
-            string Data1 = DataAPI.SubsituteExpression(Data);
-            switch (Data1)
+            switch (DataAPI.SubsituteExpression(Data))
             {
                 case "OnlineMode":
                      if (TestAPI.IsOnlineMode() == true)

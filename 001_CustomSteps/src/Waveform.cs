@@ -384,13 +384,13 @@ namespace CustomSteps
         public double[] downsampleWaveform(double[] arLongData_p, double finallength)
         {
             double step = arLongData_p.Length / finallength;
-            double result = Math.Ceiling(step);
+            double stride = Math.Ceiling(step);
             double Length_p = arLongData_p.Length;
             int j = 0;
             // The output size is ceil(length / k), which matches the number of loop iterations, so
             // every slot is filled.
-            double[] arData_p = new double[(int)Math.Ceiling(arLongData_p.Length / result)];
-            for (int i = 0; i < Length_p; i = i + (int)result)
+            double[] arData_p = new double[(int)Math.Ceiling(arLongData_p.Length / stride)];
+            for (int i = 0; i < Length_p; i = i + (int)stride)
             {
                 arData_p[j] = Convert.ToDouble(arLongData_p.GetValue(i));
                 j++;
