@@ -111,14 +111,14 @@ namespace CustomSteps
         /// Stored as text and converted to a number only when the deskew runs. It must match a list
         /// entry such as "10" to be selectable.
         /// </summary>
-        public void SetVoltageAttenuation(string strChannel_p)
+        public void SetVoltageAttenuation(string strAtten_p)
         {
-            strVoltAtten = strChannel_p;
+            strVoltAtten = strAtten_p;
         }
 
-        public void SetCurrentAttenuation(string strChannel_p)
+        public void SetCurrentAttenuation(string strAtten_p)
         {
-            strCurrAtten = strChannel_p;
+            strCurrAtten = strAtten_p;
         }
         /****************************************** Main Code Section ***************************/
         private void Form1_Load(object sender, EventArgs e)
@@ -268,9 +268,9 @@ namespace CustomSteps
                 EnhanceDynamicRange objedr;
                 Double dPeriod, dVmax, dVmin, dImax, dImin;
                 int iTrigRes;
-                Double dVoltHalf, dVoltPos20, dCurrNeg80;
-                Double dVoltHalfTime, dVoltPos20Time, dCurrNeg80Time, dCurrPosHalfTime;
-                Double t, dTimeDiff, dSamps;
+                Double dVolt20, dVolt80, dCurrNeg80;
+                Double dVoltHalfTime, dVolt80Time, dCurrNeg80Time, dCurrPosHalfTime;
+                Double dTimeRange, dTimeDiff, dSamps;
                 Waveform objWaveform;
                 double srate;
 
@@ -339,18 +339,17 @@ namespace CustomSteps
                     dVoltMean = (dVmax - dVmin) / 2.0f + dVmin;
                     dCurrMean = (dImax - dImin) / 2.0f + dImin;
 
-                    // dVoltHalf holds the 20% level and dVoltPos20 the 80% level, despite their
-                    // names; dCurrNeg80 is the 80% level of the current. Example: Vmax 10, Vmin 0
-                    // gives 2 and 8.
-                    dVoltHalf = 0.2 * (dVmax - dVmin) + dVmin;
-                    dVoltPos20 = 0.8 * (dVmax - dVmin) + dVmin;
+                    // dVolt20 holds the 20% level and dVolt80 the 80% level; dCurrNeg80 is the 80%
+                    // level of the current. Example: Vmax 10, Vmin 0 gives 2 and 8.
+                    dVolt20 = 0.2 * (dVmax - dVmin) + dVmin;
+                    dVolt80 = 0.8 * (dVmax - dVmin) + dVmin;
                     dCurrNeg80 = 0.8 * (dImax - dImin) + dImin;
 
                     m_DeviceAPI.SendCommandToDevice(":TRIG:EDGE:SOURCE " + strVoltChan);
                     m_DeviceAPI.SendCommandToDevice(":TRIG:SWEEP NORMAL");
                     m_DeviceAPI.SendCommandToDevice(":TRIG:EDGE:SLOPE POS");
                     // Triggers on the rising edge at the 20% level.
-                    m_DeviceAPI.SendCommandToDevice(":TRIG:EDGE:LEVEL " + dVoltHalf.ToString(CultureInfo.InvariantCulture));
+                    m_DeviceAPI.SendCommandToDevice(":TRIG:EDGE:LEVEL " + dVolt20.ToString(CultureInfo.InvariantCulture));
                     // Half a period keeps a single edge on screen. Example: a 10 µs period gives a
                     // 5 µs range.
                     m_DeviceAPI.SendCommandToDevice(":TIM:RANG " + (dPeriod / 2).ToString(CultureInfo.InvariantCulture));
@@ -376,12 +375,12 @@ namespace CustomSteps
                         }
                     }
 
-                    dVoltHalfTime = Convert.ToDouble(m_DeviceAPI.QueryDevice(":MEAS:TValue? " + dVoltHalf.ToString(CultureInfo.InvariantCulture) + ",+1," + strVoltChan), CultureInfo.InvariantCulture);
-                    dVoltPos20Time = Convert.ToDouble(m_DeviceAPI.QueryDevice(":MEAS:TValue? " + dVoltPos20.ToString(CultureInfo.InvariantCulture) + ",+1," + strVoltChan), CultureInfo.InvariantCulture);
+                    dVoltHalfTime = Convert.ToDouble(m_DeviceAPI.QueryDevice(":MEAS:TValue? " + dVolt20.ToString(CultureInfo.InvariantCulture) + ",+1," + strVoltChan), CultureInfo.InvariantCulture);
+                    dVolt80Time = Convert.ToDouble(m_DeviceAPI.QueryDevice(":MEAS:TValue? " + dVolt80.ToString(CultureInfo.InvariantCulture) + ",+1," + strVoltChan), CultureInfo.InvariantCulture);
                     dCurrNeg80Time = Convert.ToDouble(m_DeviceAPI.QueryDevice(":MEAS:TValue? " + dCurrNeg80.ToString(CultureInfo.InvariantCulture) + ",+1," + strCurrChan), CultureInfo.InvariantCulture);
 
 
-                    if (dVoltHalfTime > 99999.0f || dVoltPos20Time > 99999.0f || dCurrNeg80Time > 99999.0f)
+                    if (dVoltHalfTime > 99999.0f || dVolt80Time > 99999.0f || dCurrNeg80Time > 99999.0f)
                     {
                         lblStatus.ForeColor = Color.Red;
                         lblStatus.Text = "Unable to detect 20% and 80% threshold of voltage signal. Suspect signal is too noisy.\n " +
@@ -391,24 +390,24 @@ namespace CustomSteps
                     } // End if
 
                     // Calculate the position for 100% duration and recalibrate
-                    t = (Math.Abs(dVoltPos20Time - dVoltHalfTime) + Math.Abs(dVoltHalfTime - dCurrNeg80Time)) * 3.0f;
+                    dTimeRange = (Math.Abs(dVolt80Time - dVoltHalfTime) + Math.Abs(dVoltHalfTime - dCurrNeg80Time)) * 3.0f;
 
                     // INCOST these changes toa void needing to need the common mode voltage and instead
                     // trigger on the middle of the voltage rise/falls
                     double deltaX;
 
                     // When the current's 80% crossing comes later than the voltage's, the window
-                    // is shifted by a tenth of t (450 ns gives 45 ns) before remeasuring.
-                    if (dVoltPos20Time > dCurrNeg80Time)
+                    // is shifted by a tenth of dTimeRange (450 ns gives 45 ns) before remeasuring.
+                    if (dVolt80Time > dCurrNeg80Time)
                     {
                         deltaX = 0.0f;
                     }
                     else
                     {
-                        deltaX = t / 10.0f;
+                        deltaX = dTimeRange / 10.0f;
                     }
                     m_DeviceAPI.SendCommandToDevice(":TIM:POS " + deltaX.ToString(CultureInfo.InvariantCulture));
-                    m_DeviceAPI.SendCommandToDevice(":TIM:RANG " + t.ToString(CultureInfo.InvariantCulture));
+                    m_DeviceAPI.SendCommandToDevice(":TIM:RANG " + dTimeRange.ToString(CultureInfo.InvariantCulture));
 
                     //Find first +ve common mode crossing
                     dVoltHalfTime = Convert.ToDouble(m_DeviceAPI.QueryDevice(":MEAS:TValue? " + dVoltMean.ToString(CultureInfo.InvariantCulture) + ",+1," + strVoltChan), CultureInfo.InvariantCulture);
@@ -523,8 +522,8 @@ namespace CustomSteps
                 //Query the measurements every time because calls to measurements will update them
                 dVoltMean = (dVmax - dVmin) / 2.0f + dVmin;
                 dCurrMean = (dImax - dImin) / 2.0f + dImin;
-                dVoltHalf = 0.2 * (dVmax - dVmin) + dVmin;
-                dVoltPos20 = 0.8 * (dVmax - dVmin) + dVmin;
+                dVolt20 = 0.2 * (dVmax - dVmin) + dVmin;
+                dVolt80 = 0.8 * (dVmax - dVmin) + dVmin;
                 dCurrNeg80 = 0.8 * (dImax - dImin) + dImin;
 
                 //Find first +ve common mode crossing;
@@ -559,10 +558,10 @@ namespace CustomSteps
                 }
                 // This branch uses :MEAS:TVolt?, where the Panther branch uses :MEAS:TValue?.
                 // Results above 99999 are treated as not found.
-                dVoltHalfTime = Convert.ToDouble(m_DeviceAPI.QueryDevice(":MEAS:TVolt? " + dVoltHalf.ToString(CultureInfo.InvariantCulture) + ",+1," + strVoltChan), CultureInfo.InvariantCulture);
-                dVoltPos20Time = Convert.ToDouble(m_DeviceAPI.QueryDevice(":MEAS:TVolt? " + dVoltPos20.ToString(CultureInfo.InvariantCulture) + ",+1," + strVoltChan), CultureInfo.InvariantCulture);
+                dVoltHalfTime = Convert.ToDouble(m_DeviceAPI.QueryDevice(":MEAS:TVolt? " + dVolt20.ToString(CultureInfo.InvariantCulture) + ",+1," + strVoltChan), CultureInfo.InvariantCulture);
+                dVolt80Time = Convert.ToDouble(m_DeviceAPI.QueryDevice(":MEAS:TVolt? " + dVolt80.ToString(CultureInfo.InvariantCulture) + ",+1," + strVoltChan), CultureInfo.InvariantCulture);
                 dCurrNeg80Time = Convert.ToDouble(m_DeviceAPI.QueryDevice(":MEAS:TVolt? " + dCurrNeg80.ToString(CultureInfo.InvariantCulture) + ",+1," + strCurrChan), CultureInfo.InvariantCulture);
-                if (dVoltHalfTime > 99999.0f || dVoltPos20Time > 99999.0f || dCurrNeg80Time > 99999.0f)
+                if (dVoltHalfTime > 99999.0f || dVolt80Time > 99999.0f || dCurrNeg80Time > 99999.0f)
                 {
                     lblStatus.ForeColor = Color.Red;
                     lblStatus.Text = "Unable to detect 20% and 80% threshold of voltage signal. Suspect signal is too noisy.\n " +
@@ -572,17 +571,17 @@ namespace CustomSteps
                 } // End if
 
                 // Calculate the position for 100% duration and recalibrate
-                t = (Math.Abs(dVoltPos20Time - dVoltHalfTime) + Math.Abs(dVoltHalfTime - dCurrNeg80Time)) * 3.0f;
+                dTimeRange = (Math.Abs(dVolt80Time - dVoltHalfTime) + Math.Abs(dVoltHalfTime - dCurrNeg80Time)) * 3.0f;
 
                 // Only the range changes here. Unlike the Panther branch, the position stays at 0.
-                m_DeviceAPI.SendCommandToDevice(":TIM:RANG " + t.ToString(CultureInfo.InvariantCulture));
+                m_DeviceAPI.SendCommandToDevice(":TIM:RANG " + dTimeRange.ToString(CultureInfo.InvariantCulture));
 
                 //Find first +ve common mode crossing
                 m_DeviceAPI.SendCommandToDevice(":ACQ:SRATE 2E+9");
                 srate = Convert.ToDouble(m_DeviceAPI.QueryDevice(":ACQ:SRATE?"), CultureInfo.InvariantCulture);
 
-                // Example: t = 450 ns at 2e9 Sa/s gives 900 points.
-                dSamps = Math.Round(t * srate);
+                // Example: dTimeRange = 450 ns at 2e9 Sa/s gives 900 points.
+                dSamps = Math.Round(dTimeRange * srate);
                 m_DeviceAPI.SendCommandToDevice(":ACQ:POINTS " + dSamps.ToString(CultureInfo.InvariantCulture));
 
                 // Execute acquisition and measurement
