@@ -121,7 +121,7 @@ namespace CustomSteps
             strCurrAtten = strAtten_p;
         }
         /****************************************** Main Code Section ***************************/
-        private void Form1_Load(object sender, EventArgs e)
+        private void DeskewForm_Load(object sender, EventArgs e)
         {
 
 
@@ -141,9 +141,9 @@ namespace CustomSteps
             }
             Update();
         
-        } // End Form1_Load
+        } // End DeskewForm_Load
 
-        private void webBrowser1_DocumentCompleted(object sender, WebBrowserDocumentCompletedEventArgs e)
+        private void webConnect_DocumentCompleted(object sender, WebBrowserDocumentCompletedEventArgs e)
         {
 
         }
@@ -850,7 +850,7 @@ namespace CustomSteps
             this.webConnect.Name = "webConnect";
             this.webConnect.Size = new System.Drawing.Size(687, 385);
             this.webConnect.TabIndex = 1;
-            this.webConnect.DocumentCompleted += new System.Windows.Forms.WebBrowserDocumentCompletedEventHandler(this.webBrowser1_DocumentCompleted);
+            this.webConnect.DocumentCompleted += new System.Windows.Forms.WebBrowserDocumentCompletedEventHandler(this.webConnect_DocumentCompleted);
             // 
             // DeskewForm
             // 
@@ -862,7 +862,7 @@ namespace CustomSteps
             this.Name = "DeskewForm";
             this.Text = "Channel Deskew";
             this.TopMost = true;
-            this.Load += new System.EventHandler(this.Form1_Load);
+            this.Load += new System.EventHandler(this.DeskewForm_Load);
             this.groupConfig.ResumeLayout(false);
             this.groupConfig.PerformLayout();
             this.groupStatus.ResumeLayout(false);
