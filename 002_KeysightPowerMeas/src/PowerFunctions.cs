@@ -38,12 +38,12 @@ namespace Keysight.PowerMeas
         {
             double[] v, i, t;
             ReadPair(args, "In_Voltage", "In_Current", out v, out i, out t);
-            double[] f = Figures(v, i, t);
+            double[] figures = Figures(v, i, t);
             MWArray[] result = new MWArray[14];
             for (int k = 0; k < 12; k++)
-                result[k] = f[k];
+                result[k] = figures[k];
             result[12] = Signal.Column(Signal.Product(v, i));
-            result[13] = Signal.Column(SlidingApparentPower(v, i, t, f[9]));
+            result[13] = Signal.Column(SlidingApparentPower(v, i, t, figures[9]));
             return result;
         }
 
@@ -151,16 +151,16 @@ namespace Keysight.PowerMeas
         {
             int start, end, cycles;
             Signal.WholeCycles(v, t, out start, out end, out cycles);
-            double v2 = 0, i2 = 0, p = 0;
+            double vSquareSum = 0, iSquareSum = 0, powerSum = 0;
             for (int k = start; k < end; k++)
             {
-                v2 += v[k] * v[k];
-                i2 += i[k] * i[k];
-                p += v[k] * i[k];
+                vSquareSum += v[k] * v[k];
+                iSquareSum += i[k] * i[k];
+                powerSum += v[k] * i[k];
             }
             int n = end - start;
-            double vrms = Math.Sqrt(v2 / n), irms = Math.Sqrt(i2 / n);
-            double real = p / n, apparent = vrms * irms;
+            double vrms = Math.Sqrt(vSquareSum / n), irms = Math.Sqrt(iSquareSum / n);
+            double real = powerSum / n, apparent = vrms * irms;
             double reactive = Math.Sqrt(Math.Max(apparent * apparent - real * real, 0));
             double pf = apparent > 0 ? real / apparent : Signal.NOT_MEASURED;
             double vmax = Signal.Max(v), vmin = Signal.Min(v), imax = Signal.Max(i), imin = Signal.Min(i);
@@ -178,18 +178,18 @@ namespace Keysight.PowerMeas
                 return result;
             }
             int window = Math.Max(1, (edges[edges.Count - 1].Index - edges[0].Index) / (edges.Count - 1));
-            double v2 = 0, i2 = 0;
+            double vSquareSum = 0, iSquareSum = 0;
             for (int k = 0; k < v.Length; k++)
             {
-                v2 += v[k] * v[k];
-                i2 += i[k] * i[k];
+                vSquareSum += v[k] * v[k];
+                iSquareSum += i[k] * i[k];
                 if (k >= window)
                 {
-                    v2 -= v[k - window] * v[k - window];
-                    i2 -= i[k - window] * i[k - window];
+                    vSquareSum -= v[k - window] * v[k - window];
+                    iSquareSum -= i[k - window] * i[k - window];
                 }
                 int count = Math.Min(k + 1, window);
-                result[k] = Math.Sqrt(Math.Max(v2, 0) / count) * Math.Sqrt(Math.Max(i2, 0) / count);
+                result[k] = Math.Sqrt(Math.Max(vSquareSum, 0) / count) * Math.Sqrt(Math.Max(iSquareSum, 0) / count);
             }
             // The samples before the first full window take its value.
             for (int k = 0; k < window - 1 && k < result.Length; k++)
