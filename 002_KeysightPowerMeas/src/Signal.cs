@@ -42,8 +42,7 @@ namespace Keysight.PowerMeas
         /// </summary>
         public static double[] Vector(MWArray[] args, int index, string name, bool allowEmpty)
         {
-            MWNumericArray array = Numeric(args, index, name);
-            double[,] matrix = (double[,])array.ToArray(MWArrayComponent.Real);
+            double[,] matrix = (double[,])Numeric(args, index, name).ToArray(MWArrayComponent.Real);
             int rows = matrix.GetLength(0);
             int cols = matrix.GetLength(1);
             double[] result = new double[rows * cols];
@@ -136,10 +135,10 @@ namespace Keysight.PowerMeas
         {
             if (IsMissing(args, index))
                 throw new ArgumentException(name + " is required.");
-            MWNumericArray array = args[index] as MWNumericArray;
-            if (array == null)
+            MWNumericArray numeric = args[index] as MWNumericArray;
+            if (numeric == null)
                 throw new ArgumentException(name + " must be numeric.");
-            return array;
+            return numeric;
         }
 
         #endregion
