@@ -91,18 +91,18 @@ namespace Keysight.PowerMeas
                 cycleEnd.Add(t[b]);
             }
 
-            double[] sp = Signal.MaxMinMean(edgePower), se = Signal.MaxMinMean(edgeEnergy);
-            double[] tp = Signal.MaxMinMean(cyclePower), te = Signal.MaxMinMean(cycleEnergy);
+            double[] edgePowerStats = Signal.MaxMinMean(edgePower), edgeEnergyStats = Signal.MaxMinMean(edgeEnergy);
+            double[] cyclePowerStats = Signal.MaxMinMean(cyclePower), cycleEnergyStats = Signal.MaxMinMean(cycleEnergy);
             return new MWArray[]
             {
-                Signal.ColumnOrNotMeasured(edgePower), sp[0], sp[1],
-                Signal.ColumnOrNotMeasured(edgeEnergy), se[0], se[1],
+                Signal.ColumnOrNotMeasured(edgePower), edgePowerStats[0], edgePowerStats[1],
+                Signal.ColumnOrNotMeasured(edgeEnergy), edgeEnergyStats[0], edgeEnergyStats[1],
                 Signal.ColumnOrNotMeasured(edgeStart), Signal.ColumnOrNotMeasured(edgeEnd),
-                Signal.ColumnOrNotMeasured(cyclePower), tp[0], tp[1],
-                Signal.ColumnOrNotMeasured(cycleEnergy), te[0], te[1],
+                Signal.ColumnOrNotMeasured(cyclePower), cyclePowerStats[0], cyclePowerStats[1],
+                Signal.ColumnOrNotMeasured(cycleEnergy), cycleEnergyStats[0], cycleEnergyStats[1],
                 Signal.ColumnOrNotMeasured(cycleStart), Signal.ColumnOrNotMeasured(cycleEnd),
                 Signal.Column(power), Signal.Column(energy),
-                sp[2], se[2], tp[2], te[2]
+                edgePowerStats[2], edgeEnergyStats[2], cyclePowerStats[2], cycleEnergyStats[2]
             };
         }
 
