@@ -277,12 +277,11 @@ namespace Keysight.STF.Core
                                     m_RunningTestTag = tempTestQueue.Peek().Header.Filename + "#" + tempTestQueue.Peek().Header.Tag;
 
                                     // execute the test step, and take out the test object online
-                                    Test t = tempTestQueue.Dequeue();
+                                    Test test = tempTestQueue.Dequeue();
                                     // Updated before the test runs so the progress handler sees
                                     // the current test as already taken off the queue.
                                     m_TestRemains = tempTestQueue.Count;
-                                    bool res = RunTest(t, true);
-                                    if (!res)
+                                    if (!RunTest(test, true))
                                     {
                                         // A failed test ends every remaining iteration, because
                                         // the catch below sets the cancelled flag.
@@ -362,7 +361,7 @@ namespace Keysight.STF.Core
         public bool RunTest(Test test, bool reportComplete)
         {
             string tag = test.Header.Filename + "#" + test.Header.Tag;
-            bool retVal = false;
+            bool retVal;
             if (!m_RunOnceList.Contains(tag))  // check if the test is RunOnce and already executed
             {
                 StepExecuter stepExec = new StepExecuter(test, m_API, m_API, m_API, m_API, m_API);
@@ -452,11 +451,11 @@ namespace Keysight.STF.Core
         /// <param name="e"></param>
         private void m_stepExec_OnStartMeasureStep(object sender, EventArgs e)
         {
-            StepExecuter obj = (StepExecuter)sender;
+            StepExecuter executer = (StepExecuter)sender;
 
             if (OnBeginTest != null)
             {
-                OnBeginTest(obj.CurrentTest.Header);
+                OnBeginTest(executer.CurrentTest.Header);
             }
         }
 
