@@ -5,12 +5,12 @@ namespace Keysight.STF.Core
 {
     public class TestList
     {
-        string[] m_List;
+        string[] m_TestTags;
         Test[] m_Tests;
 
-        public TestList(string[] testlist, Test[] tests)
+        public TestList(string[] testTags, Test[] tests)
         {
-            m_List = testlist;
+            m_TestTags = testTags;
             m_Tests = tests;
         }
 
@@ -21,14 +21,14 @@ namespace Keysight.STF.Core
         public Queue<Test> GetTestsSequence()
         {
             Queue<Test> sequence = new Queue<Test>();
-            Test obj = null;
+            Test test;
 
-            foreach(string testTag in m_List)
+            foreach(string testTag in m_TestTags)
             {
-                obj = FindTestObj(testTag);
-                if (obj != null)
+                test = FindTestObj(testTag);
+                if (test != null)
                 {
-                    sequence.Enqueue(obj);
+                    sequence.Enqueue(test);
                 }
             }
 
