@@ -410,7 +410,7 @@ namespace Keysight.STF.Core
         public void ExecuteTests(string[] testTags)
         {
 
-            List<Test> orderMatters = new List<Test>();
+            List<Test> allTests = new List<Test>();
             // Resets the per-run completed-test counter that TestManager_OnUpdateTestProgress
             // compares against. If it is not reset, the clear-and-flush step would be skipped on
             // the next run.
@@ -420,10 +420,10 @@ namespace Keysight.STF.Core
             // all tests, and GetTestsSequence gives the order in which the tests run.
             foreach (Test test in m_TestObjects.Values)
             {
-                orderMatters.Add(test);
+                allTests.Add(test);
             }
 
-            TestList testList = new TestList(testTags, orderMatters.ToArray());
+            TestList testList = new TestList(testTags, allTests.ToArray());
 
             // An empty sequence throws STFException instead of starting a run. When the sequence
             // is empty, the result cache and the TestManager state are left unchanged.
@@ -549,15 +549,15 @@ namespace Keysight.STF.Core
                     if (results != null)
                     {
                         // Only waveforms that are not ImageOnly are returned.
-                        List<WaveformResult> removeAssociate = new List<WaveformResult>();
+                        List<WaveformResult> nonImageResults = new List<WaveformResult>();
                         foreach (WaveformResult result in results)
                         {
                             if (!(result.ImageOnly))
                             {
-                                removeAssociate.Add(result);
+                                nonImageResults.Add(result);
                             }
                         }
-                        return removeAssociate.ToArray();
+                        return nonImageResults.ToArray();
                     }
                     else
                     {
@@ -1225,19 +1225,19 @@ namespace Keysight.STF.Core
         /// <summary>
         /// Builds the image base name from a tag shaped like "file.ext#Tag": the part before the
         /// first '.' plus the part after the first '#'. For example, "dp.xml#T1" with waveform "Eye
-        /// 1" gives "dp_T1_Eye_1". A tag without '#' makes temp1[1] throw IndexOutOfRangeException.
+        /// 1" gives "dp_T1_Eye_1". A tag without '#' makes hashParts[1] throw IndexOutOfRangeException.
         /// </summary>
         string GenerateReportImageFileName(string testTag, string waveformName)
         {
-            string[] temp1 = testTag.Split('#');
-            string[] temp2 = testTag.Split('.');
-            string temp = temp2[0] + "_" + temp1[1] + "_" + waveformName;
+            string[] hashParts = testTag.Split('#');
+            string[] dotParts = testTag.Split('.');
+            string fileName = dotParts[0] + "_" + hashParts[1] + "_" + waveformName;
             // Spaces and both kinds of slash become underscores, so a result name cannot add
             // directory levels or spaces to the file name.
-            temp = temp.Replace(' ', '_');
-            temp = temp.Replace('\\', '_');
-            temp = temp.Replace('/', '_');
-            return temp;
+            fileName = fileName.Replace(' ', '_');
+            fileName = fileName.Replace('\\', '_');
+            fileName = fileName.Replace('/', '_');
+            return fileName;
         }
 
         /// <summary>
@@ -1619,20 +1619,20 @@ namespace Keysight.STF.Core
             {
                 if (config.Name == configName)
                 {
-                    foreach (UIDisplayConfig tmp in m_UIConfigs.Configs)
+                    foreach (UIDisplayConfig otherConfig in m_UIConfigs.Configs)
                     {
-                        if (tmp.GetType() == config.GetType() && tmp.GetType() == typeof(ResultTableDisplayConfig))
+                        if (otherConfig.GetType() == config.GetType() && otherConfig.GetType() == typeof(ResultTableDisplayConfig))
                         {
                             // This cast needs the named config to be a ResultTableDisplayConfig.
-                            // The type check on tmp guarantees it, because both have the same
-                            // type.
+                            // The type check on otherConfig guarantees it, because both have the
+                            // same type.
                             ResultTableDisplayConfig colConfig = (ResultTableDisplayConfig)config;
-                            ResultTableDisplayConfig tmpConfig = (ResultTableDisplayConfig)tmp;
-                            if (colConfig.TableName == tmpConfig.TableName)
+                            ResultTableDisplayConfig otherColConfig = (ResultTableDisplayConfig)otherConfig;
+                            if (colConfig.TableName == otherColConfig.TableName)
                             {
-                                if (tmp.Tags.Contains(testTag))
+                                if (otherConfig.Tags.Contains(testTag))
                                 {
-                                    tmp.SetConfig(testTag, false);
+                                    otherConfig.SetConfig(testTag, false);
                                 }
                             }
                         }
@@ -1935,11 +1935,11 @@ namespace Keysight.STF.Core
         /// </summary>
         public ResultContainer RemoteGetResult()
         {
-            string[] testTag = m_TestManager.GetAllSuccessfulRanTest;
+            string[] testTags = m_TestManager.GetAllSuccessfulRanTest;
             ResultContainer result = new ResultContainer();
             List<MeasurementResult> measurementResults= new List<MeasurementResult>();            
 
-            foreach (string tag in testTag)
+            foreach (string tag in testTags)
             {
                 List<InfoResult> infoResults = new List<InfoResult>();
                 List<SpecResult> specResults = new List<SpecResult>();
