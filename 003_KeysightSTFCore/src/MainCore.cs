@@ -630,8 +630,7 @@ namespace Keysight.STF.Core
 
         public TestGroup GetTestGroup()
         {
-            TestGroup testGroup = m_ScriptManager.GetTestGroup();
-            return testGroup;
+            return m_ScriptManager.GetTestGroup();
         }
 
         public UserConfigs GetUserConfigs()
@@ -733,7 +732,7 @@ namespace Keysight.STF.Core
         /// </summary>
         public TestHeader GetTestHeader(string testTag)
         {
-            Test testObj = null;
+            Test testObj;
 
             if (this.m_TestObjects.ContainsKey(testTag))
             {
@@ -1136,8 +1135,8 @@ namespace Keysight.STF.Core
                 }
             }
 
-            string modeString = string.Empty;
-            string projectName = string.Empty;
+            string modeString;
+            string projectName;
             
             if (AppState.OnlineMode == true)
             {
@@ -1247,12 +1246,9 @@ namespace Keysight.STF.Core
         /// </summary>
         internal string SaveImage(string testTag, string resultName, Image image)
         {
-            bool retVal = false;
-
             string filename = GenerateReportImageFileName(testTag, resultName) + IMAGE_EXT_STR;
-            retVal = m_ReportManager.SaveReportImage(filename, image);
 
-            if (retVal)
+            if (m_ReportManager.SaveReportImage(filename, image))
             {
                 return filename;
             }
@@ -1370,7 +1366,7 @@ namespace Keysight.STF.Core
         /// </summary>
         public bool LoadProject(string directory, string filename, out string lastTestGroup)
         {            
-            ProjectFileUIConfigs[] uiConfigs = null;
+            ProjectFileUIConfigs[] uiConfigs;
             ProjectFileHeader header = new ProjectFileHeader();
             header.AppName = this.m_ScriptManager.GetAppInfo().Name;
             header.AppVersion = this.m_ScriptManager.GetAppInfo().AppVersion;
@@ -1812,8 +1808,7 @@ namespace Keysight.STF.Core
         {
             if (OnRemotingGetAvailTests != null)
             {
-                string[] test = (string[])OnRemotingGetAvailTests(null, null);
-                return test;
+                return (string[])OnRemotingGetAvailTests(null, null);
             }
             return null;
         }
