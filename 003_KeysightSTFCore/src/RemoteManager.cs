@@ -323,8 +323,7 @@ namespace Keysight.STF.Core
 #endif
                 try
                 {
-                    string retval = m_MainCore.RemoteGetSelectedTestGroups();
-                    return retval;
+                    return m_MainCore.RemoteGetSelectedTestGroups();
                 }
                 finally
                 {
@@ -369,8 +368,7 @@ namespace Keysight.STF.Core
                     {
                         tmpRemoteTestTags.Add(ConvertTestTagToRemoteTag(tmpTestTag));
                     }
-                    string[] retval = tmpRemoteTestTags.ToArray();
-                    return retval;
+                    return tmpRemoteTestTags.ToArray();
                 }
                 finally
                 {
@@ -475,8 +473,7 @@ namespace Keysight.STF.Core
 #endif
             try
             {
-                bool retval = m_MainCore.RemoteConnectToDevice(visaAddress);
-                return retval;
+                return m_MainCore.RemoteConnectToDevice(visaAddress);
             }
             finally
             {
@@ -496,8 +493,7 @@ namespace Keysight.STF.Core
 #endif
             try
             {
-                DeviceInfo tmpInfo = m_MainCore.GetConnectedDeviceInfo();
-                return ConvertDeviceInfoToScopeInfo(tmpInfo);
+                return ConvertDeviceInfoToScopeInfo(m_MainCore.GetConnectedDeviceInfo());
             }
             finally
             {
@@ -672,7 +668,6 @@ namespace Keysight.STF.Core
         /// <returns>string equivelent of value in config</returns>
         public string GetConfig(string configVariable)
         {
-            string retVal = string.Empty;
             if (string.IsNullOrEmpty(configVariable))
             {
                 throw new InvalidConfigActionException("Variable not specified.");
@@ -683,15 +678,13 @@ namespace Keysight.STF.Core
             try
             {
                 // Determine the variable type and return the value as string even in case of double.
-                retVal = m_MainCore.GetStringVariable(configVariable);
-                return retVal;
+                return m_MainCore.GetStringVariable(configVariable);
             }
             catch
             {
                 try
                 {
-                    retVal = m_MainCore.GetNumVariable(configVariable).ToString();
-                    return retVal;
+                    return m_MainCore.GetNumVariable(configVariable).ToString();
                 }
                 catch (DataException ex)
                 {
@@ -713,7 +706,6 @@ namespace Keysight.STF.Core
         /// <param name="configValue">value to set the variable to - is string</param>
         public void SetConfig(string configVariable, string configValue)
         {
-            string oldValue = string.Empty;
             if (string.IsNullOrEmpty(configVariable))
             {
                 throw new InvalidConfigActionException("Variable not specified.");
@@ -726,7 +718,7 @@ namespace Keysight.STF.Core
                 // Determine the variable type and set the value.
                 try
                 {
-                    oldValue = m_MainCore.GetStringVariable(configVariable);
+                    m_MainCore.GetStringVariable(configVariable);
                     m_MainCore.SetStringVariable(configVariable, configValue);
                 }
                 catch
@@ -813,9 +805,8 @@ namespace Keysight.STF.Core
                         "\r\ndoes not exist.");
                 }
 
-                FileStream retval = new FileStream(remoteFileFullPath, FileMode.Open,
+                return new FileStream(remoteFileFullPath, FileMode.Open,
                     FileAccess.Read, FileShare.Read);
-                return retval;
             }
             finally
             {
@@ -837,8 +828,7 @@ namespace Keysight.STF.Core
 #endif
             try
             {
-                ResultContainer retVal = m_MainCore.RemoteGetResult();
-                return retVal;
+                return m_MainCore.RemoteGetResult();
             }
             finally
             {
