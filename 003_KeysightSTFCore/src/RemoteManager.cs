@@ -510,7 +510,7 @@ namespace Keysight.STF.Core
         /// The valid element names are ScopesInfo, ConfigsInfo.</param>
         public object[] GetAllOptions(string elementName)
         {
-            object[] retval = null;
+            object[] retval;
 #if !DEBUG
             AppState.IsRemoting = true;
 #endif
@@ -539,7 +539,7 @@ namespace Keysight.STF.Core
                         else if (tmpConfig.ConnectMode == ConnectionMode.OfflineOnly)
                             tmpConfigConnectionMode = ConfigConnectionMode.Disconnected;
                         ConfigInfo tmpConfigInfo = new ConfigInfo(tmpConfig.Name,
-                                                                    new ReadOnlyCollection<string>((IList<string>)tmpConfig.PossibleAcceptableValues()),
+                                                                    new ReadOnlyCollection<string>(tmpConfig.PossibleAcceptableValues()),
                                                                     tmpConfig.Label,
                                                                     tmpConfig.Description,
                                                                     tmpConfig.DebugOnly,
@@ -615,7 +615,7 @@ namespace Keysight.STF.Core
         /// <returns>returns an object array of test,  test group or scopes.</returns>
         public object[] GetCurrentOptions(string elementName)
         {
-            object[] retval = null;
+            object[] retval;
 #if !DEBUG
             AppState.IsRemoting = true;
 #endif
