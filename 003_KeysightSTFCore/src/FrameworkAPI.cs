@@ -285,7 +285,7 @@ namespace Keysight.STF.Core
                 // running test has no waveform of that name yet. The first one recorded wins and
                 // later calls with the same name are dropped without notice. NONE and MATH
                 // colours, and any call outside timebase mode, are always added.
-                if (ContainsWaveformResult(WaveformName, m_core.DataManager.GetWaveformResult(m_core.TestManager.RunningTestTag)))
+                if (LacksWaveformResult(WaveformName, m_core.DataManager.GetWaveformResult(m_core.TestManager.RunningTestTag)))
                 {
                     WaveformResult result = new WaveformResult(WaveformName, colorResult, points, 
                         xMin, xMax, xOffset, yMin, yMax, yOffset,
@@ -310,7 +310,7 @@ namespace Keysight.STF.Core
             }
             else
             {
-                if (ContainsWaveformResult(WaveformName, m_core.DataManager.GetWaveformResult(m_core.TestManager.RunningTestTag)))
+                if (LacksWaveformResult(WaveformName, m_core.DataManager.GetWaveformResult(m_core.TestManager.RunningTestTag)))
                 {
                     WaveformResult result = new WaveformResult(WaveformName, colorResult, points,
                         xMin, xMax, xOffset, yMin, yMax, yOffset,
@@ -334,7 +334,7 @@ namespace Keysight.STF.Core
             }
             else
             {
-                if (ContainsWaveformResult(WaveformName, m_core.DataManager.GetWaveformResult(m_core.TestManager.RunningTestTag)))
+                if (LacksWaveformResult(WaveformName, m_core.DataManager.GetWaveformResult(m_core.TestManager.RunningTestTag)))
                 {
                     WaveformResult result = new WaveformResult(WaveformName, colorResult, points,
                         xMin, xMax, xOffset, yMin, yMax, yOffset,
@@ -358,7 +358,7 @@ namespace Keysight.STF.Core
             }
             else
             {
-                if (ContainsWaveformResult(WaveformName, m_core.DataManager.GetWaveformResult(m_core.TestManager.RunningTestTag)))
+                if (LacksWaveformResult(WaveformName, m_core.DataManager.GetWaveformResult(m_core.TestManager.RunningTestTag)))
                 {
                     WaveformResult result = new WaveformResult(WaveformName, colorResult, points, 
                         xMin, xMax, xOffset, yMin, yMax, yOffset,
@@ -577,7 +577,7 @@ namespace Keysight.STF.Core
         /// returns true, so the first waveform for a test is always accepted. Example: existing
         /// names {"CH1", "CH2"} with waveformName "CH1" gives false; with "CH3" it gives true.
         /// </summary>
-        private bool ContainsWaveformResult(string waveformName, WaveformResult[] results)
+        private bool LacksWaveformResult(string waveformName, WaveformResult[] results)
         {
             if (results == null)
             {
