@@ -560,7 +560,7 @@ namespace Keysight.STF.Core
         private WaveformTypeColor GetWaveformTypeColor(string color)
         {
             Regex rx = new Regex(@"^\s*%(.*):([^%]*)%$", RegexOptions.Compiled);
-            WaveformTypeColor colorResult = WaveformTypeColor.NONE;
+            WaveformTypeColor colorResult;
             try
             {
                 Match m = rx.Match(color);
