@@ -483,60 +483,60 @@ namespace Keysight.STF.Data
         /// </summary>
         public void FlushResultsCache()
         {
-            // Each cache is read back with its matching list of test tags, and key[i] is the tag
-            // for result i.
+            // Each cache is read back with its matching list of test tags, and testTags[i] is the
+            // tag for result i.
             List<AttributeResult> attributeResult = null;
             List<BarGraphResult> bargraphResult = null;
             List<PassFailResult> passfailResult = null;
             List<MaskTestResult> maskResult = null;
             List<WaveformResult> waveformResult = null;
-            List<string> key = null;
+            List<string> testTags = null;
 
             // retrieve current caches from the cacher
-            m_ResultCacher.RetrieveAttributeCache(ref attributeResult, ref key);
+            m_ResultCacher.RetrieveAttributeCache(ref attributeResult, ref testTags);
             // The cacher must hand back non-null lists, because Count is read without a null
             // check.
             if (attributeResult.Count > 0)
             {
                 for (int i = 0; i < attributeResult.Count; i++)
                 {
-                    AddAttributeResult(key[i], attributeResult[i]);
+                    AddAttributeResult(testTags[i], attributeResult[i]);
                 }
             }
 
-            m_ResultCacher.RetrieveBarGraphCache(ref bargraphResult, ref key);
+            m_ResultCacher.RetrieveBarGraphCache(ref bargraphResult, ref testTags);
             if (bargraphResult.Count > 0)
             {
                 for (int i = 0; i < bargraphResult.Count; i++)
                 {
-                    AddBarGraphResult(key[i], bargraphResult[i]);
+                    AddBarGraphResult(testTags[i], bargraphResult[i]);
                 }
             }
 
-            m_ResultCacher.RetrieveMaskResultCache(ref maskResult, ref key);
+            m_ResultCacher.RetrieveMaskResultCache(ref maskResult, ref testTags);
             if (maskResult.Count > 0)
             {
                 for (int i = 0; i < maskResult.Count; i++)
                 {
-                    AddMaskTestResult(key[i], maskResult[i]);
+                    AddMaskTestResult(testTags[i], maskResult[i]);
                 }
             }
 
-            m_ResultCacher.RetrievePassFailResultCache(ref passfailResult, ref key);
+            m_ResultCacher.RetrievePassFailResultCache(ref passfailResult, ref testTags);
             if (passfailResult.Count > 0)
             {
                 for (int i = 0; i < passfailResult.Count; i++)
                 {
-                    AddPassFailResult(key[i], passfailResult[i]);
+                    AddPassFailResult(testTags[i], passfailResult[i]);
                 }
             }
 
-            m_ResultCacher.RetrieveWaveformCache(ref waveformResult, ref key);
+            m_ResultCacher.RetrieveWaveformCache(ref waveformResult, ref testTags);
             if (waveformResult.Count > 0)
             {
                 for (int i = 0; i < waveformResult.Count; i++)
                 {
-                    AddWaveformResult(key[i], waveformResult[i]);
+                    AddWaveformResult(testTags[i], waveformResult[i]);
                 }
             }
 

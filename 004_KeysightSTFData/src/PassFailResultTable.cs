@@ -26,27 +26,27 @@ namespace Keysight.STF.Data
 
         public void AddPassFailResults(string testTag, PassFailResult[] results, string testName)
         {
-            TestPassFailResult results2;
+            TestPassFailResult entry;
             // Adding under an existing tag appends to the stored list and keeps the name from the
             // first add, so a later testName is ignored.
             if (m_ResultTable.Contains(testTag))
             {
-                results2 = (TestPassFailResult)m_ResultTable[testTag];
+                entry = (TestPassFailResult)m_ResultTable[testTag];
                 // The entry is removed and re-added under the same key, which leaves the stored
                 // contents unchanged apart from the appended results.
                 m_ResultTable.Remove(testTag);
                 // A null results array makes AddRange throw, so callers pass at least an empty
                 // array.
-                results2.ResultList.AddRange(results);
-                m_ResultTable.Add(testTag, results2);
+                entry.ResultList.AddRange(results);
+                m_ResultTable.Add(testTag, entry);
                 return;
             }
 
-            TestPassFailResult results3 = new TestPassFailResult();
-            results3.ResultList.AddRange(results);
-            results3.TestName = testName;
-            results3.TestTag = testTag;
-            m_ResultTable.Add(testTag, results3);
+            TestPassFailResult newEntry = new TestPassFailResult();
+            newEntry.ResultList.AddRange(results);
+            newEntry.TestName = testName;
+            newEntry.TestTag = testTag;
+            m_ResultTable.Add(testTag, newEntry);
         }
 
         public void ClearAllResults(string testTag)

@@ -301,20 +301,20 @@ namespace Keysight.STF.Data
         public bool SaveProject(string saveDirectory, string projectName, string reportDirectory, string maskDirectory)
         {
             bool success = false;
-            String srcPath = saveDirectory + "\\" + projectName;
+            String projectPath = saveDirectory + "\\" + projectName;
             String oldPath = null;
-            FileIOPermission permission = new FileIOPermission(FileIOPermissionAccess.AllAccess, srcPath);
+            FileIOPermission permission = new FileIOPermission(FileIOPermissionAccess.AllAccess, projectPath);
             try
             {
-                if (Directory.Exists(srcPath))
+                if (Directory.Exists(projectPath))
                 {
-                    Directory.Move(srcPath, srcPath + ".old");
-                    oldPath = srcPath + ".old";
+                    Directory.Move(projectPath, projectPath + ".old");
+                    oldPath = projectPath + ".old";
                 }
-                Directory.CreateDirectory(srcPath);
+                Directory.CreateDirectory(projectPath);
 
                 string projFileName = projectName + PROJECT_FILE_EXTENSION;
-                FileStream fs = new FileStream(srcPath + "\\" + projFileName, FileMode.CreateNew, FileAccess.Write);
+                FileStream fs = new FileStream(projectPath + "\\" + projFileName, FileMode.CreateNew, FileAccess.Write);
                 try
                 {
                     XmlSerializer xsDoc = new XmlSerializer(typeof(ProjectFile));
@@ -327,7 +327,7 @@ namespace Keysight.STF.Data
 
                 try
                 {
-                    fs = new FileStream(srcPath + "\\" + TABLE_FILENAME, FileMode.CreateNew, FileAccess.Write);
+                    fs = new FileStream(projectPath + "\\" + TABLE_FILENAME, FileMode.CreateNew, FileAccess.Write);
                     BinaryFormatter bfx = new BinaryFormatter();
                     bfx.Serialize(fs, m_VariableResult);
 
@@ -341,7 +341,7 @@ namespace Keysight.STF.Data
 
                 if (!String.IsNullOrEmpty(reportDirectory))
                 {
-                    string reportDir = srcPath + "\\" + Path.GetFileNameWithoutExtension(reportDirectory);
+                    string reportDir = projectPath + "\\" + Path.GetFileNameWithoutExtension(reportDirectory);
                     Directory.CreateDirectory(reportDir);
                     foreach (string file in Directory.GetFiles(reportDirectory))
                     {
@@ -351,7 +351,7 @@ namespace Keysight.STF.Data
 
                 if (!String.IsNullOrEmpty(maskDirectory))
                 {
-                    string maskDir = srcPath + "\\" + Path.GetFileNameWithoutExtension(maskDirectory);
+                    string maskDir = projectPath + "\\" + Path.GetFileNameWithoutExtension(maskDirectory);
                     Directory.CreateDirectory(maskDir);
 
                     if (Directory.Exists(maskDirectory))
@@ -378,9 +378,9 @@ namespace Keysight.STF.Data
             {
                 if (!success && oldPath != null)
                 {
-                    if (Directory.Exists(srcPath))
-                        Directory.Delete(srcPath, true);
-                    Directory.Move(oldPath, srcPath);
+                    if (Directory.Exists(projectPath))
+                        Directory.Delete(projectPath, true);
+                    Directory.Move(oldPath, projectPath);
                 }
                 success = false;
             }
@@ -532,17 +532,17 @@ namespace Keysight.STF.Data
         /// <summary>
         /// Check the file is valid
         /// </summary>
-        /// <param name="validFile">
-        /// The project file object
+        /// <param name="header">
+        /// The project file header
         /// </param>
         /// <returns>
         /// true if the file is valid
         /// </returns>
-        private bool CheckFileValidity(ProjectFileHeader validFile)
+        private bool CheckFileValidity(ProjectFileHeader header)
         {
-            if (validFile != null)
+            if (header != null)
             {
-                if (validFile.AppName == m_ProjectFile.Header.AppName)
+                if (header.AppName == m_ProjectFile.Header.AppName)
                 {
                     return true;
                 }

@@ -109,15 +109,15 @@ namespace Keysight.STF.Data
             // Only numeric and string variables marked configurable are gathered, and waveforms
             // are never saved as settings.
             Hashtable allVars = m_NumTable.GetEntireTable();
-            foreach (object obj in allVars.Keys)
+            foreach (object key in allVars.Keys)
             {
-                if (m_NumTable.IsValueConfig(obj.ToString()))
+                if (m_NumTable.IsValueConfig(key.ToString()))
                 {
                     // Create a ProjectFileConfigs                   
                     ProjectFileConfigs projectConfigs = new ProjectFileConfigs();
-                    projectConfigs.Name = obj.ToString();
+                    projectConfigs.Name = key.ToString();
                     // The number is written in full in the invariant culture, as it is read back.
-                    projectConfigs.Value = m_NumTable.GetValue(obj.ToString()).ToString("R", CultureInfo.InvariantCulture);
+                    projectConfigs.Value = m_NumTable.GetValue(key.ToString()).ToString("R", CultureInfo.InvariantCulture);
                     // The table tags "NUM" and "STR" must match the strings that SetConfigSettings
                     // checks.
                     projectConfigs.TableType = "NUM";
@@ -127,14 +127,14 @@ namespace Keysight.STF.Data
             }
 
             allVars = m_StrTable.GetEntireTable();
-            foreach (object obj in allVars.Keys)
+            foreach (object key in allVars.Keys)
             {
-                if (m_StrTable.IsValueConfig(obj.ToString()))
+                if (m_StrTable.IsValueConfig(key.ToString()))
                 {
                     // Create a ProjectFileConfigs                   
                     ProjectFileConfigs projectConfigs = new ProjectFileConfigs();
-                    projectConfigs.Name = obj.ToString();
-                    projectConfigs.Value = m_StrTable.GetValue(obj.ToString());
+                    projectConfigs.Name = key.ToString();
+                    projectConfigs.Value = m_StrTable.GetValue(key.ToString());
                     projectConfigs.TableType = "STR";
 
                     valueList.Add(projectConfigs);
