@@ -678,11 +678,11 @@ namespace Keysight.STF.Data
 
             if (loaded)
             {
-                details = ((ProjectFile)m_ProjectMgr.SettingsFile).Header;
+                details = m_ProjectMgr.SettingsFile.Header;
                 globalPref = m_ProjectMgr.SettingsFile.GlobalPreference.ToArray();
                 // The same rule applies to application settings: only configurable variables that
                 // already exist are updated.
-                m_TableMgr.SetConfigSettings(((ProjectFile)m_ProjectMgr.SettingsFile).Settings);
+                m_TableMgr.SetConfigSettings(m_ProjectMgr.SettingsFile.Settings);
             }
             return loaded;
         }
@@ -694,10 +694,10 @@ namespace Keysight.STF.Data
         /// <param name="globalPref">Global application preferences.</param>
         public bool SaveAppSettings(ProjectFileHeader details, GlobalAppPreference[] globalPref)
         {
-            ((ProjectFile)m_ProjectMgr.SettingsFile).Header = details;
+            m_ProjectMgr.SettingsFile.Header = details;
             // A null globalPref makes the List constructor throw before anything is saved.
             m_ProjectMgr.SettingsFile.GlobalPreference = new List<GlobalAppPreference>(globalPref);
-            ((ProjectFile)m_ProjectMgr.SettingsFile).Settings = m_TableMgr.GetConfigSettings();
+            m_ProjectMgr.SettingsFile.Settings = m_TableMgr.GetConfigSettings();
 
             return m_ProjectMgr.SaveSettings();
         }

@@ -222,8 +222,7 @@ namespace Keysight.STF.Data
 
                 fs = new FileStream(directory + @"\" + SETTINGS_FILENAME, FileMode.Open, FileAccess.Read);
                 XmlSerializer xsDoc = new XmlSerializer(typeof(PersistentSettingsFile));
-                PersistentSettingsFile file = null;
-                file = (PersistentSettingsFile)xsDoc.Deserialize(fs);
+                PersistentSettingsFile file = (PersistentSettingsFile)xsDoc.Deserialize(fs);
                 if (file != null)
                 {
                     m_SettingsFile = file;
@@ -451,7 +450,7 @@ namespace Keysight.STF.Data
             bool success = false;
             FileStream fs = new FileStream(loadDirectory + "\\" + filename + PROJECT_FILE_EXTENSION, FileMode.Open, FileAccess.Read);
             XmlSerializer xsDoc = new XmlSerializer(typeof(ProjectFile));
-            ProjectFile file = new ProjectFile();
+            ProjectFile file;
             try
             {
                 file = (ProjectFile)xsDoc.Deserialize(fs);
