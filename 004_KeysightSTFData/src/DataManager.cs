@@ -571,11 +571,11 @@ namespace Keysight.STF.Data
         {
             // The current result tables are handed to the project manager just before saving, so
             // the saved file holds the results as they stand.
-            m_ProjectMgr.AttMgr = m_AttrResult;
-            m_ProjectMgr.MaskMgr = m_MaskResult;
-            m_ProjectMgr.PassMgr = m_PassResult;
-            m_ProjectMgr.BarMgr = m_BarResult;
-            m_ProjectMgr.WaveMgr = m_WaveResult;
+            m_ProjectMgr.AttrResult = m_AttrResult;
+            m_ProjectMgr.MaskResult = m_MaskResult;
+            m_ProjectMgr.PassResult = m_PassResult;
+            m_ProjectMgr.BarResult = m_BarResult;
+            m_ProjectMgr.WaveResult = m_WaveResult;
             
 
             ProjectFile projectFile = new ProjectFile();           
@@ -626,11 +626,11 @@ namespace Keysight.STF.Data
             {
                 // On success the result tables are replaced by the loaded ones, so references
                 // taken earlier point at stale tables.
-                m_AttrResult = m_ProjectMgr.AttMgr;
-                m_MaskResult = m_ProjectMgr.MaskMgr;
-                m_PassResult = m_ProjectMgr.PassMgr;
-                m_BarResult = m_ProjectMgr.BarMgr;
-                m_WaveResult = m_ProjectMgr.WaveMgr;
+                m_AttrResult = m_ProjectMgr.AttrResult;
+                m_MaskResult = m_ProjectMgr.MaskResult;
+                m_PassResult = m_ProjectMgr.PassResult;
+                m_BarResult = m_ProjectMgr.BarResult;
+                m_WaveResult = m_ProjectMgr.WaveResult;
                 // Loaded settings only overwrite variables that already exist, so variables are
                 // defined before a project is loaded.
                 m_TableMgr.SetConfigSettings(m_ProjectMgr.PrjFile.Settings);

@@ -127,31 +127,31 @@ namespace Keysight.STF.Data
             set { m_SettingsFile = value; }
         }
 
-        public PassFailResultTable PassMgr
+        public PassFailResultTable PassResult
         {
             get { return m_VariableResult.PassResult; }
             set { m_VariableResult.PassResult = value; }
         }
 
-        public AttributeResultTable AttMgr
+        public AttributeResultTable AttrResult
         {
             get { return m_VariableResult.AttrResult; }
             set { m_VariableResult.AttrResult = value; } 
         }
 
-        public WaveformResultTable WaveMgr
+        public WaveformResultTable WaveResult
         {
             get { return m_VariableResult.WaveResult; }
             set { m_VariableResult.WaveResult = value; }
         }
 
-        public MaskTestResultTable MaskMgr
+        public MaskTestResultTable MaskResult
         {
             get { return m_VariableResult.MaskResult; }
             set { m_VariableResult.MaskResult = value; }
         }
 
-        public BarGraphResultTable BarMgr
+        public BarGraphResultTable BarResult
         {
             get { return m_VariableResult.BarResult; }
             set { m_VariableResult.BarResult = value; }
