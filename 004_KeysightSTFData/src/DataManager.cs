@@ -483,60 +483,60 @@ namespace Keysight.STF.Data
         /// </summary>
         public void FlushResultsCache()
         {
-            // Each cache is read back with its matching list of test tags, and key[i] is the tag
-            // for result i.
+            // Each cache is read back with its matching list of test tags, and testTags[i] is the
+            // tag for result i.
             List<AttributeResult> attributeResult = null;
             List<BarGraphResult> bargraphResult = null;
             List<PassFailResult> passfailResult = null;
             List<MaskTestResult> maskResult = null;
             List<WaveformResult> waveformResult = null;
-            List<string> key = null;
+            List<string> testTags = null;
 
             // retrieve current caches from the cacher
-            m_ResultCacher.RetrieveAttributeCache(ref attributeResult, ref key);
+            m_ResultCacher.RetrieveAttributeCache(ref attributeResult, ref testTags);
             // The cacher must hand back non-null lists, because Count is read without a null
             // check.
             if (attributeResult.Count > 0)
             {
                 for (int i = 0; i < attributeResult.Count; i++)
                 {
-                    AddAttributeResult(key[i], attributeResult[i]);
+                    AddAttributeResult(testTags[i], attributeResult[i]);
                 }
             }
 
-            m_ResultCacher.RetrieveBarGraphCache(ref bargraphResult, ref key);
+            m_ResultCacher.RetrieveBarGraphCache(ref bargraphResult, ref testTags);
             if (bargraphResult.Count > 0)
             {
                 for (int i = 0; i < bargraphResult.Count; i++)
                 {
-                    AddBarGraphResult(key[i], bargraphResult[i]);
+                    AddBarGraphResult(testTags[i], bargraphResult[i]);
                 }
             }
 
-            m_ResultCacher.RetrieveMaskResultCache(ref maskResult, ref key);
+            m_ResultCacher.RetrieveMaskResultCache(ref maskResult, ref testTags);
             if (maskResult.Count > 0)
             {
                 for (int i = 0; i < maskResult.Count; i++)
                 {
-                    AddMaskTestResult(key[i], maskResult[i]);
+                    AddMaskTestResult(testTags[i], maskResult[i]);
                 }
             }
 
-            m_ResultCacher.RetrievePassFailResultCache(ref passfailResult, ref key);
+            m_ResultCacher.RetrievePassFailResultCache(ref passfailResult, ref testTags);
             if (passfailResult.Count > 0)
             {
                 for (int i = 0; i < passfailResult.Count; i++)
                 {
-                    AddPassFailResult(key[i], passfailResult[i]);
+                    AddPassFailResult(testTags[i], passfailResult[i]);
                 }
             }
 
-            m_ResultCacher.RetrieveWaveformCache(ref waveformResult, ref key);
+            m_ResultCacher.RetrieveWaveformCache(ref waveformResult, ref testTags);
             if (waveformResult.Count > 0)
             {
                 for (int i = 0; i < waveformResult.Count; i++)
                 {
-                    AddWaveformResult(key[i], waveformResult[i]);
+                    AddWaveformResult(testTags[i], waveformResult[i]);
                 }
             }
 
@@ -571,11 +571,11 @@ namespace Keysight.STF.Data
         {
             // The current result tables are handed to the project manager just before saving, so
             // the saved file holds the results as they stand.
-            m_ProjectMgr.AttMgr = m_AttrResult;
-            m_ProjectMgr.MaskMgr = m_MaskResult;
-            m_ProjectMgr.PassMgr = m_PassResult;
-            m_ProjectMgr.BarMgr = m_BarResult;
-            m_ProjectMgr.WaveMgr = m_WaveResult;
+            m_ProjectMgr.AttrResult = m_AttrResult;
+            m_ProjectMgr.MaskResult = m_MaskResult;
+            m_ProjectMgr.PassResult = m_PassResult;
+            m_ProjectMgr.BarResult = m_BarResult;
+            m_ProjectMgr.WaveResult = m_WaveResult;
             
 
             ProjectFile projectFile = new ProjectFile();           
@@ -626,11 +626,11 @@ namespace Keysight.STF.Data
             {
                 // On success the result tables are replaced by the loaded ones, so references
                 // taken earlier point at stale tables.
-                m_AttrResult = m_ProjectMgr.AttMgr;
-                m_MaskResult = m_ProjectMgr.MaskMgr;
-                m_PassResult = m_ProjectMgr.PassMgr;
-                m_BarResult = m_ProjectMgr.BarMgr;
-                m_WaveResult = m_ProjectMgr.WaveMgr;
+                m_AttrResult = m_ProjectMgr.AttrResult;
+                m_MaskResult = m_ProjectMgr.MaskResult;
+                m_PassResult = m_ProjectMgr.PassResult;
+                m_BarResult = m_ProjectMgr.BarResult;
+                m_WaveResult = m_ProjectMgr.WaveResult;
                 // Loaded settings only overwrite variables that already exist, so variables are
                 // defined before a project is loaded.
                 m_TableMgr.SetConfigSettings(m_ProjectMgr.PrjFile.Settings);
@@ -678,11 +678,11 @@ namespace Keysight.STF.Data
 
             if (loaded)
             {
-                details = ((ProjectFile)m_ProjectMgr.SettingsFile).Header;
+                details = m_ProjectMgr.SettingsFile.Header;
                 globalPref = m_ProjectMgr.SettingsFile.GlobalPreference.ToArray();
                 // The same rule applies to application settings: only configurable variables that
                 // already exist are updated.
-                m_TableMgr.SetConfigSettings(((ProjectFile)m_ProjectMgr.SettingsFile).Settings);
+                m_TableMgr.SetConfigSettings(m_ProjectMgr.SettingsFile.Settings);
             }
             return loaded;
         }
@@ -694,10 +694,10 @@ namespace Keysight.STF.Data
         /// <param name="globalPref">Global application preferences.</param>
         public bool SaveAppSettings(ProjectFileHeader details, GlobalAppPreference[] globalPref)
         {
-            ((ProjectFile)m_ProjectMgr.SettingsFile).Header = details;
+            m_ProjectMgr.SettingsFile.Header = details;
             // A null globalPref makes the List constructor throw before anything is saved.
             m_ProjectMgr.SettingsFile.GlobalPreference = new List<GlobalAppPreference>(globalPref);
-            ((ProjectFile)m_ProjectMgr.SettingsFile).Settings = m_TableMgr.GetConfigSettings();
+            m_ProjectMgr.SettingsFile.Settings = m_TableMgr.GetConfigSettings();
 
             return m_ProjectMgr.SaveSettings();
         }
