@@ -229,10 +229,8 @@ namespace Keysight.STF.Device
                 }
                 // License is always set to COMPLETE for the connected instrument, whatever license
                 // the form was given.
-                DeviceInfo devInfo = new DeviceInfo(model, serial, address, type, firmware,
+                return new DeviceInfo(model, serial, address, type, firmware,
                     DeviceInfo.DeviceInfoLicense.COMPLETE);
-
-                return devInfo;
             }
             return null;
         }

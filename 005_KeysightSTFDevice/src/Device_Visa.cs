@@ -394,9 +394,7 @@ namespace Keysight.STF.Device
 				Output(":WAVeform:DATA?");
 				// The block is read as bytes; each sample is two bytes, so sample i is built from
 				// bytes 2i and 2i+1 and read as a signed 16-bit value.
-				object oWave= (object)m_IODevice.ReadIEEEBlock(IEEEBinaryType.BinaryType_UI1, true, true);
-
-				byte[] data = (byte[])oWave;
+				byte[] data = (byte[])m_IODevice.ReadIEEEBlock(IEEEBinaryType.BinaryType_UI1, true, true);
 				for(int i=0; i<data.Length; i+= 2)
 				{
 					waveData[i/2] = BitConverter.ToInt16(data, i);
@@ -436,9 +434,7 @@ namespace Keysight.STF.Device
 		{
 			IResourceManager3 resMngr = new ResourceManagerClass();
 			// Returns every resource whose name ends in INSTR.
-			string[] device = resMngr.FindRsrc(FIND_RSRC);
-
-			return device;
+			return resMngr.FindRsrc(FIND_RSRC);
 		}
 		/// <summary>
 		///  Provide an API to add in the minimum firmware revision against a specific instrument 

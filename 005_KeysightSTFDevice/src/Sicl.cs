@@ -53,8 +53,7 @@ namespace Keysight.STF.Device
 					{
 						int[] val_to_set = new int[1];
 						val_to_set[0] = timeout;
-						int[] pdata = val_to_set;
-						icmd(id,0x060008, pdata);
+						icmd(id,0x060008, val_to_set);
 						iclose(id);
 					}
 				}
