@@ -241,11 +241,11 @@ namespace Keysight.STF.Device
 				try
 				{
 					// The following only work for version number of two part, and format is in #.# (i.e. 10.14)
-					string[] ss = revision.Split('.');
+					string[] revisionParts = revision.Split('.');
 					// Only the first two dot-separated parts are compared, e.g. "10.14.2" is
 					// compared as 10.14; a revision with no dot or a non-numeric part fails the
 					// check.
-					Version currentRev = new Version(ss[0] + "." + ss[1]);
+					Version currentRev = new Version(revisionParts[0] + "." + revisionParts[1]);
 					Version minimumRev = new Version(m_MinRevision[instrument].ToString());
 					if (currentRev >= minimumRev)
 					{
