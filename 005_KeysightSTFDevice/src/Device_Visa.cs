@@ -241,11 +241,11 @@ namespace Keysight.STF.Device
 				try
 				{
 					// The following only work for version number of two part, and format is in #.# (i.e. 10.14)
-					string[] ss = revision.Split('.');
+					string[] revisionParts = revision.Split('.');
 					// Only the first two dot-separated parts are compared, e.g. "10.14.2" is
 					// compared as 10.14; a revision with no dot or a non-numeric part fails the
 					// check.
-					Version currentRev = new Version(ss[0] + "." + ss[1]);
+					Version currentRev = new Version(revisionParts[0] + "." + revisionParts[1]);
 					Version minimumRev = new Version(m_MinRevision[instrument].ToString());
 					if (currentRev >= minimumRev)
 					{
@@ -394,9 +394,7 @@ namespace Keysight.STF.Device
 				Output(":WAVeform:DATA?");
 				// The block is read as bytes; each sample is two bytes, so sample i is built from
 				// bytes 2i and 2i+1 and read as a signed 16-bit value.
-				object oWave= (object)m_IODevice.ReadIEEEBlock(IEEEBinaryType.BinaryType_UI1, true, true);
-
-				byte[] data = (byte[])oWave;
+				byte[] data = (byte[])m_IODevice.ReadIEEEBlock(IEEEBinaryType.BinaryType_UI1, true, true);
 				for(int i=0; i<data.Length; i+= 2)
 				{
 					waveData[i/2] = BitConverter.ToInt16(data, i);
@@ -436,9 +434,7 @@ namespace Keysight.STF.Device
 		{
 			IResourceManager3 resMngr = new ResourceManagerClass();
 			// Returns every resource whose name ends in INSTR.
-			string[] device = resMngr.FindRsrc(FIND_RSRC);
-
-			return device;
+			return resMngr.FindRsrc(FIND_RSRC);
 		}
 		/// <summary>
 		///  Provide an API to add in the minimum firmware revision against a specific instrument 
