@@ -189,9 +189,8 @@ namespace Keysight.STF.Remote
 		public override string ToString()
 		{
 			// Wrap and Url are not part of this text.
-			string str = "Message='" + Message + "' Caption='" + Caption + "' Buttons=" + Buttons +
+			return "Message='" + Message + "' Caption='" + Caption + "' Buttons=" + Buttons +
 				" Icon=" + Icon + " DefaultButton=" + DefaultButton + " Response=" + Response + " DataRequired=" + DataRequired + " Data=" + Data;
-			return str;
 		}
 
 		// fields
@@ -345,8 +344,7 @@ namespace Keysight.STF.Remote
         [Browsable(false)]
         public static EmailInfo Parse(string definition)
         {
-            EmailInfo emailInfo = new EmailInfo();
-            return emailInfo;
+            return new EmailInfo();
         }
 
         /// <summary>
@@ -628,9 +626,7 @@ namespace Keysight.STF.Remote
         [Browsable(false)]
         public static ResultOptions Parse(string definition)
         {
-            ResultOptions opt = new ResultOptions();
-
-            return opt;
+            return new ResultOptions();
         }
 
         /// <summary>
@@ -745,8 +741,7 @@ namespace Keysight.STF.Remote
         [Browsable(false)]
         public static SaveProjectOptions Parse(string definition)
         {
-            SaveProjectOptions opt = new SaveProjectOptions();
-            return opt;
+            return new SaveProjectOptions();
         }
 
         /// <summary>
@@ -817,9 +812,7 @@ namespace Keysight.STF.Remote
         [Browsable(false)]
         public static OpenProjectOptions Parse(string definition)
         {
-            OpenProjectOptions opt = new OpenProjectOptions();
-
-            return opt;
+            return new OpenProjectOptions();
         }
 
         /// <summary>
