@@ -48,19 +48,19 @@ namespace Keysight.STF.Report
         /// </summary>
         public void AddHeader(string groupName, string name, string value)
         {
-            bool isFound1 = false;
-            bool isFound2 = false;
+            bool isGroupFound = false;
+            bool isItemFound = false;
             
             foreach (ReportHeaderGroup headerGroup in ReportHeaderGroups)
             {
                 if (headerGroup.GroupName == groupName)
                 {
-                    isFound1 = true;
+                    isGroupFound = true;
                     foreach (ReportHeaderItem headerItem in headerGroup.ReportHeaderItems)
                     {
                         if (headerItem.Name == name)
                         {
-                            isFound2 = true;
+                            isItemFound = true;
                             headerItem.Value = value;
                             break;
                         }
@@ -68,7 +68,7 @@ namespace Keysight.STF.Report
 
                     // Only reached when the group matched; a new item is appended at the end of
                     // that group.
-                    if (!isFound2)
+                    if (!isItemFound)
                     {                        
                         headerGroup.ReportHeaderItems.Add(new ReportHeaderItem(name, value));
                         break;
@@ -76,12 +76,12 @@ namespace Keysight.STF.Report
                 }
                 // Stops after the first matching group, so with duplicate group names only the
                 // first is updated.
-                if (isFound1)
+                if (isGroupFound)
                     break;
             }
 
             // An unknown group is created and appended after all existing groups.
-            if (!isFound1)
+            if (!isGroupFound)
             {
                 ReportHeaderGroup headerGroup = new ReportHeaderGroup();
                 headerGroup.GroupName = groupName;

@@ -88,21 +88,21 @@ namespace Keysight.STF.Report
             // failure.
             StreamWriter xmlWriter = null;
             StreamReader xmlReader = null;
-            XmlSerializer x = null;
-            Stream str = null;
-            XmlTextWriter xtw = null;
+            XmlSerializer serializer = null;
+            Stream xmlStream = null;
+            XmlTextWriter htmlWriter = null;
 
             try
             {
-                str = new MemoryStream();
+                xmlStream = new MemoryStream();
                 xmlWriter = new StreamWriter(xmlPath);
-                x = new XmlSerializer(typeof(Reporter));
+                serializer = new XmlSerializer(typeof(Reporter));
 
                 // Serializing to memory first lets the same bytes go to the XML file and, after
                 // rewinding, into the transform.
-                x.Serialize(str, this);
-                str.Seek(0, SeekOrigin.Begin);
-                xmlReader = new StreamReader(str);
+                serializer.Serialize(xmlStream, this);
+                xmlStream.Seek(0, SeekOrigin.Begin);
+                xmlReader = new StreamReader(xmlStream);
 
                 string xmlStr = xmlReader.ReadToEnd();                
 
@@ -116,13 +116,13 @@ namespace Keysight.STF.Report
                 xmlWriter.Close();
                 
                 // Rewind again because ReadToEnd left the stream at its end.
-                str.Seek(0, SeekOrigin.Begin);                
-                XslCompiledTransform xt = new XslCompiledTransform();
-                xt.Load(xslPath);
+                xmlStream.Seek(0, SeekOrigin.Begin);                
+                XslCompiledTransform transform = new XslCompiledTransform();
+                transform.Load(xslPath);
                 // The HTML is written as UTF-16.
-                xtw = new XmlTextWriter(htmlPath, Encoding.Unicode);
+                htmlWriter = new XmlTextWriter(htmlPath, Encoding.Unicode);
 
-                xt.Transform(XmlReader.Create(str) , xtw);
+                transform.Transform(XmlReader.Create(xmlStream) , htmlWriter);
                 
             }
             catch (Exception e)
@@ -137,10 +137,10 @@ namespace Keysight.STF.Report
                     xmlReader.Close();
                 if (xmlWriter != null)
                     xmlWriter.Close();
-                if (xtw != null)
-                    xtw.Close();
-                if (str != null)
-                    str.Close(); 
+                if (htmlWriter != null)
+                    htmlWriter.Close();
+                if (xmlStream != null)
+                    xmlStream.Close(); 
             }
 
 
