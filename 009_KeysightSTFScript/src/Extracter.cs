@@ -84,7 +84,7 @@ namespace Keysight.STF.Script
         /// <returns>Loaded object</returns>
         public Object GetObjectFromFile(bool encrypted, String filename, System.Type type, System.Type[] extratypes)
         {
-            Object obj = null;
+            Object loadedObject = null;
             FileStream source = null;
             if (!File.Exists(Path + filename))
                 return null;
@@ -109,11 +109,11 @@ namespace Keysight.STF.Script
                     byte[] key = (new UnicodeEncoding()).GetBytes(Key);
                     RijndaelManaged rm = new RijndaelManaged();
                     CryptoStream csDecode = new CryptoStream(source, rm.CreateDecryptor(key, key), CryptoStreamMode.Read);
-                    obj = GetObjectFromStream(type, csDecode, extratypes);
+                    loadedObject = GetObjectFromStream(type, csDecode, extratypes);
                 }
                 else
                 {
-                    obj = GetObjectFromStream(type, source, extratypes);
+                    loadedObject = GetObjectFromStream(type, source, extratypes);
                 }
             }
             catch (Exception e)
@@ -125,7 +125,7 @@ namespace Keysight.STF.Script
                 if (source != null)
                     source.Close();
             }
-            return obj;
+            return loadedObject;
         }
         /// <summary>
         /// Get a desired object from a desired stream
@@ -136,7 +136,6 @@ namespace Keysight.STF.Script
         /// <returns></returns>
         public Object GetObjectFromStream(System.Type type, Stream stream, System.Type[] extratypes)
         {
-            Object obj = null;
             XmlSerializer xmlSer;
 
             if (extratypes == null)
@@ -149,9 +148,7 @@ namespace Keysight.STF.Script
             settings.XmlResolver = null;
             XmlReader reader = XmlReader.Create(stream, settings);
 
-            obj = xmlSer.Deserialize(reader);
-
-            return obj;
+            return xmlSer.Deserialize(reader);
         }
     }
 }

@@ -97,13 +97,13 @@ namespace Keysight.STF.Script
 
                     if (!loadedFiles.Contains(filename))
                     {
-                        Test[] temptests = (Test[])m_Extract.GetObjectFromFile(true, filename, typeof(Test[]), m_CustomStepType);
-                        foreach (Test test in temptests)
+                        Test[] fileTests = (Test[])m_Extract.GetObjectFromFile(true, filename, typeof(Test[]), m_CustomStepType);
+                        foreach (Test test in fileTests)
                         {
                             if (test.Header.Filename == null)
                                 test.Header.Filename = filename;
                         }
-                        loadedFiles.Add(filename, temptests);
+                        loadedFiles.Add(filename, fileTests);
                     }
                     // Only the test matching the tag is taken, once even when several groups list it.
                     foreach (Test test in (Test[])loadedFiles[filename])
@@ -135,23 +135,23 @@ namespace Keysight.STF.Script
         private String[] GetTestTags(TestGroup group)
         {
             ArrayList testtags = new ArrayList();
-            Stack grouptag = new Stack(group.SubGroups);
+            Stack pendingGroups = new Stack(group.SubGroups);
 
             foreach (String tag in group.Tag)
             {
                 testtags.Add(tag);
             }
 
-            while (grouptag.Count != 0)
+            while (pendingGroups.Count != 0)
             {
-                TestGroup tempgroup = (TestGroup)grouptag.Pop();
-                foreach (String tag in tempgroup.Tag)
+                TestGroup subGroup = (TestGroup)pendingGroups.Pop();
+                foreach (String tag in subGroup.Tag)
                 {
                     testtags.Add(tag);
                 }
-                foreach (TestGroup tg in tempgroup.SubGroups)
+                foreach (TestGroup tg in subGroup.SubGroups)
                 {
-                    grouptag.Push(tg);
+                    pendingGroups.Push(tg);
                 }
             }
             return (String[])testtags.ToArray(typeof(String));
@@ -183,7 +183,7 @@ namespace Keysight.STF.Script
                 String tag = match.Groups[2].Value;
                 String filename = match.Groups[1].Value;
                 Test[] tests = (Test[])m_Extract.GetObjectFromFile(true, filename, typeof(Test[]), m_CustomStepType);
-                Test t = null;
+                Test foundTest = null;
 
                 foreach (Test test in tests)
                 {
@@ -191,13 +191,13 @@ namespace Keysight.STF.Script
                     {
                         if (test.Header.Filename == null)
                             test.Header.Filename = filename;
-                        t = test;
+                        foundTest = test;
                         break;
                     }
                 }
-                if (t != null)
+                if (foundTest != null)
                 {
-                    return t;
+                    return foundTest;
                 }
                 else
                 {
