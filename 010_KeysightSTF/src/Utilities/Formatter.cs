@@ -56,23 +56,21 @@ namespace Keysight.STF.Utilities
         }
 
         /// <summary> This function is to convert a double to a formated string with engineering's format.</summary>
-        /// <param name="num">The double value need to be converted.</param>
-        public static string FormatSci(double num)
+        /// <param name="value">The double value need to be converted.</param>
+        public static string FormatSci(double value)
         {
-            string value = string.Format(new PrecisionEngineeringFormatter(), FORMAT, num);
-        
-            return value;
+            return string.Format(new PrecisionEngineeringFormatter(), FORMAT, value);
         }
 
         //How many number of significant figure to display.
-        public static string FormatSci(double num, int NumSigFigs)
+        public static string FormatSci(double value, int NumSigFigs)
         {
-            return FormatSci(true, num, NumSigFigs);
+            return FormatSci(true, value, NumSigFigs);
         }
 
-        public static string FormatSci(double num, string PrecisionDigits)
+        public static string FormatSci(double value, string PrecisionDigits)
         {
-            return FormatSci(true, num, GetPrecisionDigits(PrecisionDigits));
+            return FormatSci(true, value, GetPrecisionDigits(PrecisionDigits));
         }
 
         /// <summary>
@@ -86,35 +84,35 @@ namespace Keysight.STF.Utilities
 
             if (str != null && str != "")
             {
-                double num = double.Parse(str);
-                if (num == 0)
+                double value = double.Parse(str);
+                if (value == 0)
                 {
                     digits = 0;
                 }
                 else
                 {
-                    digits = (int)Math.Log10(Math.Abs(num));
+                    digits = (int)Math.Log10(Math.Abs(value));
                 }
             }
 
             return digits;
         }
 
-        public static string FormatSci(bool UseEngineering, double num, int NumSigFigs)
+        public static string FormatSci(bool UseEngineering, double value, int NumSigFigs)
         {
             if (UseEngineering)
             {
                 PrecisionEngineeringFormatter formatter = new PrecisionEngineeringFormatter();
                 // Builds a format such as "{0:Pt4}" for a significant-figure count of 4.
                 string format = "{0:Pt" + NumSigFigs + "}";
-                return string.Format(formatter, format, num);
+                return string.Format(formatter, format, value);
             }
 
-            string str = string.Format(STANDARDFORMAT, num);
+            string str = string.Format(STANDARDFORMAT, value);
             Match m = reSci.Match(str);
             if (!m.Success)
             {
-                throw new Exception("invalid scientific format " + num + "\n");
+                throw new Exception("invalid scientific format " + value + "\n");
             }
             string exponent = m.Groups[4].Value;
             int exp = int.Parse(exponent);
@@ -135,12 +133,12 @@ namespace Keysight.STF.Utilities
             int newExp = exp + offset;
             if (exp == 0)
             {
-                str = num.ToString("0.0###");
+                str = value.ToString("0.0###");
             }
             else
             {
                 // Scales the mantissa to match the new exponent: 12345 (exp 4) becomes 12.345E+3.
-                double newNum = num * Math.Pow(10, -exp - offset);
+                double newNum = value * Math.Pow(10, -exp - offset);
                 if (newExp == 0)
                 {
                     // if the new exponent is 0, skip the "e+000"
@@ -162,10 +160,9 @@ namespace Keysight.STF.Utilities
         /// <param name="unit">The physical unit of the value.</param>
         public static string FormatEng(double value, string unit)
         {
-            string newValue = string.Empty;
             // TraceUtil separates the number from any prefix with a space; Trim removes padding so
             // the last character can be tested.
-            newValue = TraceUtil.FormatY(value, " ").Trim();
+            string newValue = TraceUtil.FormatY(value, " ").Trim();
 
             if (unit != "" || unit != null || unit != String.Empty)
             {
@@ -182,10 +179,10 @@ namespace Keysight.STF.Utilities
                 string[] value_unit = newValue.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
                 // Parsing only the number part and rounding it to 3 decimals; a result of exactly
                 // 0 is written as "0.00".
-                double num = Math.Round(double.Parse(value_unit[0]),3);
-                if (num == 0)
+                double rounded = Math.Round(double.Parse(value_unit[0]),3);
+                if (rounded == 0)
                     newValue = ("0.00");
-                else newValue = num.ToString();
+                else newValue = rounded.ToString();
 
                 if (value_unit.Length > 1)
                     newValue = newValue + " " + value_unit[1];
