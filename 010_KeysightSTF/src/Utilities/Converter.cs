@@ -213,17 +213,15 @@ namespace Keysight.STF.Utilities
         public string ConvertDoubleToMagnitudeString(double nAmplitude)
         {
             int nValue = (int)nAmplitude;
-            string strDb = nValue.ToString();
 
-            return strDb + " db";
+            return nValue.ToString() + " db";
         }
 
         public string ConvertIntToHexString(int nValue)
 		{
             // Lower-case hex with no padding; a negative value gives its two's-complement form,
             // e.g. -1 gives "ffffffff".
-            string s = Convert.ToString(nValue, 16);
-			return s;
+			return Convert.ToString(nValue, 16);
 		}
 
         /// <summary>
@@ -232,8 +230,7 @@ namespace Keysight.STF.Utilities
         /// </summary>
         public string ConvertByteToHexString(byte nValue)
         {
-            byte i = nValue;
-            switch (i)
+            switch (nValue)
             {
                 case 0: return "0";
                 case 1: return "1";
@@ -255,17 +252,17 @@ namespace Keysight.STF.Utilities
             return "";
         }
 
-        public long ConvertHexStringToLong(string hex1)
+        public long ConvertHexStringToLong(string strHex)
         {
             // "XX" is taken as a placeholder for zero. Any other string without valid hex digits
             // makes Parse throw.
-            if (hex1 == "XX")
+            if (strHex == "XX")
             {
                 return 0;
             }
             else
             {
-                return Int64.Parse(hex1, System.Globalization.NumberStyles.AllowHexSpecifier);
+                return Int64.Parse(strHex, System.Globalization.NumberStyles.AllowHexSpecifier);
             }
         }
 	} 
