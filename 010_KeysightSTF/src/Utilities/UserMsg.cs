@@ -175,13 +175,13 @@ namespace Keysight.STF.Utilities
             IntPtr hwnd_cp = System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle;
             // Prefers an enabled popup owned by the main window so the box sits above any open
             // dialog; falls back to the main window handle, and to no owner when there is no window.
-            IntPtr hwnd_n = GetWindow(hwnd_cp, (uint)GetWindow_Cmd.GW_ENABLEDPOPUP);
-            Window32Wrapper iwin32 = null;
-            if (hwnd_n != System.IntPtr.Zero)
-                iwin32 = new Window32Wrapper(hwnd_n);
+            IntPtr hwnd_popup = GetWindow(hwnd_cp, (uint)GetWindow_Cmd.GW_ENABLEDPOPUP);
+            Window32Wrapper owner = null;
+            if (hwnd_popup != System.IntPtr.Zero)
+                owner = new Window32Wrapper(hwnd_popup);
             else if (hwnd_cp != System.IntPtr.Zero)
-                iwin32 = new Window32Wrapper(hwnd_cp);
-            Tell(iwin32, strMessage, strCaption, eReportingLevel);
+                owner = new Window32Wrapper(hwnd_cp);
+            Tell(owner, strMessage, strCaption, eReportingLevel);
         }
 
         public static void Tell(IWin32Window owner, string strMessage, string strCaption, EMsgType eReportingLevel)
@@ -195,8 +195,7 @@ namespace Keysight.STF.Utilities
             // Caption becomes "AppName " plus ": caption" when a caption is given, for example
             // "App : Setup".
             var capSeparator = (strCaption == "" || String.IsNullOrEmpty(strCaption)) ? "" : ": ";
-            var adjustedCaption = m_AppName + " " + capSeparator + strCaption;
-            args.Caption = adjustedCaption;
+            args.Caption = m_AppName + " " + capSeparator + strCaption;
             args.Buttons = MessageBoxButtons.OK;
             args.Icon = ToIcon(eReportingLevel);
             args.DefaultButton = MessageBoxDefaultButton.Button1;
@@ -230,13 +229,13 @@ namespace Keysight.STF.Utilities
         {
             // Find the first visible window of the parent process
             IntPtr hwnd_cp = System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle;
-            IntPtr hwnd_n = GetWindow(hwnd_cp, (uint)GetWindow_Cmd.GW_ENABLEDPOPUP);
-            Window32Wrapper iwin32 = null;
-            if (hwnd_n != System.IntPtr.Zero)
-                iwin32 = new Window32Wrapper(hwnd_n);
+            IntPtr hwnd_popup = GetWindow(hwnd_cp, (uint)GetWindow_Cmd.GW_ENABLEDPOPUP);
+            Window32Wrapper owner = null;
+            if (hwnd_popup != System.IntPtr.Zero)
+                owner = new Window32Wrapper(hwnd_popup);
             else if (hwnd_cp != System.IntPtr.Zero)
-                iwin32 = new Window32Wrapper(hwnd_cp);
-            return Ask(iwin32, strMessage, strCaption, mbb, mbdb);
+                owner = new Window32Wrapper(hwnd_cp);
+            return Ask(owner, strMessage, strCaption, mbb, mbdb);
         }
 
         public static DialogResult Ask(IWin32Window owner, string strMessage, string strCaption, MessageBoxButtons mbb, MessageBoxDefaultButton mbdb)
@@ -247,9 +246,8 @@ namespace Keysight.STF.Utilities
 
             args.Message = strMessage;
             // Unlike Tell, no space is inserted: "App" plus ": Setup" gives "App: Setup".
-            var capSeparator = (strCaption == "" || String.IsNullOrEmpty(strCaption)) ? "" : ": " + strCaption;
-            var adjustedCaption = m_AppName + capSeparator;
-            args.Caption = adjustedCaption;
+            var captionSuffix = (strCaption == "" || String.IsNullOrEmpty(strCaption)) ? "" : ": " + strCaption;
+            args.Caption = m_AppName + captionSuffix;
             args.Buttons = mbb;
             args.Icon = MessageBoxIcon.Question;
             args.DefaultButton = mbdb;
