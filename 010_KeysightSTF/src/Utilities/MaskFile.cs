@@ -42,8 +42,7 @@ namespace Keysight.STF.Utilities
                         string[] values = line.Split(new char[] { ',' });
                         // float.Parse reads dot decimals whatever the culture and throws on bad
                         // text; the exception escapes, so the method never returns false.
-                        PointF point = new PointF(float.Parse((values[0]).Trim(), CultureInfo.InvariantCulture), float.Parse((values[1]).Trim(), CultureInfo.InvariantCulture));
-                        mask.Add(point);
+                        mask.Add(new PointF(float.Parse((values[0]).Trim(), CultureInfo.InvariantCulture), float.Parse((values[1]).Trim(), CultureInfo.InvariantCulture)));
                     }
                 }
                 // points is only replaced on success; an exception leaves the caller's array

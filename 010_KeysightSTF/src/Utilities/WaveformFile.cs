@@ -239,8 +239,7 @@ namespace Keysight.STF.Utilities
                 // ignore file type
                 buffer = r.ReadBytes(8);
                 // read nPoints or sizePoints
-                int nSizePoints = r.ReadInt32();
-                return nSizePoints;
+                return r.ReadInt32();
             }
             finally
             {
