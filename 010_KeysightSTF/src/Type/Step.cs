@@ -70,7 +70,7 @@ namespace Keysight.STF.Type
         /// <returns>This function will return actual value of run if expression. If run if is not configured, "1.0"(true) is return.</returns>
         public bool EvaluateRunIf()
 		{
-			bool test = false;
+			bool shouldRun = false;
 
 			// A step with no runif expression always runs.
 			if ( string.IsNullOrEmpty(RunIf) == false )
@@ -78,21 +78,21 @@ namespace Keysight.STF.Type
                 // Needs DataAPI set first; without it this throws a NullReferenceException.
                 double result = DataAPI.EvaluateExpression(RunIf);
 				// Only an exact 1.0 runs the step; 0.0 and every other result give false.
-				if ( result == (double)(1.0) )
+				if ( result == 1.0 )
 				{
-					test = true;
+					shouldRun = true;
 				}
-				else if ( result == (double)(0.0) )
+				else if ( result == 0.0 )
 				{
-					test = false;
+					shouldRun = false;
 				}
 			}
 			else
 			{
-				test = true;
+				shouldRun = true;
 			}
 
-			return test;
+			return shouldRun;
 		}
 
 		/// <summary>
