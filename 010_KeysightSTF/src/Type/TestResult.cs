@@ -38,8 +38,7 @@ namespace Keysight.STF.Type
 		{
 			get
 			{
-				string[] s = m_TestTag.Split(new char[] { '#'}); 
-				return s[1];
+				return m_TestTag.Split(new char[] { '#'})[1];
 			}
             set { GeneralExceptionMsg.InvalidSetPropertyUsage(); }
 		}
@@ -172,10 +171,10 @@ namespace Keysight.STF.Type
                 if (m_PassFailColumnTitle != null )
                 {
                     ColumnInfo col;
-                    foreach (string c in m_PassFailColumnTitle)
+                    foreach (string title in m_PassFailColumnTitle)
                     {
                         col = new ColumnInfo();
-                        col.ColumnTitle = c;
+                        col.ColumnTitle = title;
                         col.ColumnWidth = "30 px";
                         cols.Add(col);
                     }
@@ -218,13 +217,13 @@ namespace Keysight.STF.Type
                 if (m_WaveformResult != null)
                 {
                     ReportImage result;
-                    foreach (WaveformResult a in m_WaveformResult)
+                    foreach (WaveformResult waveformResult in m_WaveformResult)
                     {
-                        if (a != null)
+                        if (waveformResult != null)
                         {
                             result = new ReportImage();
-                            result.WaveformName = a.Name;
-                            result.WaveformImage = a.WaveformImageFilename;
+                            result.WaveformName = waveformResult.Name;
+                            result.WaveformImage = waveformResult.WaveformImageFilename;
                             resultImages.Add(result);
                         }
                     }
@@ -256,13 +255,13 @@ namespace Keysight.STF.Type
                 if (m_MaskTestResult != null)
                 {
                     ReportImage result;
-                    foreach (MaskTestResult a in m_MaskTestResult)
+                    foreach (MaskTestResult maskResult in m_MaskTestResult)
                     {
-                        if (a != null)
+                        if (maskResult != null)
                         {
                             result = new ReportImage();
-                            result.WaveformName = a.Name;
-                            result.WaveformImage = a.MaskImageFilename;
+                            result.WaveformName = maskResult.Name;
+                            result.WaveformImage = maskResult.MaskImageFilename;
                             resultImages.Add(result);
                         }
                     }
@@ -294,13 +293,13 @@ namespace Keysight.STF.Type
                 if (m_BarGraphResult != null)
                 {
                     ReportImage result;
-                    foreach (BarGraphResult a in m_BarGraphResult)
+                    foreach (BarGraphResult barGraphResult in m_BarGraphResult)
                     {
-                        if (a != null)
+                        if (barGraphResult != null)
                         {
                             result = new ReportImage();
-                            result.WaveformName = a.Name;
-                            result.WaveformImage = a.BarGraphImageFilename;
+                            result.WaveformName = barGraphResult.Name;
+                            result.WaveformImage = barGraphResult.BarGraphImageFilename;
                             resultImages.Add(result);
                         }
                     }
