@@ -73,21 +73,19 @@ namespace Keysight.STF.Type
 		{
 			get
 			{
-				string str = string.Empty;
-				foreach (string s in m_Parameters)
+				string joined = string.Empty;
+				foreach (string parameter in m_Parameters)
 				{
-					str = str + s + ",";
+					joined = joined + parameter + ",";
 				}
-				return str;
+				return joined;
 			}
 
 			set
 			{
-				string[] d = value.Split(',');
-				
-				foreach (string s in d)
+				foreach (string parameter in value.Split(','))
 				{
-					m_Parameters.Add(s);
+					m_Parameters.Add(parameter);
 				}
 			}
 		}

@@ -72,9 +72,9 @@ namespace Keysight.STF.Type
         /// </summary>
         public void InitUIDisplayConfig()
         {
-            foreach (string name in m_Tags)
+            foreach (string tag in m_Tags)
             {
-                m_TestEnabler.Add(name, false);
+                m_TestEnabler.Add(tag, false);
             }
         }
     }
