@@ -100,8 +100,7 @@ namespace Keysight.STF.Type
 				string AppVersion = string.Format("{0}.{1:00}", ver.Major, ver.Minor);
 				if (ver.Build > 0)
 				{
-					string BuildVersion = string.Format(".{0:0000}", ver.Build);
-					AppVersion += BuildVersion;
+					AppVersion += string.Format(".{0:0000}", ver.Build);
 				}
 				return AppVersion;
 			}

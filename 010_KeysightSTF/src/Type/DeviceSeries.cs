@@ -48,8 +48,7 @@ namespace Keysight.STF.Type
         /// </summary>
         static public string ToString(Scope scopeType)
         {
-            Scope sType = scopeType;
-            switch (sType)
+            switch (scopeType)
             {
                 case Scope.Panther:
                     return "Panther";
