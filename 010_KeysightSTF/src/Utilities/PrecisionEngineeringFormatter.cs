@@ -185,8 +185,7 @@ namespace Keysight.STF.Utilities
             int paddingNumber = Math.Max(0, tickerModStart - significantDigitsInFormatString + 1);
             if (paddingNumber > 0)
             {
-                string paddingString = new string('0', paddingNumber);
-                sb.Append(paddingString);
+                sb.Append(new string('0', paddingNumber));
             }
             if (precisionIsLarge)
             {
@@ -383,10 +382,9 @@ namespace Keysight.STF.Utilities
         private bool IsValidFormat(string format)
         {
             bool isValidFormat = false;
-            string fmt = GetFormatChars(format);
             // string.IsInterned returns the interned copy or null. Letters that match none of the
             // cases give null and fall to the default, so the format is rejected.
-            switch (string.IsInterned(fmt))
+            switch (string.IsInterned(GetFormatChars(format)))
             {
                 case "M":
                 case "m":
