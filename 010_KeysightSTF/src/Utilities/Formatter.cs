@@ -102,10 +102,9 @@ namespace Keysight.STF.Utilities
         {
             if (UseEngineering)
             {
-                PrecisionEngineeringFormatter formatter = new PrecisionEngineeringFormatter();
                 // Builds a format such as "{0:Pt4}" for a significant-figure count of 4.
                 string format = "{0:Pt" + NumSigFigs + "}";
-                return string.Format(formatter, format, value);
+                return string.Format(new PrecisionEngineeringFormatter(), format, value);
             }
 
             string str = string.Format(STANDARDFORMAT, value);
