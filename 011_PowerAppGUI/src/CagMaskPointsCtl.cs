@@ -66,15 +66,15 @@ namespace PowerAppGUI
       public void Select(ushort nControlToSelect)
       {
          ushort nIndex = 0;
-         foreach( CagMaskPointCtl agControlNew in agPointControls )
+         foreach( CagMaskPointCtl agControl in agPointControls )
          {
             if( nIndex == nControlToSelect )
             {
-               agControlNew.Select(true);
+               agControl.Select(true);
             }  // if...
             else
             {
-               agControlNew.Select(false);
+               agControl.Select(false);
             }  // else...
 
             nIndex++;

@@ -236,15 +236,15 @@ namespace PowerAppGUI
 		}
 
 		
-		public long ConvertHexStringToLong(string hex1)
+		public long ConvertHexStringToLong(string strHex)
 		{
 			// Return 0 if value is "XX" which stands for wild card
-			if (hex1 == "XX")
+			if (strHex == "XX")
 				return 0;
 
 			// Accepts hex digits only, with no "0x" prefix; empty or invalid text throws
 			// FormatException.
-			return long.Parse(hex1,System.Globalization.NumberStyles.AllowHexSpecifier);
+			return long.Parse(strHex,System.Globalization.NumberStyles.AllowHexSpecifier);
 		}
 	}
 
