@@ -55,9 +55,7 @@ namespace PowerAppGUI
 			}
 
 			// just the integer part of the value
-			strText = strText.Substring(0,nPosPoint);
-
-			return strText;
+			return strText.Substring(0,nPosPoint);
 		}
 
 		//////////////////////////////////////////////////////////////////
@@ -178,19 +176,14 @@ namespace PowerAppGUI
 		{
 			// The cast truncates toward zero, so -3.7 becomes "-3 db" and 3.9 becomes "3 db".
 			int nValue = (int) nAmplitude;
-			string ret = nValue.ToString ();
-			return ret + " db";	
+			return nValue.ToString () + " db";	
 		}
 
 		public string ConvertIntToHexString(int nValue)
 		{
-			string hexValue;
-
 			// Gives lowercase digits, while ConvertByteToHexString gives uppercase. A negative
 			// value gives its two's complement form, e.g. -1 gives "ffffffff".
-			hexValue = Convert.ToString(nValue,16);
-
-			return hexValue;
+			return Convert.ToString(nValue,16);
 		}
 		
 		public string ConvertByteToHexString(byte nValue)
@@ -343,8 +336,7 @@ namespace PowerAppGUI
 		public object Clone()
 		{
 			// The clone keeps the index, voltage, current and the editable flag.
-			CagMaskPoint myClonedMaskPoint = new CagMaskPoint(nIndex,nVoltage,nCurrent,bEditable);
-			return myClonedMaskPoint;
+			return new CagMaskPoint(nIndex,nVoltage,nCurrent,bEditable);
 		}
 
 		/// <summary>
