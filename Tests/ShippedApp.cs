@@ -4,7 +4,7 @@ using System.IO;
 namespace Tests
 {
     /// <summary>
-    /// Test helper: lays out an app directory from the shipped app sources (011_PowerAppGUI/app,
+    /// Test helper: lays out an app directory from the shipped app sources (PowerAppGUI/app,
     /// copied beside the tests), the script encrypted as the build encrypts it, and the step
     /// libraries in libs/.
     /// </summary>
