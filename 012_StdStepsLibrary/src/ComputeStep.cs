@@ -83,8 +83,8 @@ namespace StdStepsLibrary
             }
 
             // Check for margin function
-            Regex m_MarginRegex = new Regex(@"^(.*)margin\(" + ARG + "," + ARG + "," + ARG + @"\)(.*)$");
-            match = m_MarginRegex.Match(input);
+            Regex marginRegex = new Regex(@"^(.*)margin\(" + ARG + "," + ARG + "," + ARG + @"\)(.*)$");
+            match = marginRegex.Match(input);
             if (match.Success)
             {
                 string s = match.Groups[1].Value + Margin(DataAPI.EvaluateExpression(DoMinMax(match.Groups[2].Value)),

@@ -57,12 +57,12 @@ namespace StdStepsLibrary
 
         private bool LoadFromResult()
         {
-            Double[] x=null;
-            Double[] y=null;
+            Double[] valuePoints=null;
+            Double[] timePoints=null;
 
-            // Fills x and y from the timebase measurement named by Action before the target name
-            // is parsed, so a bad Waveform attribute fails only after the read.
-            UserInterfaceAPI.GetTimebaseMeasWaveform(Action, ref x, ref y); 
+            // Fills the values and times from the timebase measurement named by Action before the
+            // target name is parsed, so a bad Waveform attribute fails only after the read.
+            UserInterfaceAPI.GetTimebaseMeasWaveform(Action, ref valuePoints, ref timePoints); 
 
             // match aasigned variable
             Match match = m_AssignRegex.Match(Waveform);
@@ -73,7 +73,7 @@ namespace StdStepsLibrary
             string varName = match.Groups[2].Value;
 
             // Export
-            DataAPI.SetVar(varName, Keysight.STF.Utilities.WaveformFile.MergerWaveformPoints(x,y));
+            DataAPI.SetVar(varName, Keysight.STF.Utilities.WaveformFile.MergerWaveformPoints(valuePoints,timePoints));
 
             return true;
         }        

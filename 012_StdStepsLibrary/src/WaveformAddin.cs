@@ -36,20 +36,20 @@ namespace StdStepsLibrary
                     List<double[]> points = Keysight.STF.Utilities.WaveformFile.LoadWaveforms(args[0]);
                     if (points.Count > 0)
                     {
-                        double[] x = null;
-                        double[] y = null;
-                        int waveformNo = (args.Length > 1 ? int.Parse(args[1]) : 1)-1;
+                        double[] valuePoints = null;
+                        double[] timePoints = null;
+                        int waveformIndex = (args.Length > 1 ? int.Parse(args[1]) : 1)-1;
 
                         // A number outside the file's waveforms clears the trace.
-                        if (waveformNo >= 0 && waveformNo < points.Count)
+                        if (waveformIndex >= 0 && waveformIndex < points.Count)
                         {
-                            Keysight.STF.Utilities.WaveformFile.SplitWaveformPoints(points[waveformNo], ref x, ref y);
+                            Keysight.STF.Utilities.WaveformFile.SplitWaveformPoints(points[waveformIndex], ref valuePoints, ref timePoints);
 
-                            // x holds the values and y the times from SplitWaveformPoints;
-                            // one point throws at y[1].
-                            m_TraceEngine.CData[0].XDelta = y[1] - y[0];
-                            m_TraceEngine.CData[0].XFirst = y[0];
-                            m_TraceEngine.CData[0].DataSet(x, false, false, x.Length, 0);
+                            // The values are drawn against the times from SplitWaveformPoints;
+                            // one point throws at timePoints[1].
+                            m_TraceEngine.CData[0].XDelta = timePoints[1] - timePoints[0];
+                            m_TraceEngine.CData[0].XFirst = timePoints[0];
+                            m_TraceEngine.CData[0].DataSet(valuePoints, false, false, valuePoints.Length, 0);
                         }
                         else
                         {
