@@ -56,7 +56,7 @@ namespace StdStepsLibrary
                 }
 
                 // Substitue first
-                cmd = DataAPI.SubsituteExpression(command).ToString();
+                cmd = DataAPI.SubsituteExpression(command);
 
                 // Do something
                 if (cmd.IndexOf("?") != -1)

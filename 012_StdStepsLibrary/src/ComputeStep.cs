@@ -50,7 +50,7 @@ namespace StdStepsLibrary
                 string varName = matchVar.Groups[2].Value;
 
                 // substitute macros and variables
-                cmp_expr = DataAPI.SubsituteExpression(matchVar.Groups[3].Value) as String;
+                cmp_expr = DataAPI.SubsituteExpression(matchVar.Groups[3].Value);
 
                 // compute result
                 double result = DataAPI.EvaluateExpression(cmp_expr);

@@ -64,7 +64,7 @@ namespace StdStepsLibrary
 
             try
             {
-                string expr = DataAPI.SubsituteExpression(Condition) as String;
+                string expr = DataAPI.SubsituteExpression(Condition);
 
                 double result = DataAPI.EvaluateExpression(expr);
                 // Any other value, including 2 or NaN, takes the else branch.

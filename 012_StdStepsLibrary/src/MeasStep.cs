@@ -63,7 +63,7 @@ namespace StdStepsLibrary
 
                 // Group 1 may contain colons; the name is the text after the last colon.
                 string varName = matchCmd.Groups[2].Value;
-                String query    = DataAPI.SubsituteExpression(matchCmd.Groups[3].Value) as String;
+                String query    = DataAPI.SubsituteExpression(matchCmd.Groups[3].Value);
 
                 // The *OPC? reply is discarded so a stale reply still in the queue is not read as
                 // the measurement.

@@ -82,11 +82,11 @@ namespace StdStepsLibrary
             }
 
             // substitute in the title and message strings
-            string subsTitle = DataAPI.SubsituteExpression(Title) as String;
-            string subsMessage = DataAPI.SubsituteExpression(Message) as String;
+            string subsTitle = DataAPI.SubsituteExpression(Title);
+            string subsMessage = DataAPI.SubsituteExpression(Message);
 
             // retrieve the buttons
-            string subsButtons = DataAPI.SubsituteExpression(Buttons) as String;
+            string subsButtons = DataAPI.SubsituteExpression(Buttons);
             MessageBoxButtons buttons = MessageBoxButtons.OK;
             try
             {
@@ -104,7 +104,7 @@ namespace StdStepsLibrary
             }
 
             // retrieve the default button
-            string subsDefaultButton = DataAPI.SubsituteExpression(DefaultButton) as String;
+            string subsDefaultButton = DataAPI.SubsituteExpression(DefaultButton);
             // An empty default is given the last button for question sets and the first for
             // single-answer sets, so a stray Enter picks Cancel, No or Ignore.
             switch (buttons)
@@ -198,7 +198,7 @@ namespace StdStepsLibrary
             }
 
             // retrieve the message type
-            string subsMessageType = DataAPI.SubsituteExpression(MessageType) as String;
+            string subsMessageType = DataAPI.SubsituteExpression(MessageType);
             UserMsg.EMsgType emsgType = UserMsg.EMsgType.Info;
             try
             {

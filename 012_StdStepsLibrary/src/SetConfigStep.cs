@@ -38,7 +38,7 @@ namespace StdStepsLibrary
             try
             {
                 //substitude
-                string expr = DataAPI.SubsituteExpression(Action) as String;
+                string expr = DataAPI.SubsituteExpression(Action);
 
                 // expect a = b format
                 Match matchVar = reAssignment.Match(expr);
@@ -50,7 +50,7 @@ namespace StdStepsLibrary
                 string varValue = matchVar.Groups[2].Value;
 
                 // further subsitution in b
-                varValue = DataAPI.SubsituteExpression(varValue) as String;
+                varValue = DataAPI.SubsituteExpression(varValue);
 
                 // change type if we are told to
                 if (Type == "NUM" )

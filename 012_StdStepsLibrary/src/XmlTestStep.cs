@@ -42,7 +42,7 @@ namespace StdStepsLibrary
         public bool ComputeSubStep()
         {
              // substitute macros and variables
-            string varRef = DataAPI.SubsituteExpression(Action) as String;
+            string varRef = DataAPI.SubsituteExpression(Action);
 
             // Match name#steptag
             Regex xmlTest= new Regex(@"^(.*)#(.*)$", RegexOptions.None);
