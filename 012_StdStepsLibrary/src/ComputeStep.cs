@@ -77,9 +77,8 @@ namespace StdStepsLibrary
             {
                 // Innermost calls are resolved first and the string is scanned again until no
                 // function is left; e.g. "1+min(2,5)" becomes "1+2".
-                string s = match.Groups[1].Value + Math.Min(DataAPI.EvaluateExpression(DoMinMax(match.Groups[2].Value)),
-                    DataAPI.EvaluateExpression(DoMinMax(match.Groups[3].Value))) + match.Groups[4].Value;
-                return DoMinMax(s);
+                return DoMinMax(match.Groups[1].Value + Math.Min(DataAPI.EvaluateExpression(DoMinMax(match.Groups[2].Value)),
+                    DataAPI.EvaluateExpression(DoMinMax(match.Groups[3].Value))) + match.Groups[4].Value);
             }
 
             // Check for margin function
@@ -87,10 +86,9 @@ namespace StdStepsLibrary
             match = marginRegex.Match(input);
             if (match.Success)
             {
-                string s = match.Groups[1].Value + Margin(DataAPI.EvaluateExpression(DoMinMax(match.Groups[2].Value)),
+                return DoMinMax(match.Groups[1].Value + Margin(DataAPI.EvaluateExpression(DoMinMax(match.Groups[2].Value)),
                     DataAPI.EvaluateExpression(DoMinMax(match.Groups[3].Value)),
-                    DataAPI.EvaluateExpression(DoMinMax(match.Groups[4].Value))) + match.Groups[5].Value;
-                return DoMinMax(s);
+                    DataAPI.EvaluateExpression(DoMinMax(match.Groups[4].Value))) + match.Groups[5].Value);
             }
 
             return input;

@@ -26,7 +26,6 @@ namespace StdStepsLibrary
         public ImageAddin()
         {
             m_PictureBox = new PictureBox();
-            m_PictureBox = new PictureBox();
             m_PictureBox.Dock = DockStyle.Fill;
             m_PictureBox.SizeMode = PictureBoxSizeMode.StretchImage;
         }

@@ -135,7 +135,6 @@ namespace StdStepsLibrary
             try
             {
                 sr = new StreamReader(path);
-                PointF[] maskPoints;
                 List<PointF> pointsFound = new List<PointF>();
 
                 while (!sr.EndOfStream)
@@ -147,13 +146,11 @@ namespace StdStepsLibrary
                         // Each nonblank line needs at least two comma-separated numbers; a
                         // malformed line throws and the empty catch abandons the whole file,
                         // keeping the previous mask.
-                        PointF point = new PointF(float.Parse(lineArgs[0].Trim()), float.Parse(lineArgs[1].Trim()));
-                        pointsFound.Add(point);
+                        pointsFound.Add(new PointF(float.Parse(lineArgs[0].Trim()), float.Parse(lineArgs[1].Trim())));
                     }
                 }
 
-                maskPoints = pointsFound.ToArray();
-                LoadPoints(maskPoints);
+                LoadPoints(pointsFound.ToArray());
             }
 
             catch { }

@@ -57,8 +57,7 @@ namespace StdStepsLibrary
                 {
                     // Parses with the current culture; a non-numeric value throws a
                     // FormatException out of the step.
-                    double newValue = double.Parse(varValue);
-                    DataAPI.SetVar(varName, newValue);
+                    DataAPI.SetVar(varName, double.Parse(varValue));
                 } 
                 else
                 {

@@ -54,8 +54,7 @@ namespace StdStepsLibrary
                 throw new STFException("Invalid XML Test Tag in XmlTestStep. Expected format is filename.extension#testTag: " + varRef);
             }
 
-            bool success = TestAPI.RunTest(varRef);
-            return success;
+            return TestAPI.RunTest(varRef);
         }
 
         #endregion
