@@ -38,7 +38,7 @@ namespace StdStepsLibrary
             try
             {
                 //substitude
-                string expr = DataAPI.SubsituteExpression(Action) as String;
+                string expr = DataAPI.SubsituteExpression(Action);
 
                 // expect a = b format
                 Match matchVar = reAssignment.Match(expr);
@@ -50,15 +50,14 @@ namespace StdStepsLibrary
                 string varValue = matchVar.Groups[2].Value;
 
                 // further subsitution in b
-                varValue = DataAPI.SubsituteExpression(varValue) as String;
+                varValue = DataAPI.SubsituteExpression(varValue);
 
                 // change type if we are told to
                 if (Type == "NUM" )
                 {
                     // Parses with the current culture; a non-numeric value throws a
                     // FormatException out of the step.
-                    double newValue = double.Parse(varValue);
-                    DataAPI.SetVar(varName, newValue);
+                    DataAPI.SetVar(varName, double.Parse(varValue));
                 } 
                 else
                 {

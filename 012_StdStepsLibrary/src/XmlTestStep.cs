@@ -42,7 +42,7 @@ namespace StdStepsLibrary
         public bool ComputeSubStep()
         {
              // substitute macros and variables
-            string varRef = DataAPI.SubsituteExpression(Action) as String;
+            string varRef = DataAPI.SubsituteExpression(Action);
 
             // Match name#steptag
             Regex xmlTest= new Regex(@"^(.*)#(.*)$", RegexOptions.None);
@@ -54,8 +54,7 @@ namespace StdStepsLibrary
                 throw new STFException("Invalid XML Test Tag in XmlTestStep. Expected format is filename.extension#testTag: " + varRef);
             }
 
-            bool success = TestAPI.RunTest(varRef);
-            return success;
+            return TestAPI.RunTest(varRef);
         }
 
         #endregion
